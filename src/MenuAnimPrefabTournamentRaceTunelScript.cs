@@ -1,0 +1,83 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Tunnel preview using render texture slot 2; activate and deactivate must be paired.
+/// </summary>
+public class MenuAnimPrefabTournamentRaceTunelScript : MonoBehaviour
+{
+	public void activateAnim(bool tournamentFinish)
+	{
+		GlobalRenderTexture.instance.PrepareRT(2);
+		this.finish = tournamentFinish;
+		base.gameObject.SetActive(true);
+	}
+
+	public void deactivateAnim()
+	{
+		GlobalRenderTexture.instance.ReleaseRT(2);
+		base.gameObject.SetActive(false);
+	}
+
+	/// <summary>
+	/// Every enable instantiates four new tunnels without destroying the earlier ones, so repeated
+	/// activation adds more children.
+	/// </summary>
+	private void OnEnable()
+	{
+		this.animator = base.GetComponent<Animator>();
+		if (!this.finish)
+		{
+			this.animator.SetTrigger("Race");
+		}
+		else
+		{
+			this.animator.SetTrigger("Finish");
+		}
+		for (int i = 0; i < this.go.Length; i++)
+		{
+			this.go[i] = (UnityEngine.Object.Instantiate(this.tunelPrefab, base.transform.position, base.transform.rotation, this.tunelHolder) as GameObject);
+			// Tunnels are laid end to end, 400 units apart along -z: 0, -400, -800, -1200.
+			this.go[i].transform.localPosition = new Vector3(0f, 0f, 0f + (float)i * -400f);
+			this.go[i].transform.localScale = new Vector3(2f, 2f, 2f);
+			this.go[i].layer = 13;
+		}
+		// Sets the layer on five levels below tunelHolder; deeper children keep their old layer.
+		foreach (Transform transform in this.tunelHolder.GetComponentInChildren<Transform>(true))
+		{
+			transform.gameObject.layer = this.showLayer;
+			foreach (Transform transform2 in transform.GetComponentInChildren<Transform>(true))
+			{
+				transform2.gameObject.layer = this.showLayer;
+				foreach (Transform transform3 in transform2.GetComponentInChildren<Transform>(true))
+				{
+					transform3.gameObject.layer = this.showLayer;
+					foreach (Transform transform4 in transform3.GetComponentInChildren<Transform>(true))
+					{
+						transform4.gameObject.layer = this.showLayer;
+						foreach (Transform transform5 in transform4.GetComponentInChildren<Transform>(true))
+						{
+							transform5.gameObject.layer = this.showLayer;
+						}
+					}
+				}
+			}
+		}
+	}
+
+	public Transform tunelHolder;
+
+	public GameObject tunelPrefab;
+
+	public Transform carHolder;
+
+	public bool finish;
+
+	private Animator animator;
+
+	private GameObject playerPrefab;
+
+	private int showLayer = 13;
+
+	private GameObject[] go = new GameObject[4];
+}
