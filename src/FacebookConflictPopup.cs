@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using CodeStage.AntiCheat.ObscuredTypes;
 using MIVEFEN;
-using MIVEFEN.LitJson;
+using LitJson;
 using MIVEFEN.PlayFabPhotonPlugin;
 using UnityEngine;
 using UnityEngine.UI;

@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using MIVEFEN.GoogleDriveAccess;
 using MIVEFEN.PlayFabPhotonPlugin;
-using MIVEFEN.LitJson;
+using LitJson;
 using System.IO;
 using MIVEFEN.Ads;
 

@@ -28,7 +28,7 @@ public class PlayerPrefsConflictPopup : MonoBehaviour
 
             // Same decryption as stringDec; the JSON holds the uploaded account's string prefs,
             // including StartDate.
-            Dictionary<string, string> stringData = MIVEFEN.LitJson.JsonMapper.ToObject<Dictionary<string, string>>(ObscuredPrefs.DecryptStringValue(PlayerPrefsController.StringKey, data.playerPrefs[PlayerPrefsController.EncryptedStringKey], ""));
+            Dictionary<string, string> stringData = LitJson.JsonMapper.ToObject<Dictionary<string, string>>(ObscuredPrefs.DecryptStringValue(PlayerPrefsController.StringKey, data.playerPrefs[PlayerPrefsController.EncryptedStringKey], ""));
             if (stringData == null)
             {
                 stringData = new Dictionary<string, string>();
@@ -45,7 +45,7 @@ public class PlayerPrefsConflictPopup : MonoBehaviour
         int maxRace = 0;
         if (data.playerPrefs.ContainsKey(PlayerPrefsController.EncryptedIntKey))
         {
-            Dictionary<string, int> intData = MIVEFEN.LitJson.JsonMapper.ToObject<Dictionary<string, int>>(ObscuredPrefs.DecryptStringValue(PlayerPrefsController.IntKey, data.playerPrefs[PlayerPrefsController.EncryptedIntKey], ""));
+            Dictionary<string, int> intData = LitJson.JsonMapper.ToObject<Dictionary<string, int>>(ObscuredPrefs.DecryptStringValue(PlayerPrefsController.IntKey, data.playerPrefs[PlayerPrefsController.EncryptedIntKey], ""));
             if (intData == null)
             {
                 intData = new Dictionary<string, int>();

@@ -3,7 +3,7 @@ using System.Text;
 using UnityEngine;
 using CodeStage.AntiCheat.ObscuredTypes;
 using MIVEFEN.PlayFabPhotonPlugin;
-using MIVEFEN.LitJson;
+using LitJson;
 
 /// <summary>
 /// Caches typed prefs in five dictionaries. Each dictionary is stored as one encrypted JSON value

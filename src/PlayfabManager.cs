@@ -1,5 +1,5 @@
 using CodeStage.AntiCheat.ObscuredTypes;
-using MIVEFEN.LitJson;
+using LitJson;
 using System;
 using System.Collections.Generic;
 using MIVEFEN.PlayFabPhotonPlugin;

@@ -1,5 +1,5 @@
 using System;
-using MIVEFEN.LitJson;
+using LitJson;
 using UnityEngine;
 
 /// <summary>

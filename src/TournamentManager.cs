@@ -2,7 +2,7 @@ using BadWordFilter;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using MIVEFEN.LitJson;
+using LitJson;
 using MIVEFEN.PlayFabPhotonPlugin;
 using UnityEngine;
 

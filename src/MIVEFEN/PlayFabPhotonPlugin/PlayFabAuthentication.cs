@@ -5,7 +5,7 @@ using PlayFab.ClientModels;
 using System;
 using System.Security.Cryptography;
 using MIVEFEN.PlayFabPhotonPlugin;
-using MIVEFEN.LitJson;
+using LitJson;
 
 namespace MIVEFEN.PlayFabPhotonPlugin
 {

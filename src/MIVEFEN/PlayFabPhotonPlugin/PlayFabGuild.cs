@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using MIVEFEN.LitJson;
+using LitJson;
 
 namespace MIVEFEN.PlayFabPhotonPlugin
 {

@@ -3,7 +3,7 @@ namespace MIVEFEN.PlayFabPhotonPlugin
 	using System.Collections;
 	using System.Collections.Generic;
 	using UnityEngine;
-	using MIVEFEN.LitJson;
+	using LitJson;
 
 	public static class PlayerPrefsManager
 	{
