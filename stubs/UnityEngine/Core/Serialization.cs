@@ -1,0 +1,205 @@
+// Stand-in for what Unity's serializer does: default values of serialized fields, the blank
+// placeholders a scene would have set, field copies for Instantiate, and JsonUtility.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Reflection;
+using System.Text;
+using System.Text.Json.Nodes;
+
+namespace UnityEngine
+{
+    internal static class Serialization
+    {
+        static readonly Dictionary<Type, List<FieldInfo>> fieldCache = new Dictionary<Type, List<FieldInfo>>();
+
+        internal static List<FieldInfo> Fields(Type type)
+        {
+            if (fieldCache.TryGetValue(type, out List<FieldInfo> list)) return list;
+            list = new List<FieldInfo>();
+            for (Type t = type; t != null && t != typeof(object) && t != typeof(Object) && t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour) && t != typeof(ScriptableObject); t = t.BaseType)
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (!f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && !typeof(Delegate).IsAssignableFrom(f.FieldType))
+                        list.Add(f);
+            return fieldCache[type] = list;
+        }
+
+        static bool IsSerializableClass(Type t)
+        {
+            return t.IsClass && !t.IsAbstract && t.IsSerializable && !typeof(Object).IsAssignableFrom(t) && t != typeof(string)
+                && !t.IsArray && !(t.IsGenericType && t.GetGenericTypeDefinition() != typeof(List<>)) && t.GetConstructor(Type.EmptyTypes) != null;
+        }
+
+        // Null strings, arrays, lists and serializable classes become empty values, as Unity's serializer leaves them.
+        internal static void FillDefaults(object target, bool placeholders, int depth = 0)
+        {
+            if (target == null || depth > 6) return;
+            foreach (FieldInfo f in Fields(target.GetType()))
+            {
+                object value = f.GetValue(target);
+                Type t = f.FieldType;
+                if (value == null)
+                {
+                    if (t == typeof(string)) value = "";
+                    else if (t.IsArray) value = Array.CreateInstance(t.GetElementType(), 0);
+                    else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) value = Activator.CreateInstance(t);
+                    else if (IsSerializableClass(t)) value = Activator.CreateInstance(t, true);
+                    else if (placeholders && typeof(Object).IsAssignableFrom(t)) value = Placeholder(t);
+                    if (value != null) f.SetValue(target, value);
+                }
+                if (value != null && IsSerializableClass(t)) FillDefaults(value, placeholders, depth + 1);
+                else if (placeholders && value is IList items && !(t.GetElementTypeOrArg() is Type e && (e.IsPrimitive || e == typeof(string))))
+                    for (int i = 0; i < items.Count; i++)
+                        if (items[i] != null && IsSerializableClass(items[i].GetType())) FillDefaults(items[i], true, depth + 1);
+            }
+        }
+
+        static Type GetElementTypeOrArg(this Type t) { return t.IsArray ? t.GetElementType() : t.IsGenericType ? t.GetGenericArguments()[0] : null; }
+
+        // A blank asset of its type: art that has no file, or a prefab that is not in any scene.
+        internal static Object Placeholder(Type t)
+        {
+            if (t.IsAbstract) return null;
+            bool was = Host.creatingAssets;
+            Host.creatingAssets = true;
+            try
+            {
+                if (t == typeof(GameObject)) return new GameObject(t.Name);
+                if (typeof(Component).IsAssignableFrom(t)) return new GameObject(t.Name).AddComponent(t);
+                if (typeof(ScriptableObject).IsAssignableFrom(t)) return ScriptableObject.CreateInstance(t);
+                if (t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null) return null;
+                return (Object)Activator.CreateInstance(t, true);
+            }
+            finally { Host.creatingAssets = was; }
+        }
+
+        // The scene's part: each unset reference gets one shared object of its declared type.
+        internal static void FillReferences(Component target, Dictionary<Type, Object> shared, List<Component> created)
+        {
+            foreach (FieldInfo f in Fields(target.GetType()))
+            {
+                Type t = f.FieldType;
+                if (!typeof(Object).IsAssignableFrom(t) || (f.GetValue(target) as Object) != null) continue;
+                if (!shared.TryGetValue(t, out Object value))
+                {
+                    foreach (Component c in created) if (t.IsInstanceOfType(c)) { value = c; break; }
+                    if (value == null && !t.IsAbstract)
+                    {
+                        if (t == typeof(GameObject)) value = new GameObject(f.Name);
+                        else if (t == typeof(Transform) || t == typeof(RectTransform)) value = new GameObject(f.Name).transform;
+                        else if (typeof(Component).IsAssignableFrom(t))
+                        {
+                            Component c = new GameObject(t.Name).AddComponent(t);
+                            created.Add(c);
+                            value = c;
+                        }
+                        else value = Placeholder(t);
+                    }
+                    shared[t] = value;
+                }
+                if (value != null) f.SetValue(target, value);
+            }
+        }
+
+        internal static void CopyFields(Object from, Object to, Dictionary<Object, Object> map)
+        {
+            foreach (FieldInfo f in Fields(from.GetType())) f.SetValue(to, CopyValue(f.GetValue(from), map));
+        }
+
+        static object CopyValue(object v, Dictionary<Object, Object> map)
+        {
+            if (v is Object o) return map.TryGetValue(o, out Object m) ? m : o;
+            if (v is Array a)
+            {
+                Array copy = Array.CreateInstance(a.GetType().GetElementType(), a.Length);
+                for (int i = 0; i < a.Length; i++) copy.SetValue(CopyValue(a.GetValue(i), map), i);
+                return copy;
+            }
+            if (v is IList list && v.GetType().IsGenericType && v.GetType().GetGenericTypeDefinition() == typeof(List<>))
+            {
+                var copy = (IList)Activator.CreateInstance(v.GetType());
+                foreach (object item in list) copy.Add(CopyValue(item, map));
+                return copy;
+            }
+            return v;
+        }
+
+        internal static object FromJson(JsonNode node, Type t, object existing)
+        {
+            if (node == null) return t.IsValueType ? Activator.CreateInstance(t) : null;
+            if (t == typeof(string)) return node.GetValueKind() == System.Text.Json.JsonValueKind.String ? node.GetValue<string>() : node.ToJsonString();
+            if (t.IsEnum) return Enum.ToObject(t, Convert.ToInt64(Number(node), CultureInfo.InvariantCulture));
+            if (t == typeof(bool)) return node.GetValueKind() == System.Text.Json.JsonValueKind.True || (node.GetValueKind() == System.Text.Json.JsonValueKind.Number && Number(node) != 0);
+            if (t.IsPrimitive || t == typeof(decimal)) return Convert.ChangeType(Number(node), t, CultureInfo.InvariantCulture);
+            if (typeof(Object).IsAssignableFrom(t)) return existing;
+            if (t.IsArray || (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)))
+            {
+                Type e = t.GetElementTypeOrArg();
+                var items = new List<object>();
+                if (node is JsonArray arr) foreach (JsonNode n in arr) items.Add(FromJson(n, e, null));
+                if (t.IsArray)
+                {
+                    Array a = Array.CreateInstance(e, items.Count);
+                    for (int i = 0; i < items.Count; i++) a.SetValue(items[i], i);
+                    return a;
+                }
+                var list = (IList)Activator.CreateInstance(t);
+                foreach (object item in items) list.Add(item);
+                return list;
+            }
+            if (!(node is JsonObject obj)) return existing;
+            object target = existing ?? Activator.CreateInstance(t, true);
+            foreach (FieldInfo f in Fields(t))
+                if (obj.TryGetPropertyValue(f.Name, out JsonNode child))
+                    f.SetValue(target, FromJson(child, f.FieldType, f.GetValue(target)));
+            (target as ISerializationCallbackReceiver)?.OnAfterDeserialize();
+            return target;
+        }
+
+        static double Number(JsonNode node)
+        {
+            if (node.GetValueKind() == System.Text.Json.JsonValueKind.String) return double.Parse(node.GetValue<string>(), CultureInfo.InvariantCulture);
+            return node.GetValue<double>();
+        }
+
+        internal static JsonNode ToJson(object v)
+        {
+            switch (v)
+            {
+                case null: return null;
+                case string s: return JsonValue.Create(s);
+                case bool b: return JsonValue.Create(b);
+                case Enum e: return JsonValue.Create(Convert.ToInt64(e));
+                case Object _: return null;
+                case IList list:
+                    var arr = new JsonArray();
+                    foreach (object item in list) arr.Add(ToJson(item));
+                    return arr;
+            }
+            if (v.GetType().IsPrimitive || v is decimal) return JsonValue.Create(Convert.ToDouble(v, CultureInfo.InvariantCulture));
+            (v as ISerializationCallbackReceiver)?.OnBeforeSerialize();
+            var obj = new JsonObject();
+            foreach (FieldInfo f in Fields(v.GetType())) obj[f.Name] = ToJson(f.GetValue(v));
+            return obj;
+        }
+    }
+
+    public static class JsonUtility
+    {
+        public static T FromJson<T>(string json) { return (T)FromJson(json, typeof(T)); }
+        public static object FromJson(string json, Type type)
+        {
+            return Serialization.FromJson(JsonNode.Parse(json), type, null);
+        }
+        public static void FromJsonOverwrite(string json, object objectToOverwrite)
+        {
+            Serialization.FromJson(JsonNode.Parse(json), objectToOverwrite.GetType(), objectToOverwrite);
+        }
+        public static string ToJson(object obj) { return ToJson(obj, false); }
+        public static string ToJson(object obj, bool prettyPrint)
+        {
+            return Serialization.ToJson(obj).ToJsonString(new System.Text.Json.JsonSerializerOptions { WriteIndented = prettyPrint });
+        }
+    }
+}
