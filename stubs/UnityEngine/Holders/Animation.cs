@@ -17,7 +17,7 @@ namespace UnityEngine
     public class Animation : Behaviour
     {
         readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
-        AnimationClip m_Clip;
+        [SerializeField] AnimationClip m_Clip;
         AnimationState playing;
         float started;
 
@@ -39,6 +39,7 @@ namespace UnityEngine
         public AnimationClip GetClip(string name) { return this[name].clip; }
         public void Play() { Play(clip.name); }
         public void Play(string name) { playing = this[name]; Rewind(); }
+        public void Blend(string name) { Play(name); }
         public void Stop() { playing = null; }
         public void Rewind() { started = Time.time; if (playing != null) playing.time = 0f; }
         public void Sample() { }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's physics (colliders, rigidbodies, layers), plain holders; nothing is simulated.
+// Stand-in for Unity's physics (colliders, rigidbodies), plain holders; nothing is simulated.
 namespace UnityEngine
 {
     public class Collider : Component
@@ -7,10 +7,4 @@ namespace UnityEngine
     }
 
     public class Rigidbody : Component { }
-
-    public struct LayerMask
-    {
-        static readonly string[] layers = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
-        public static int NameToLayer(string layerName) { return System.Array.IndexOf(layers, layerName); }
-    }
 }

@@ -120,7 +120,14 @@ namespace UnityEngine
         public RenderTexture targetTexture;
         public int eventMask = -1;
 
-        public static Camera main { get { return FindObjectOfType<Camera>(); } }
+        public static Camera main
+        {
+            get
+            {
+                foreach (Camera c in FindObjectsOfType<Camera>()) if (c.enabled && c.CompareTag("MainCamera")) return c;
+                return null;
+            }
+        }
 
         public Vector3 ScreenToViewportPoint(Vector3 position)
         {

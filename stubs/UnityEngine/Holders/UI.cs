@@ -10,16 +10,16 @@ namespace UnityEngine.UI
     public class VertexHelper
     {
         public readonly List<Vector3> positions = new List<Vector3>();
-        public readonly List<Color32> colors = new List<Color32>();
+        public readonly List<Color> colors = new List<Color>();
         public readonly List<Vector2> uvs = new List<Vector2>();
         public readonly List<int> indices = new List<int>();
 
         public void Clear() { positions.Clear(); colors.Clear(); uvs.Clear(); indices.Clear(); }
-        public void AddVert(Vector3 position, Color32 color, Vector2 uv) { positions.Add(position); colors.Add(color); uvs.Add(uv); }
+        public void AddVert(Vector3 position, Color color, Vector2 uv) { positions.Add(position); colors.Add(color); uvs.Add(uv); }
         public void AddTriangle(int a, int b, int c) { indices.Add(a); indices.Add(b); indices.Add(c); }
     }
 
-    public abstract class Graphic : UIBehaviour
+    public class Graphic : UIBehaviour
     {
         Material m_Material;
         public Color color = Color.white;
@@ -31,7 +31,7 @@ namespace UnityEngine.UI
         protected virtual void OnPopulateMesh(VertexHelper vh) { vh.Clear(); }
     }
 
-    public abstract class MaskableGraphic : Graphic { }
+    public class MaskableGraphic : Graphic { }
 
     public class Image : MaskableGraphic, ISerializationCallbackReceiver
     {
@@ -76,12 +76,12 @@ namespace UnityEngine.UI
     public class Button : Selectable
     {
         public class ButtonClickedEvent : UnityEvent { }
-        public ButtonClickedEvent onClick = new ButtonClickedEvent();
+        [System.NonSerialized] public ButtonClickedEvent onClick = new ButtonClickedEvent();
     }
 
     public class Slider : Selectable
     {
-        float m_Value;
+        [SerializeField] float m_Value;
         public float minValue;
         public float maxValue = 1f;
         public float value { get { return m_Value; } set { m_Value = Mathf.Clamp(value, minValue, maxValue); } }
@@ -136,7 +136,7 @@ namespace UnityEngine.Sprites
             Texture t = sprite.texture;
             if (t == null || t.width == 0 || t.height == 0) return new Vector4(0f, 0f, 1f, 1f);
             Rect r = sprite.rect;
-            return new Vector4(r.xMin / t.width, r.yMin / t.height, r.xMax / t.width, r.yMax / t.height);
+            return new Vector4(r.x / t.width, r.y / t.height, (r.x + r.width) / t.width, (r.y + r.height) / t.height);
         }
 
         public static Vector4 GetPadding(Sprite sprite) { return Vector4.zero; }
