@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using Fabric;
+using SoundPack = Fabric.SoundPack;
 
 public class CarEngineController : MonoBehaviour
 {
