@@ -1,12 +1,11 @@
-// Stand-in for TextMesh Pro (TMPro): text components holding the text and colour the scripts set.
-using UnityEngine;
+// Stand-in for TextMesh Pro (TMPro): text graphics holding the text the scripts set.
+using UnityEngine.UI;
 
 namespace TMPro
 {
-    public class TMP_Text : MonoBehaviour
+    public class TMP_Text : MaskableGraphic
     {
         public string text = string.Empty;
-        public Color color = Color.white;
     }
 
     public class TextMeshPro : TMP_Text
