@@ -109,7 +109,7 @@ public class GameManager : MonoBehaviour
         PerkContainer.Instance.Load();
         FixedPerksContainer.Instance.Load();
         
-        CarGearsContainer.GetInstance.Load();
+        CarGearsDataController.Initialize();
         
         LeagueReward.Instance.Load();
         

@@ -252,7 +252,7 @@ public class OpponentController : CarController
             StopMyCoroutine();
             turn = true;
 
-            if (turnCollider.turnDirection == Direction.Left)
+            if (turnCollider.turnDirection == TurnDirection.Left)
             {
                 coroutine = StartCoroutine(Turn(TrackController.instance.GetMaxOffset()));
             }

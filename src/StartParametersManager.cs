@@ -140,7 +140,7 @@ public class StartParametersManager : StartParametersDataController
 	public static float GetGearPercentRequire(int gear)
 	{
 		// Gear thresholds and multipliers come from CarGearsContainer, not from the start table.
-		return CarGearsContainer.GetInstance.GetGearPercentRequaire (gear);
+		return CarGearsDataController.GetGearPercentRequaire (gear);
 	}
 
 	/// <summary>
@@ -150,7 +150,7 @@ public class StartParametersManager : StartParametersDataController
 	/// <param name="gear">Gear.</param>
 	public static float GetGearSpeedMultiplier(int gear)
 	{
-		return CarGearsContainer.GetInstance.GetGearSpeedMultiplier (gear);
+		return CarGearsDataController.GetGearSpeedMultiplier (gear);
 	}
 
 	/// <summary>

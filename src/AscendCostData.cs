@@ -1,0 +1,6 @@
+public class AscendCostData
+{
+    public int upgradeCount;
+    public int upgradeCost;
+    public int rerollPremiumCost;
+}

@@ -1,0 +1,6 @@
+public struct AscendUpgradeLevelData
+{
+    public int upgradeCost;
+    public float bonusValue;
+    public float bonusGold;
+}

@@ -1,0 +1,6 @@
+[System.Serializable]
+public struct BasicUpgradeLevelData
+{
+    public BigNumber gearScore;
+    public BigNumber totalCost;
+}

@@ -1,0 +1,8 @@
+public enum BasicUpgradeSkillBonusType
+{
+    Performance,
+    AllPerformance,
+    GoldDropped,
+    CriticalNitroChance,
+    CriticalNitroBonus
+}

@@ -1,0 +1,8 @@
+public enum BasicUpgradeType
+{
+    SteeringWheel,
+    Tires,
+    Gearbox,
+    Turbo,
+    Power
+}

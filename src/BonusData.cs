@@ -1,0 +1,6 @@
+[System.Serializable]
+public struct BonusData
+{
+    public CarBonusType type;
+    public float value;
+}

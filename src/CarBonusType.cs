@@ -1,0 +1,10 @@
+public enum CarBonusType
+{
+    None,
+    Performance,
+    IdleGold,
+    LongerSkillDuration,
+    BonusCollectCurrency,
+    GuildPoints,
+    TournamentPerformance
+}

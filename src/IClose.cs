@@ -1,0 +1,5 @@
+// A window the back button can close.
+public interface IClose
+{
+    void Close();
+}

@@ -1,0 +1,5 @@
+public interface IGuiControl
+{
+    void OnShow();
+    void OnHide();
+}

@@ -1,0 +1,12 @@
+// Sprite index in the text icon atlas.
+public enum IconIndex
+{
+    Cash,
+    Collect,
+    Premium,
+    Ascend,
+    GrayCash,
+    GrayCollect,
+    GrayPremium,
+    GrayAscend
+}

@@ -1,0 +1,9 @@
+public enum MenuPanelEnum
+{
+    None,
+    BasicUpgrades,
+    SkillsMenu,
+    AscendUpgrades,
+    CardsMenu,
+    PremiumShop
+}

@@ -1,0 +1,5 @@
+public enum NitroType
+{
+    criticalNitro,
+    skillNitro
+}

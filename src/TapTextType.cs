@@ -1,0 +1,5 @@
+public enum TapTextType
+{
+    GearUp,
+    Nitrous
+}

@@ -1,0 +1,5 @@
+public enum TurnDirection
+{
+    Left,
+    Right
+}

@@ -1,0 +1,8 @@
+public enum UnitType
+{
+    Soft,
+    Collect,
+    Premium,
+    Ascend,
+    GearScore
+}
