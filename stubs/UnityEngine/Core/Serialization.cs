@@ -149,7 +149,11 @@ namespace UnityEngine
                 return list;
             }
             if (!(node is JsonObject obj)) return existing;
-            object target = existing ?? Activator.CreateInstance(t, true);
+            return Fill(obj, t, existing ?? Activator.CreateInstance(t, true));
+        }
+
+        internal static object Fill(JsonObject obj, Type t, object target)
+        {
             foreach (FieldInfo f in Fields(t))
                 if (obj.TryGetPropertyValue(f.Name, out JsonNode child))
                     f.SetValue(target, FromJson(child, f.FieldType, f.GetValue(target)));
@@ -194,7 +198,7 @@ namespace UnityEngine
         }
         public static void FromJsonOverwrite(string json, object objectToOverwrite)
         {
-            Serialization.FromJson(JsonNode.Parse(json), objectToOverwrite.GetType(), objectToOverwrite);
+            Serialization.Fill((JsonObject)JsonNode.Parse(json), objectToOverwrite.GetType(), objectToOverwrite);
         }
         public static string ToJson(object obj) { return ToJson(obj, false); }
         public static string ToJson(object obj, bool prettyPrint)
