@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-// Texts of the language asset Resources/Languages/English.
+// Texts of the system language's asset in Resources/Languages.
 public static class LocalizationManager
 {
     private static Dictionary<string, string> texts;
@@ -39,7 +39,7 @@ public static class LocalizationManager
         {
             return;
         }
-        LanguageResource language = Resources.Load<LanguageResource>("Languages/English");
+        LanguageResource language = Resources.Load<LanguageResource>("Languages/" + Application.systemLanguage);
         texts = new Dictionary<string, string>();
         foreach (LocalizedText item in language.localizedStrings)
         {

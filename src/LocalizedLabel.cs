@@ -4,7 +4,7 @@ using UnityEngine;
 public class LocalizedLabel : FontLabel
 {
     public string localizationId;
-    public string[] localizationParams = new string[0];
+    public string[] localizationParams;
 
     public string text
     {
