@@ -21,18 +21,20 @@ namespace MIVEFEN
             Vector3 angles = targetCamera.transform.eulerAngles;
             Vector3 look = Quaternion.LookRotation(target.position + targetOffset - targetCamera.transform.position).eulerAngles;
             float t = rotationDamping == 0 ? 1f : Mathf.Clamp01(rotationDamping * TimeSmoother.instance.SmoothDeltaTime());
-            angles.y += Outside(Mathf.DeltaAngle(angles.y, look.y + xOffset), xDeadzone * targetCamera.fieldOfView) * t;
-            angles.x += Outside(Mathf.DeltaAngle(angles.x, look.x + yOffset), yDeadzone * targetCamera.fieldOfView) * t;
+            angles.y += Outside(look.y + xOffset - angles.y, xDeadzone * targetCamera.fieldOfView) * t;
+            angles.x += Outside(look.x + yOffset - angles.x, yDeadzone * targetCamera.fieldOfView) * t;
             targetCamera.transform.eulerAngles = new Vector3(angles.x, angles.y, zRotation);
         }
 
+        // The turn, taken the short way round, by its part outside the deadzone.
         static float Outside(float angle, float deadzone)
         {
+            angle = Mathf.Repeat(angle + 180f, 360f) - 180f;
             if (Mathf.Abs(angle) <= deadzone)
             {
                 return 0f;
             }
-            return angle - Mathf.Sign(angle) * deadzone;
+            return angle > 0f ? angle - deadzone : angle + deadzone;
         }
 
         void LateUpdate()
