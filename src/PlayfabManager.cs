@@ -20,6 +20,7 @@ public class PlayfabManager : MonoBehaviour
 	private string playfabId;
 	private readonly string customIdKey = "ReloadingToFacebookAccout";
 	public event PlayerPrefsDataResult playerPrefstDifferentDevices;
+	public PlayfabAtributes atributes;
 
 	public delegate void LinkFacebookResult(bool success, FacebookUserData? user = null);
 
