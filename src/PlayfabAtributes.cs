@@ -1,8 +1,6 @@
 using System;
 
-/// <summary>
-/// PlayfabManager's settings; UpdateTSV_ByPlayfab lets LoaderManager.Content download the data tables.
-/// </summary>
+// PlayfabManager's settings: UpdateTSV_ByPlayfab lets LoaderManager.Content download the data tables.
 [Serializable]
 public struct PlayfabAtributes
 {

@@ -102,10 +102,7 @@ namespace MIVEFEN.PlayFabPhotonPlugin
         public int count;
     }
 
-    /// <summary>
-    /// The prizes for places placeFrom to placeTo (zero-based) among players whose range value is
-    /// rangeFrom to rangeTo.
-    /// </summary>
+    // The prizes for places placeFrom to placeTo (zero-based) among players of range rangeFrom to rangeTo.
     [Serializable]
     public struct Reward
     {
