@@ -1,0 +1,14 @@
+// Stand-in for TextMesh Pro (TMPro): text graphics holding the text the scripts set.
+using UnityEngine.UI;
+
+namespace TMPro
+{
+    public class TMP_Text : MaskableGraphic
+    {
+        public string text = string.Empty;
+    }
+
+    public class TextMeshPro : TMP_Text
+    {
+    }
+}
