@@ -11,7 +11,7 @@ using UnityEngine.SceneManagement;
 static class Program
 {
     // The components each scene holds at its root.
-    static readonly string[] LoaderScene = { "LoaderManager", "MainLoaderSplash", "LoaderController", "LoaderBlend" };
+    static readonly string[] LoaderScene = { "ConnectivityManager", "LoaderManager", "MainLoaderSplash", "LoaderController", "LoaderBlend" };
     static readonly string[] TrackScene =
     {
         "GameController", "GUIController", "SpriteHolder", "MenuPanel", "OpponentsController", "NitroPanel",
@@ -25,23 +25,39 @@ static class Program
     static int Main(string[] args)
     {
         float seconds = 30f;
+        bool online = true;
         for (int i = 0; i < args.Length; i++)
         {
             switch (args[i])
             {
                 case "--seconds": seconds = float.Parse(args[++i], System.Globalization.CultureInfo.InvariantCulture); break;
                 case "--data": Application.persistentDataPath = Path.GetFullPath(args[++i]); break;
+                case "--offline": online = false; break;
                 case "--fresh": Directory.CreateDirectory(Application.persistentDataPath); File.Delete(Path.Combine(Application.persistentDataPath, "PlayerPrefs.json")); PlayerPrefs.DeleteAll(); break;
                 default:
-                    Console.WriteLine("usage: player [--seconds N] [--data DIR] [--fresh]");
+                    Console.WriteLine("usage: player [--seconds N] [--data DIR] [--fresh] [--offline]");
                     return 2;
             }
         }
+        // The stand-in services answer on this machine, so the start counts the network as reachable
+        // unless asked not to; it registers the two session ticket functions of the game's server.
+        Application.internetReachability = online ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
+        PlayFab.PlayFabServer.KeepSessionTickets();
         Assembly game = Assembly.Load("Game");
         Host.RegisterScene("Loader", Types(game, "Loader", LoaderScene));
         Host.RegisterScene("Track_1_A", Types(game, "Track_1_A", TrackScene));
         SceneManager.LoadScene("Loader");
-        Host.Run(seconds);
+        string shown = null;
+        Type loaderType = game.GetType("LoaderManager");
+        for (float end = Time.time + seconds; Time.time < end;)
+        {
+            Host.Step();
+            // Nothing is drawn: the loader's hint line is printed when it changes.
+            var loader = loaderType == null ? null : UnityEngine.Object.FindObjectOfType(loaderType);
+            var hint = loader == null ? null : loaderType.GetField("infoText").GetValue(loader) as LocalizedLabel;
+            if (hint != null && hint.text != shown) Console.WriteLine("[Screen] " + (shown = hint.text));
+        }
+        PlayerPrefs.Save();
         Console.WriteLine("[Host] ran " + Time.frameCount + " frames, " + Time.time.ToString("0.##") + " s of game time; saved data in " + Application.persistentDataPath);
         return 0;
     }

@@ -1,8 +1,8 @@
 // Stands in for the PlayFab client SDK (PlayFabClientAPI, PlayFabSettings, PlayFabError) and the
 // game's title on the PlayFab server: accounts in memory, links, display names, the machine's clock,
 // title data from TitleData.tsv, virtual currency. A Cloud Script function answers only when it is
-// registered in PlayFabServer.CloudScript (the two session ticket functions come registered); any
-// other call is refused. Every answer arrives on a later frame.
+// registered in PlayFabServer.CloudScript (a test or the start may register the two session ticket
+// functions through KeepSessionTickets); any other call is refused. Every answer arrives on a later frame.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -45,13 +45,16 @@ namespace PlayFab
         // thrown exception is the script's error.
         public static readonly Dictionary<string, Func<object, object>> CloudScript = new Dictionary<string, Func<object, object>>();
 
-        static PlayFabServer() { Reset(); }
-
         public static void Reset()
         {
             accounts.Clear();
             player = null;
             CloudScript.Clear();
+        }
+
+        // Registers the two session ticket functions: the ticket is kept on the account and checked.
+        public static void KeepSessionTickets()
+        {
             CloudScript["SetSessionTicket"] = p => player.Ticket = Ticket(p);
             CloudScript["CheckSessionTicket"] = p => player.Ticket == Ticket(p) ? true : throw new Exception("WrongSessionTicket");
         }
