@@ -1,0 +1,6 @@
+public struct AchievmentData
+{
+    public string description;
+    public BigNumber amountReq;
+    public BigNumber reward;
+}

@@ -1,0 +1,7 @@
+public enum BoxType
+{
+    Iron,
+    Steel,
+    Golden,
+    Diamond
+}

@@ -1,0 +1,7 @@
+public enum CardType
+{
+    Normal,
+    Rare,
+    Epic,
+    Legendary
+}

@@ -1,0 +1,11 @@
+public enum IAPType
+{
+    None,
+    CurrencyPremium,
+    CurrencyPremiumCollect,
+    MixedCar,
+    MixedGuild,
+    MixedCollect,
+    MixedAscend,
+    DoublePack
+}

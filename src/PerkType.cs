@@ -1,0 +1,8 @@
+public enum PerkType
+{
+    Soft,
+    CriticalNitro,
+    RandomBlueprint,
+    CarChange,
+    None
+}

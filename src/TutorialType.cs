@@ -1,0 +1,9 @@
+public enum TutorialType
+{
+    None,
+    Basic,
+    Upgrade,
+    Skills,
+    Cards,
+    Ascending
+}
