@@ -319,7 +319,7 @@ public class CardBoxController : MonoBehaviour, IGuiControl
 		OnHide();
 		this.menuBlockField.raycastTarget = false;
 		this.actionButton.SetActive(value: false);
-		this.cardBox.DestroyLast(destroyCarBox: true);
+		this.cardBox.DestroyLast(wait: true);
 		UnityEngine.Object.Destroy(this.item);
 		GUIController.instance.fade.SetActive(value: false);
 		this.skipButton.SetActive(value: false);
@@ -347,7 +347,7 @@ public class CardBoxController : MonoBehaviour, IGuiControl
 		StopAllCoroutines();
 		this.menuBlockField.raycastTarget = false;
 		this.actionButton.SetActive(value: false);
-		this.cardBox.DestroyLast(destroyCarBox: false);
+		this.cardBox.DestroyLast(wait: false);
 		UnityEngine.Object.Destroy(this.item);
 		GUIController.instance.fade.SetActive(value: false);
 		this.skipButton.SetActive(value: false);
