@@ -6,6 +6,7 @@ namespace TMPro
     public class TMP_Text : MaskableGraphic
     {
         public string text = string.Empty;
+        public float fontSize;
     }
 
     public class TextMeshPro : TMP_Text

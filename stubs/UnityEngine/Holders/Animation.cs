@@ -41,7 +41,9 @@ namespace UnityEngine
         public void Play(string name) { playing = this[name]; Rewind(); }
         public void Blend(string name) { Play(name); }
         public void Stop() { playing = null; }
+        public void Stop(string name) { if (playing == this[name]) Stop(); }
         public void Rewind() { started = Time.time; if (playing != null) playing.time = 0f; }
+        public void Rewind(string name) { if (playing == this[name]) Rewind(); }
         public void Sample() { }
     }
 
