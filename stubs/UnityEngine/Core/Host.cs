@@ -296,9 +296,12 @@ namespace UnityEngine
                     created.Add(c);
                     shared[type] = c;
                 }
-                for (int i = 0; i < created.Count; i++)
-                    Serialization.FillReferences(created[i], shared, created);
+                int filled = 0;
+                for (; filled < created.Count; filled++) Serialization.FillReferences(created[filled], shared, created);
+                // The start may set what a scene file would (arrays, companion components); the
+                // components it adds to the list get their references filled too.
                 def.setup?.Invoke(created);
+                for (; filled < created.Count; filled++) Serialization.FillReferences(created[filled], shared, created);
             }
             finally { building = false; }
             foreach (Component c in created.ToArray()) Activate(c.gameObject);
