@@ -8,19 +8,168 @@ using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
-static class Program
+public static class Program
 {
     // The components each scene holds at its root.
     static readonly string[] LoaderScene = { "ConnectivityManager", "LoaderManager", "MainLoaderSplash", "LoaderController", "LoaderBlend" };
     static readonly string[] TrackScene =
     {
-        "GameController", "GUIController", "SpriteHolder", "MenuPanel", "OpponentsController", "NitroPanel",
+        "TimeSmoother", "GameController", "GUIController", "SpriteHolder", "MenuPanel", "OpponentsController", "NitroPanel",
         "ProgressBarController", "Trophy", "PlayerCarController", "CarSpawner", "TrackController", "MainCam",
         "CarHolder", "GamePrefabHolder", "GlobalRenderTexture", "BasicUpgradeItemsController", "SkillItemsController",
         "CardsMenuController", "AscendTeamMemberItemsController", "PremiumShopItemController", "ModuleTrackController",
-        "CameraManager", "TimeSmoother", "SwipeArrowController", "SceneInitializer", "TournamentManager",
+        "CameraManager", "SwipeArrowController", "TournamentManager",
         "TutorialGUIControllsr", "CarEngineController", "AmplifyColorEffectController", "ShaderGlobalVariableSetter",
     };
+
+    static readonly string[] IngameGUIScene = { "SceneInitializer" };
+
+    // Arrays a scene file would fill and that the game indexes: "Component.field" and how many
+    // blank elements it holds.
+    static readonly Dictionary<string, int> SceneArrays = new Dictionary<string, int>
+    {
+        { "MenuPanel.lockers", 4 }, { "MenuPanel.textButtons", 5 },
+        { "SkillButtonsController.buttons", 5 }, { "SkillButtonsController.skills", 5 },
+        { "GameController.skills", 5 }, { "DailyController.list", 20 }, { "CameraManager.frames", 2 },
+        { "LeagueListController.tournamentsList", 10 }, { "LeagueTitleController.numberI", 3 }, { "NitroDevidersSeter.gearDividers", 7 }, { "NitroDevidersSeter.gearNumbers", 8 },
+        { "SpriteHolder.carIcons", 3 }, { "SpriteHolder.basicUpgradeIcons", 5 }, { "SpriteHolder.skillIcons", 5 },
+        { "SpriteHolder.milestoneIcons", 5 }, { "SpriteHolder.ascendIcons", 24 }, { "SpriteHolder.cardBackground", 4 },
+        { "SpriteHolder.cardProgressBar", 4 }, { "LocalizedLabel.localizationParams", 1 }, { "CarHolder.carModels", 3 }, { "GamePrefabHolder.trafficCars", 1 }, { "SpriteHolder.diamondPackIcons", 5 }, { "SpriteHolder.dailyIcons", 8 },
+    };
+
+    // Prefabs a scene file would point at, "Component.field" (a single field, or an array of
+    // prefabs as long as SceneArrays says) and the script at the prefab's root.
+    static readonly Dictionary<string, string> ScenePrefabs = new Dictionary<string, string>
+    {
+        { "CarPool.prefab", "OpponentController" }, { "CarPool.carModelPrefab", "Car" }, { "CarHolder.carModels", "Car" },
+        { "AchievmentPaneController.achievmentPrefab", "AchievmentItem" }, { "BasicUpgradeItemsController.prefabBasicUpgradeItem", "BasicUpgradeItem" },
+        { "AscendTeamMemberItemsController.ascendTeamMemberItemPrefab", "AscendTeamMemberItem" },
+        { "BlueprintAnimationContainer.blueprintPrefab", "BlueprintAnimationController" }, { "CardAlbumController.cardPrefab", "CardItem" },
+        { "CardBoxController.boxPrefab", "CardsInstantiate" }, { "CardsInstantiate.cardPrefab", "CardInstantiatePath" },
+        { "CompetitionController.template", "LeagueController" }, { "GUIController.loaderBlendPrefab", "LoaderBlend" },
+        { "GameController.trophyPrefab", "Trophy" }, { "LeaderboardsController.element", "FriendElement" },
+        { "PremiumShopItemController.purchasePrefab", "IAPItem" }, { "PremiumShopItemController.perkPrefab", "PerkViewController" },
+        { "SkillItemsController.skillItemPrefab", "SkillItem" },
+    };
+
+    // Object fields that point at the object of one of the scene's scripts.
+    static readonly Dictionary<string, string> SceneLinks = new Dictionary<string, string>
+    {
+        { "MenuPanel.premiumShop", "PremiumShopItemController" },
+    };
+
+    // Scripts whose objects hold their parts on children of their own, not on the scene's shared
+    // placeholders.
+    static readonly string[] OwnParts = { "PlayerCarController" };
+
+    // Components that the scene's objects carry beside a script that looks them up.
+    static readonly Dictionary<string, Type[]> Companions = new Dictionary<string, Type[]>
+    {
+        { "MenuAnimTournamentRaceScript", new[] { typeof(Animator) } },
+        { "MenuAnimPrefabTournamentRaceTunelScript", new[] { typeof(Animator) } },
+        { "DailyElement", new[] { typeof(Animation) } },
+        { "PerkViewController", new[] { typeof(UnityEngine.UI.Image) } }, { "CardItem", new[] { typeof(UnityEngine.UI.Button) } },
+        { "Car", new[] { Type.GetType("SetRotation, Game") } },
+    };
+
+    /// <summary>Registers the scenes the game's code loads, as the start does.</summary>
+    public static void RegisterScenes()
+    {
+        Assembly game = Assembly.Load("Game");
+        Host.RegisterScene("Loader", Types(game, "Loader", LoaderScene), SetUp);
+        Host.RegisterScene("Track_1_A", Types(game, "Track_1_A", TrackScene), SetUp);
+        Host.RegisterScene("IngameGUI", Types(game, "IngameGUI", IngameGUIScene), SetUp);
+    }
+
+    static void SetUp(List<Component> scene)
+    {
+        foreach (Component c in scene.ToArray()) SetUp(c, scene);
+    }
+
+    static void SetUp(Component c, List<Component> scene)
+    {
+        {
+            if (Array.IndexOf(OwnParts, c.GetType().Name) >= 0) FillChildren(c, 0, scene, true);
+            if (Companions.TryGetValue(c.GetType().Name, out Type[] companions))
+                foreach (Type t in companions) c.gameObject.AddComponent(t);
+            for (Type t = c.GetType(); t != null; t = t.BaseType)
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    string key = c.GetType().Name + "." + f.Name;
+                    Type root = ScenePrefabs.TryGetValue(key, out string script) ? Type.GetType(script + ", Game") : null;
+                    if (SceneArrays.TryGetValue(key, out int count))
+                    {
+                        bool list = f.FieldType.IsGenericType;
+                        Type element = list ? f.FieldType.GetGenericArguments()[0] : f.FieldType.GetElementType();
+                        Array items = Array.CreateInstance(element, count);
+                        for (int i = 0; i < count; i++) items.SetValue(root != null ? Prefab(root, element, f.Name + i, scene) : Blank(element, f.Name + i, scene), i);
+                        f.SetValue(c, list ? Activator.CreateInstance(f.FieldType, items) : items);
+                    }
+                    else if (root != null) f.SetValue(c, Prefab(root, f.FieldType, f.Name, scene));
+                    else if (SceneLinks.TryGetValue(key, out string target)) f.SetValue(c, scene.Find(x => x.GetType().Name == target).gameObject);
+                }
+        }
+    }
+
+    // An asset object holding the script, its unset references on children of its own, so
+    // that each copy gets its own.
+    static readonly Dictionary<string, Component> prefabs = new Dictionary<string, Component>();
+
+    static UnityEngine.Object Prefab(Type root, Type fieldType, string name, List<Component> scene)
+    {
+        if (!prefabs.TryGetValue(root.Name + name, out Component c) || c == null) c = Host.AsAsset(() => NewPrefab(root, name, scene));
+        return fieldType == typeof(GameObject) ? c.gameObject : fieldType == typeof(Transform) ? c.transform : (UnityEngine.Object)c;
+    }
+
+    static Component NewPrefab(Type root, string name, List<Component> scene)
+    {
+        Component c = prefabs[root.Name + name] = new GameObject(name).AddComponent(root);
+        SetUp(c, scene);
+        FillChildren(c, 0, scene);
+        return c;
+    }
+
+    static void FillChildren(Component c, int depth, List<Component> scene, bool own = false)
+    {
+        for (Type t = c.GetType(); t != typeof(MonoBehaviour) && t != null; t = t.BaseType)
+            foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            {
+                if (!(f.IsPublic || f.IsDefined(typeof(SerializeField))) || !typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType) || f.FieldType.IsAbstract || (f.GetValue(c) as UnityEngine.Object != null && !(own && (f.FieldType == typeof(GameObject) || f.FieldType == typeof(Transform))))) continue;
+                var child = new GameObject(f.Name);
+                child.transform.SetParent(c.transform, false);
+                object value = f.FieldType == typeof(GameObject) ? child : f.FieldType == typeof(Transform) || f.FieldType == typeof(RectTransform) ? child.transform : null;
+                if (value == null && typeof(Component).IsAssignableFrom(f.FieldType))
+                {
+                    Component part = child.AddComponent(f.FieldType);
+                    SetUp(part, scene);
+                    if (depth < 2) FillChildren(part, depth + 1, scene);
+                    value = part;
+                }
+                if (value == null && f.FieldType.GetConstructor(Type.EmptyTypes) != null) value = Activator.CreateInstance(f.FieldType);
+                f.SetValue(c, value);
+            }
+    }
+
+    static object Blank(Type type, string name, List<Component> scene)
+    {
+        if (type == typeof(GameObject)) return new GameObject(name);
+        if (type == typeof(Transform) || type == typeof(RectTransform)) return new GameObject(name).transform;
+        if (typeof(Component).IsAssignableFrom(type))
+        {
+            Component c = new GameObject(name).AddComponent(type);
+            scene.Add(c);
+            SetUp(c, scene);
+            return c;
+        }
+        if (type == typeof(string)) return "";
+        if (typeof(UnityEngine.Object).IsAssignableFrom(type)) return Activator.CreateInstance(type);
+        // A serializable record: its object fields blank, its arrays empty.
+        object record = Activator.CreateInstance(type);
+        foreach (FieldInfo f in type.GetFields())
+            f.SetValue(record, f.FieldType.IsArray ? Array.CreateInstance(f.FieldType.GetElementType(), 0)
+                : typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType) ? Blank(f.FieldType, f.Name, scene) : f.GetValue(record));
+        return record;
+    }
 
     static int Main(string[] args)
     {
@@ -43,19 +192,15 @@ static class Program
         // unless asked not to; it registers the two session ticket functions of the game's server.
         Application.internetReachability = online ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
         PlayFab.PlayFabServer.KeepSessionTickets();
-        Assembly game = Assembly.Load("Game");
-        Host.RegisterScene("Loader", Types(game, "Loader", LoaderScene));
-        Host.RegisterScene("Track_1_A", Types(game, "Track_1_A", TrackScene));
+        RegisterScenes();
         SceneManager.LoadScene("Loader");
         string shown = null;
-        Type loaderType = game.GetType("LoaderManager");
         for (float end = Time.time + seconds; Time.time < end;)
         {
             Host.Step();
             // Nothing is drawn: the loader's hint line is printed when it changes.
-            var loader = loaderType == null ? null : UnityEngine.Object.FindObjectOfType(loaderType);
-            var hint = loader == null ? null : loaderType.GetField("infoText").GetValue(loader) as LocalizedLabel;
-            if (hint != null && hint.text != shown) Console.WriteLine("[Screen] " + (shown = hint.text));
+            LoaderManager loader = UnityEngine.Object.FindObjectOfType<LoaderManager>();
+            if (loader != null && loader.infoText.text != shown) Console.WriteLine("[Screen] " + (shown = loader.infoText.text));
         }
         PlayerPrefs.Save();
         Console.WriteLine("[Host] ran " + Time.frameCount + " frames, " + Time.time.ToString("0.##") + " s of game time; saved data in " + Application.persistentDataPath);

@@ -43,6 +43,16 @@ namespace UnityEngine
             scenes[name] = new SceneDefinition { roots = roots, setup = setup };
         }
 
+        /// <summary>Builds assets (prefabs): objects made meanwhile stay out of the scene until
+        /// instantiated.</summary>
+        public static T AsAsset<T>(Func<T> build)
+        {
+            bool was = creatingAssets;
+            creatingAssets = true;
+            try { return build(); }
+            finally { creatingAssets = was; }
+        }
+
         /// <summary>Runs an action on the next frame (after the given game seconds, if any).</summary>
         public static void Later(Action action) { later.Add(new KeyValuePair<float, Action>(-1f, action)); }
         public static void Later(float seconds, Action action) { later.Add(new KeyValuePair<float, Action>(Time.time + seconds, action)); }
