@@ -58,7 +58,7 @@ namespace UnityEngine
         /// <summary>Ends every object and clears the clock, for a fresh start.</summary>
         public static void Reset()
         {
-            foreach (GameObject go in objects.ToArray()) go.destroyed = true;
+            foreach (GameObject go in objects.ToArray()) { go.destroyed = true; foreach (Component c in go.components) c.destroyed = true; }
             objects.Clear(); behaviours.Clear(); pendingDestroy.Clear(); later.Clear(); pendingLoads.Clear(); pendingOps.Clear();
             activeScene = "";
             Time.Reset();
