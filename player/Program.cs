@@ -31,7 +31,7 @@ public static class Program
         { "MenuPanel.lockers", 4 }, { "MenuPanel.textButtons", 5 },
         { "SkillButtonsController.buttons", 5 }, { "SkillButtonsController.skills", 5 },
         { "GameController.skills", 5 }, { "DailyController.list", 20 }, { "CameraManager.frames", 2 },
-        { "LeagueListController.tournamentsList", 10 }, { "LeagueTitleController.numberI", 3 }, { "NitroDevidersSeter.gearDividers", 7 }, { "NitroDevidersSeter.gearNumbers", 8 },
+        { "FingerMover.targets", 14 }, { "LeagueListController.tournamentsList", 10 }, { "LeagueTitleController.numberI", 3 }, { "NitroDevidersSeter.gearDividers", 7 }, { "NitroDevidersSeter.gearNumbers", 8 },
         { "SpriteHolder.carIcons", 3 }, { "SpriteHolder.basicUpgradeIcons", 5 }, { "SpriteHolder.skillIcons", 5 },
         { "SpriteHolder.milestoneIcons", 5 }, { "SpriteHolder.ascendIcons", 24 }, { "SpriteHolder.cardBackground", 4 },
         { "SpriteHolder.cardProgressBar", 4 }, { "LocalizedLabel.localizationParams", 1 }, { "CarHolder.carModels", 3 }, { "GamePrefabHolder.trafficCars", 1 }, { "SpriteHolder.diamondPackIcons", 5 }, { "SpriteHolder.dailyIcons", 8 },
@@ -60,7 +60,7 @@ public static class Program
 
     // Scripts whose objects hold their parts on children of their own, not on the scene's shared
     // placeholders.
-    static readonly string[] OwnParts = { "PlayerCarController" };
+    static readonly string[] OwnParts = { "PlayerCarController", "TutorialGUIControllsr", "BasicTutorial", "UpgradeTutorial", "SkillTutorial", "CardTutorial", "AscendTutorial" };
 
     // Components that the scene's objects carry beside a script that looks them up.
     static readonly Dictionary<string, Type[]> Companions = new Dictionary<string, Type[]>
@@ -171,10 +171,10 @@ public static class Program
         return record;
     }
 
-    static int Main(string[] args)
+    public static int Main(string[] args)
     {
         float seconds = 30f;
-        bool online = true;
+        bool online = true, playTutorial = true;
         for (int i = 0; i < args.Length; i++)
         {
             switch (args[i])
@@ -182,9 +182,10 @@ public static class Program
                 case "--seconds": seconds = float.Parse(args[++i], System.Globalization.CultureInfo.InvariantCulture); break;
                 case "--data": Application.persistentDataPath = Path.GetFullPath(args[++i]); break;
                 case "--offline": online = false; break;
+                case "--no-taps": playTutorial = false; break;
                 case "--fresh": Directory.CreateDirectory(Application.persistentDataPath); File.Delete(Path.Combine(Application.persistentDataPath, "PlayerPrefs.json")); PlayerPrefs.DeleteAll(); break;
                 default:
-                    Console.WriteLine("usage: player [--seconds N] [--data DIR] [--fresh] [--offline]");
+                    Console.WriteLine("usage: player [--seconds N] [--data DIR] [--fresh] [--offline] [--no-taps]");
                     return 2;
             }
         }
@@ -195,12 +196,23 @@ public static class Program
         RegisterScenes();
         SceneManager.LoadScene("Loader");
         string shown = null;
+        float nextTap = 0f;
         for (float end = Time.time + seconds; Time.time < end;)
         {
             Host.Step();
             // Nothing is drawn: the loader's hint line is printed when it changes.
             LoaderManager loader = UnityEngine.Object.FindObjectOfType<LoaderManager>();
             if (loader != null && loader.infoText.text != shown) Console.WriteLine("[Screen] " + (shown = loader.infoText.text));
+            // Nobody taps here, so unless asked not to, the start taps the tutorial's popup when it
+            // waits for a tap, as a person would.
+            if (playTutorial && GameManager.initDone && Time.time >= nextTap)
+                foreach (TutorialClass tutorial in UnityEngine.Object.FindObjectsOfType<TutorialClass>())
+                    if (tutorial.infoPopup.activeSelf && TutorialController.currentTutorial != TutorialType.None)
+                    {
+                        Console.WriteLine("[Input] tap the " + TutorialController.currentTutorial + " tutorial at " + TutorialController.GetStep());
+                        tutorial.CloseInfoPopup();
+                        nextTap = Time.time + 1f;
+                    }
         }
         PlayerPrefs.Save();
         Console.WriteLine("[Host] ran " + Time.frameCount + " frames, " + Time.time.ToString("0.##") + " s of game time; saved data in " + Application.persistentDataPath);
