@@ -112,8 +112,7 @@ public class PlayerPrefsController : MonoBehaviour
     }
 
     /// <summary>
-    /// Produces JSON by hand. RemoveLast drops the trailing comma; with an empty dictionary it
-    /// would act on the '{' instead.
+    /// Produces JSON by hand. RemoveLast drops the trailing comma, so an empty dictionary gives {}.
     /// </summary>
     public static string GetIntDictionaryJson()
     {

@@ -13,8 +13,12 @@ public static class StringBuilderExtensions
         return sb.Append(value);
     }
 
+    // Drops the separator left after the last item, if there is one.
     public static void RemoveLast(this StringBuilder sb)
     {
-        sb.Length--;
+        if (sb.Length > 0 && sb[sb.Length - 1] == ',')
+        {
+            sb.Length--;
+        }
     }
 }

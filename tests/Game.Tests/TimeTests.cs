@@ -28,6 +28,7 @@ namespace Game.Tests
         public void StaticCoroutineAnchorRunsTheCallbackAfterItsCoroutineOnly()
         {
             float calledAt = -1f;
+            StaticCoroutineAnchor.instance = new GameObject("anchor").AddComponent<StaticCoroutineAnchor>();
             StaticCoroutineAnchor.StartCoroWithCallback(Wait(1f), () => calledAt = Time.time);
             Frames(10);
             Assert.Equal(-1f, calledAt);
