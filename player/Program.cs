@@ -210,7 +210,8 @@ public static class Program
                     if (tutorial.infoPopup.activeSelf && TutorialController.currentTutorial != TutorialType.None)
                     {
                         Console.WriteLine("[Input] tap the " + TutorialController.currentTutorial + " tutorial at " + TutorialController.GetStep());
-                        tutorial.CloseInfoPopup();
+                        try { tutorial.CloseInfoPopup(); }
+                        catch (Exception e) { Debug.LogException(e); }
                         nextTap = Time.time + 1f;
                     }
         }
