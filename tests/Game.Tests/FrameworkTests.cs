@@ -1,0 +1,338 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using MIVEFEN;
+using MIVEFEN.Ads;
+using MIVEFEN.Connectivity.Internal;
+using MIVEFEN.PlayFabPhotonPlugin;
+using TMPro;
+using UnityEngine;
+using UnityEngine.Audio;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class FrameworkTests : GameTest, IDisposable
+    {
+        public FrameworkTests()
+        {
+            Online(false);
+            PlayerPrefsController.Init();
+            TutorialController.currentTutorial = TutorialType.None;
+        }
+
+        // Unloads the scene, so its objects drop what they subscribed to.
+        void IDisposable.Dispose()
+        {
+            Online(false);
+            Host.RegisterScene("Empty", new Type[0]);
+            SceneManager.LoadScene("Empty");
+            Host.Step();
+            Dispose();
+        }
+
+        static void Online(bool on)
+        {
+            Application.internetReachability = on ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
+        }
+
+        // A scene of these roots as the start builds one; what they refer to is held still, and so is
+        // GameController (its Start is the game start).
+        static List<Component> Scene(string name, Action<List<Component>> setup, params Type[] roots)
+        {
+            List<Component> made = null;
+            Host.RegisterScene(name, roots, c =>
+            {
+                made = c;
+                foreach (Component x in c)
+                    if (x is Behaviour b && (!roots.Contains(x.GetType()) || x is GameController)) b.enabled = false;
+                setup?.Invoke(c);
+            });
+            SceneManager.LoadScene(name);
+            Host.Step();
+            return made;
+        }
+
+        static T Get<T>(List<Component> scene) { return scene.OfType<T>().First(); }
+
+        static void Fresh(Type type, string field = "instance")
+        {
+            type.GetField(field, BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public).SetValue(null, null);
+        }
+
+        static void FreshAds()
+        {
+            Fresh(typeof(AdManagerBase<AdManager>));
+            Fresh(typeof(AdManagerBase<AdManager>), "RewardedVideoClosedEvent");
+        }
+
+        static void LoadSkills()
+        {
+            SkillsManager.UpgradeAction = () => { };
+            SkillsManager.Init();
+        }
+
+        [Fact]
+        public void LoaderStartsAdsSignInLoginHintAndLoadsTrack()
+        {
+            Online(true);
+            PlayFab.PlayFabServer.Reset();
+            PlayFab.PlayFabServer.KeepSessionTickets();
+            FreshAds();
+            string oldId = PlayFabAuthentication.PlayFabId;
+            PlayerPrefsController.SetInt("MaxRace", 9);
+            PlayerDataController.LoadAscendsCount();
+            // The loader as the start builds it; the track it loads is left empty (its start is job 2).
+            Program.RegisterScenes();
+            Host.RegisterScene("Track_1_A", new Type[0]);
+            SceneManager.LoadScene("Loader");
+            Frames(1);
+            var loader = UnityEngine.Object.FindObjectOfType<LoaderManager>();
+            Assert.True(AdManager.Instance.IsRewardedVideoCached());
+            Assert.Equal(LocalizationManager.GetText("loader_var1_1"), loader.infoText.text);
+            Assert.Equal(0, PlayerPrefsController.GetInt("MaxRace", 0));
+            Assert.Equal(0f, loader.loadingBar.localScale.x);
+            Frames(1);
+            Assert.Equal("Track_1_A", SceneManager.GetActiveScene().name);
+            Assert.True(loader == null);
+            Frames(5);
+            Assert.True(PlayFabAuthentication.LoggedIn);
+            Assert.NotEqual(oldId, PlayFabAuthentication.PlayFabId);
+        }
+
+        [Fact]
+        public void ContentFailsEachTableOfflineThenMenuSkipsToTrack()
+        {
+            new GameObject("Connectivity").AddComponent<ConnectivityManager>();
+            PlayfabManager.Instance.atributes.UpdateTSV_ByPlayfab = true;
+            var loader = new GameObject("Loader").AddComponent<LoaderManager>();
+            loader.enabled = false;
+            loader.debug = new GameObject("debug").AddComponent<Text>();
+            loader.menuButton = new GameObject("menu");
+            loader.menuButton.SetActive(false);
+            loader.Content();
+            Frames(1);
+            Assert.False(loader.menuButton.activeSelf);
+            Frames(60);
+            var tables = Directory.GetFiles(Application.dataPath + "/Resources/TSV", "*.tsv").Select(f => "OnFailure " + Path.GetFileNameWithoutExtension(f));
+            Assert.Equal(tables.OrderBy(t => t), loader.debug.text.Split('\n', StringSplitOptions.RemoveEmptyEntries).OrderBy(t => t));
+            Assert.True(loader.menuButton.activeSelf);
+            Host.RegisterScene("Track_1_A", new Type[0]);
+            loader.SkipLoad();
+            Frames(1);
+            Assert.Equal("Track_1_A", SceneManager.GetActiveScene().name);
+        }
+
+        [Fact]
+        public void WatchedVideoPaysRewardAndEveryFifthABlueprint()
+        {
+            FreshAds();
+            Scene("Track", c => Get<SpriteHolder>(c).carIcons = new Sprite[3], typeof(GUIController), typeof(SpriteHolder));
+            CarManager.Instance.Init();
+            CarBlueprintsController.Instance.Load();
+            PlayerPrefsController.SetInt("RewardedAdCount", 3);
+            AdManager.Instance.Init();
+            AdRewardController.Instance.currentReward = new RewardData { type = RewardType.Hard, amount = 2 };
+            BigNumber premium = PlayerAmountController.Instance.PremiumAmount;
+            Func<int> blueprints = () => CarManager.Instance.GetBlueprints(2) + CarManager.Instance.GetBlueprints(3);
+            AdManager.Instance.TryShowRewardedVideo();
+            Frames(1);
+            Assert.Equal(4, AdManager.VideoAds);
+            Assert.Equal(0, blueprints());
+            AdManager.Instance.TryShowRewardedVideo();
+            Frames(1);
+            Assert.Equal(0, PlayerPrefsController.GetInt("RewardedAdCount", -1));
+            Assert.Equal(1, blueprints());
+            Assert.Equal(premium + 4, PlayerAmountController.Instance.PremiumAmount);
+        }
+
+        [Fact]
+        public void TrophyComesAfterItsPeriodAndPaysOnceViaAdPopup()
+        {
+            Online(true);
+            FreshAds();
+            AdManager.Instance.Init();
+            Fresh(typeof(AdRewardContainer));
+            AdRewardContainer.Instance.Load();
+            PlayerPrefsController.SetInt("Session", 1);
+            AdRewardController.Instance.Init();
+            PlayerPrefsController.SetBool("CardTutorialFinish", true);
+            TrophyController.Instance.Load();
+            Trophy trophy = Get<Trophy>(Scene("Track", c =>
+            {
+                Get<Trophy>(c).avatar = new GameObject("avatar").transform;
+                Get<Trophy>(c).avatar.gameObject.SetActive(false);
+                Get<GUIController>(c).adPopup.gameObject.SetActive(false);
+            }, typeof(ConnectivityManager), typeof(Trophy), typeof(CarSpawner), typeof(TrackController), typeof(GUIController), typeof(SpriteHolder), typeof(GameController)));
+            Frames(1450);
+            Assert.False(trophy.avatar.gameObject.activeSelf);
+            Frames(1550);
+            Assert.True(trophy.avatar.gameObject.activeSelf);
+            int count = PlayerDataController.TrophyCount;
+            trophy.Hide();
+            trophy.Hide();
+            Assert.False(trophy.avatar.gameObject.activeSelf);
+            Assert.Equal(count + 1, PlayerDataController.TrophyCount);
+            Assert.True(GUIController.instance.adPopup.gameObject.activeSelf);
+            Assert.Equal(RewardType.Hard, AdRewardController.Instance.currentReward.type);
+        }
+
+        [Fact]
+        public void OptionsSetVolumesAndTurnNotificationsOff()
+        {
+            var mixer = new AudioMixer();
+            AudioController.Instance.Init(mixer);
+            var pane = Get<OptionsPane>(Scene("Options", c => Get<OptionsPane>(c).sound = new GameObject("sound").AddComponent<Slider>(), typeof(OptionsPane)));
+            pane.sound.value = 0.25f;
+            pane.SetSoundVolume();
+            pane.music.value = 0f;
+            pane.SetMusicVolume();
+            Assert.Equal(-40f, mixer.values["SoundVolume"], 3);
+            Assert.Equal(-80f, mixer.values["MusicVolume"], 3);
+            Assert.Equal(0.25f, PlayerPrefsController.GetFloat("SoundVolume", 1f));
+            NotificationManager.Instance.CreateNotification(DateTime.Now, "", "first");
+            pane.ChangeNotificationStatus();
+            Assert.False(PlayerDataController.IsNotificationsOn());
+            Assert.Equal("Turn on", pane.notificationButtonText.text);
+            NotificationManager.Instance.CreateNotification(DateTime.Now, "", "second");
+            var log = new StringWriter();
+            var output = Console.Out;
+            Console.SetOut(log);
+            NotificationManager.Instance.SetNotifications();
+            Console.SetOut(output);
+            Assert.DoesNotContain("first", log.ToString());
+            Assert.Contains("second", log.ToString());
+        }
+
+        [Fact]
+        public void RaterShowsFromItsSessionAfterWinsUntilRated()
+        {
+            Scene("Track", c => Get<GUIController>(c).rater.gameObject.SetActive(false), typeof(GUIController), typeof(GameController));
+            RaterWindow rater = GUIController.instance.rater;
+            StandardRater rules = StandardRater.Instance;
+            Func<int, bool> shown = wins =>
+            {
+                rules.winStages = wins;
+                rules.Show("show_apprater_1");
+                return rater.gameObject.activeSelf;
+            };
+            AdRewardController.Instance.Init();
+            rules.Init();
+            Assert.False(shown(10));
+            AdRewardController.Instance.SaveSessionNumber();
+            Assert.False(shown(9));
+            Assert.True(shown(10));
+            Assert.Equal(1, PlayerPrefsController.GetInt("ShowRaterCount", 0));
+            rater.RateOption(2);
+            Assert.False(shown(10));
+        }
+
+        [Fact]
+        public void NetworkChangesAreReportedAndOfflineLoginShowsNoInternetPopup()
+        {
+            Online(true);
+            Fresh(typeof(ConnectivityBase), "onNetworkStateChangeEvent");
+            var changes = new List<bool>();
+            ConnectivityBase.onNetworkStateChangeEvent += changes.Add;
+            var scene = Scene("Track", c => Get<GUIController>(c).noInternetPopup.gameObject.SetActive(false),
+                typeof(ConnectivityManager), typeof(GUIController), typeof(GameController), typeof(OptionsPane));
+            Online(false);
+            Frames(60);
+            Get<OptionsPane>(scene).LoginToGoogle();
+            NoInternetPopup popup = GUIController.instance.noInternetPopup;
+            Assert.True(popup.gameObject.activeSelf);
+            Assert.True(GameController.Instance.canvasCamera.enabled);
+            popup.Close();
+            Assert.False(popup.gameObject.activeSelf);
+            Assert.False(GameController.Instance.canvasCamera.enabled);
+            Online(true);
+            Frames(60);
+            Assert.Equal(new[] { false, true }, changes);
+        }
+
+        [Fact]
+        public void StatisticsShowLeagueTournamentRaceAndTickingPlayTime()
+        {
+            StartParametersManager.Init();
+            BasicUpgradeParametersManager.Init();
+            BasicUpgradeSkillsManager.Init();
+            AscendManager.Init();
+            CardManager.Instance.Init();
+            LoadSkills();
+            PlayerDataController.MaxRace = 57;
+            PlayerDataController.MaxTournament = 1;
+            PlayerPrefsController.SetString("StartDate", DateTime.Now.AddDays(-1).AddHours(-2).AddMinutes(-3).ToString());
+            var pane = Get<StatisticsPane>(Scene("Track", c =>
+            {
+                var p = Get<StatisticsPane>(c);
+                p.tournamentText = new GameObject("tournament").AddComponent<Text>();
+                p.raceText = new GameObject("race").AddComponent<Text>();
+                p.playTimeText = new GameObject("time").AddComponent<Text>();
+            }, typeof(GUIController), typeof(StatisticsPane)));
+            pane.Show();
+            Assert.Equal("Silver league", pane.GPName.text);
+            Assert.Equal("2", pane.tournamentText.text);
+            Assert.Equal("3", pane.raceText.text);
+            Assert.StartsWith("01:02:03:", pane.playTimeText.text);
+            pane.playTimeText.text = "";
+            Frames(51);
+            Assert.StartsWith("01:02:03:", pane.playTimeText.text);
+        }
+
+        [Fact]
+        public void LabelsTakeLanguageFontAndTextAndTextManagerIcons()
+        {
+            var scene = Scene("Labels", c => Get<TextManager>(c).text = new GameObject("tmp").AddComponent<TextMeshPro>(), typeof(LocalizedLabel), typeof(TextManager));
+            var label = Get<LocalizedLabel>(scene);
+            label.localizationParams = new[] { "Bob" };
+            label.Refresh("tutorial_part1_3");
+            Assert.Equal("Race as Bob?", label.text);
+            Assert.Same(LocalizationManager.CurrentFont, Get<Text>(scene).font);
+            var manager = Get<TextManager>(scene);
+            manager.SetText("{0} 250", IconIndex.Premium, -5);
+            Assert.Equal("<size=-5><sprite=2></size> 250", manager.text.text);
+        }
+
+        [Fact]
+        public void BlendCutsCameraFrameAndLightAndCameraZoomsOnTap()
+        {
+            CarManager.Instance.Init();
+            LoadSkills();
+            var scene = Scene("Track", c =>
+            {
+                var camera = Get<CameraManager>(c);
+                camera.frames = new[] { new Frame { name = "back", fov = 60f, distance = new Vector3(0f, 2f, -6f) }, new Frame { name = "front", fov = 40f, distance = new Vector3(0f, 2f, 6f) } };
+                camera.zoffsetFacetor = 1f;
+                camera.zoffsetMax = 2f;
+                camera.timeAfterTap = 1f;
+                camera.maxFOV = 80f;
+                camera.zoffsetCurve.keys = new[] { new Keyframe(0f, 1f) };
+                camera.fovCurve.keys = new[] { new Keyframe(0f, 0f, 1f, 1f), new Keyframe(1f, 1f, 1f, 1f) };
+                var light = Get<LightController>(c);
+                light.sun = new GameObject("sun").transform;
+                light.rotationsBack = new List<Vector3> { new Vector3(30f, 0f, 0f) };
+                light.rotationsFront = new List<Vector3> { new Vector3(30f, 180f, 0f) };
+            }, typeof(TimeSmoother), typeof(CameraManager), typeof(CameraPositionController), typeof(BlendController), typeof(LightController));
+            var blend = Get<BlendController>(scene);
+            CameraManager cam = Get<CameraManager>(scene);
+            CameraPositionController follow = cam.positionController;
+            Func<float> distance = () => follow.targetCamera.transform.position.z - follow.target.position.z;
+            blend.ChangeCameraFrame("front");
+            Frames(60);
+            Assert.False(blend.blend.gameObject.activeSelf);
+            Assert.Equal(1, cam.GetActiveFrame());
+            Assert.Equal(180f, blend.lightController.sun.localEulerAngles.y, 2);
+            Assert.Equal(6f, distance(), 2);
+            cam.AddTapOffset();
+            Frames(2);
+            Assert.InRange(distance(), 5f, 5.1f);
+            Assert.InRange(follow.targetCamera.fieldOfView, 55f, 60f);
+            Frames(100);
+            Assert.Equal(6f, distance(), 2);
+        }
+    }
+}
