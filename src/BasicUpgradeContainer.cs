@@ -1,51 +1,25 @@
 using System.Collections.Generic;
-using UnityEngine;
 
 // Loads the basic upgrade asset. Its list is indexed by BasicUpgradeType.
-public class BasicUpgradeContainer : BaseSOContainer
+public class BasicUpgradeContainer : SOContainer<BasicUpgradeContainer, BasicUpgradeDataSO>
 {
-    private static BasicUpgradeContainer instance;
-
-    public static BasicUpgradeContainer Instance
-    {
-        get
-        {
-            if (instance == null)
-            {
-                instance = new BasicUpgradeContainer();
-            }
-            return instance;
-        }
-    }
-
-    private BasicUpgradeDataSO upgradesData;
-
     public BasicUpgradeContainer()
     {
-        contentName = "basic_upgrades";
-    }
-
-    public override void Load()
-    {
-        if (upgradesData == null)
-        {
-            upgradesData = Resources.Load<BasicUpgradeDataSO>("ScriptableObjects/BasicUpgradeDataSO");
-        }
-        init = true;
+        contentName = "BasicUpgradeDataSO";
     }
 
     public List<BasicUpgradeData> GetUpgradesData()
     {
-        return upgradesData.basicUpgrades;
+        return data.basicUpgrades;
     }
 
     public BigNumber GetGearScore(BasicUpgradeType type, int level)
     {
-        return upgradesData.basicUpgrades[(int)type].GetGearScore(level);
+        return data.basicUpgrades[(int)type].GetGearScore(level);
     }
 
     public BigNumber GetTotalCost(BasicUpgradeType type, int level)
     {
-        return upgradesData.basicUpgrades[(int)type].GetTotalCost(level);
+        return data.basicUpgrades[(int)type].GetTotalCost(level);
     }
 }

@@ -1,40 +1,18 @@
-using UnityEngine;
-
 // One boss car per stage (0-based); the list repeats past its end.
-public class BossCarContainer : BaseSOContainer
+public class BossCarContainer : SOContainer<BossCarContainer, BossCarsSO>
 {
-    private static BossCarContainer instance;
-
     public static BossCarContainer GetInstance
     {
-        get
-        {
-            if (instance == null)
-            {
-                instance = new BossCarContainer();
-            }
-            return instance;
-        }
+        get { return Instance; }
     }
-
-    private BossCarsSO bossesData;
 
     public BossCarContainer()
     {
-        contentName = "boss_cars";
-    }
-
-    public override void Load()
-    {
-        if (bossesData == null)
-        {
-            bossesData = Resources.Load<BossCarsSO>("ScriptableObjects/BossCarsSO");
-        }
-        init = true;
+        contentName = "BossCarsSO";
     }
 
     public BossCarData GetBoss(int stage)
     {
-        return bossesData.bosses[stage % bossesData.bosses.Count];
+        return data.bosses[stage % data.bosses.Count];
     }
 }

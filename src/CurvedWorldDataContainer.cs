@@ -1,36 +1,11 @@
 using UnityEngine;
 
 // Random road bends for the Curved World track.
-public class CurvedWorldDataContainer : BaseSOContainer
+public class CurvedWorldDataContainer : SOContainer<CurvedWorldDataContainer, CurvedWorldSO>
 {
-    private static CurvedWorldDataContainer instance;
-
-    public static CurvedWorldDataContainer Instance
-    {
-        get
-        {
-            if (instance == null)
-            {
-                instance = new CurvedWorldDataContainer();
-            }
-            return instance;
-        }
-    }
-
-    private CurvedWorldSO data;
-
     public CurvedWorldDataContainer()
     {
-        contentName = "curved_world";
-    }
-
-    public override void Load()
-    {
-        if (data == null)
-        {
-            data = Resources.Load<CurvedWorldSO>("ScriptableObjects/CurvedWorldSO");
-        }
-        init = true;
+        contentName = "CurvedWorldSO";
     }
 
     public float InitialTimeRand()

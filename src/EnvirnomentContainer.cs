@@ -1,34 +1,7 @@
-using UnityEngine;
-
-public class EnvirnomentContainer : BaseSOContainer
+public class EnvirnomentContainer : SOContainer<EnvirnomentContainer, EnvirnomentSO>
 {
-    private static EnvirnomentContainer instance;
-
-    public static EnvirnomentContainer Instance
-    {
-        get
-        {
-            if (instance == null)
-            {
-                instance = new EnvirnomentContainer();
-            }
-            return instance;
-        }
-    }
-
-    private EnvirnomentSO data;
-
     public EnvirnomentContainer()
     {
-        contentName = "envirnoment";
-    }
-
-    public override void Load()
-    {
-        if (data == null)
-        {
-            data = Resources.Load<EnvirnomentSO>("ScriptableObjects/EnvirnomentSO");
-        }
-        init = true;
+        contentName = "EnvirnomentSO";
     }
 }

@@ -1,44 +1,17 @@
-using UnityEngine;
-
-public class GarageLevelsContainer : BaseSOContainer
+public class GarageLevelsContainer : SOContainer<GarageLevelsContainer, GarageLevelsSO>
 {
-    private static GarageLevelsContainer instance;
-
-    public static GarageLevelsContainer Instance
-    {
-        get
-        {
-            if (instance == null)
-            {
-                instance = new GarageLevelsContainer();
-            }
-            return instance;
-        }
-    }
-
-    private GarageLevelsSO levelsData;
-
     public GarageLevelsContainer()
     {
-        contentName = "garage_levels";
-    }
-
-    public override void Load()
-    {
-        if (levelsData == null)
-        {
-            levelsData = Resources.Load<GarageLevelsSO>("ScriptableObjects/GarageLevelsSO");
-        }
-        init = true;
+        contentName = "GarageLevelsSO";
     }
 
     public int GetMaxLevel()
     {
-        return levelsData.requiredBlueprints.Count;
+        return data.requiredBlueprints.Count;
     }
 
     public int GetRequiredBlueprints(int level)
     {
-        return levelsData.requiredBlueprints[level];
+        return data.requiredBlueprints[level];
     }
 }
