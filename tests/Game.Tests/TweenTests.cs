@@ -20,5 +20,19 @@ namespace Game.Tests
             Assert.InRange(rect.anchoredPosition.y, 17f, 20f);
             Assert.Equal(10f, rect.anchoredPosition.x);
         }
+
+        [Fact]
+        public void TutorialFingerSlidesToItsTargetAndStaysThere()
+        {
+            var finger = new GameObject("finger").AddComponent<FingerMover>();
+            finger.rectTransform = finger.GetComponent<RectTransform>();
+            finger.target = new GameObject("target").GetComponent<RectTransform>();
+            finger.targets = new RectTransform[13];
+            finger.setTarget(new Vector2(200f, -80f));
+            Frames(10);
+            Assert.InRange(finger.rectTransform.anchoredPosition.x, 1f, 199f);
+            Frames(30);
+            Assert.Equal(new Vector2(200f, -80f), finger.rectTransform.anchoredPosition);
+        }
     }
 }
