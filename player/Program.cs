@@ -194,6 +194,9 @@ public static class Program
         Application.internetReachability = online ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
         PlayFab.PlayFabServer.KeepSessionTickets();
         RegisterScenes();
+        // A device takes a while to load the track in the background; the loader shows its hints
+        // meanwhile.
+        Host.AsyncLoadSeconds = 7f;
         SceneManager.LoadScene("Loader");
         string shown = null;
         float nextTap = 0f;

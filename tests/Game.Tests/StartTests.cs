@@ -7,9 +7,15 @@ namespace Game.Tests
     public class StartTests : GameTest
     {
         [Fact]
-        public void TheStartLogsInLoadsTheTrackAndTheRaceBeatsOpponents()
+        public void TheStartInitsAdsShowsHintsLogsInLoadsTheTrackAndTheRaceBeatsOpponents()
         {
-            Assert.Equal(0, Program.Main(new[] { "--seconds", "40", "--data", Application.persistentDataPath, "--fresh" }));
+            var log = new System.IO.StringWriter();
+            System.IO.TextWriter console = System.Console.Out;
+            System.Console.SetOut(log);
+            try { Assert.Equal(0, Program.Main(new[] { "--seconds", "40", "--data", Application.persistentDataPath, "--fresh" })); }
+            finally { System.Console.SetOut(console); }
+            Assert.Contains("AdNetwork: initialised", log.ToString());
+            Assert.Contains("[Screen] " + LocalizationManager.GetText("loader_var1_2"), log.ToString());
             Assert.Equal("Track_1_A", SceneManager.GetActiveScene().name);
             Assert.True(GameManager.initDone);
             Assert.True(MIVEFEN.PlayFabPhotonPlugin.PlayFabAuthentication.LoggedIn);

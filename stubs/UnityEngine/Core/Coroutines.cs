@@ -51,6 +51,7 @@ namespace UnityEngine
         public float progress { get; internal set; }
         public bool allowSceneActivation { get; set; } = true;
         public int priority { get; set; }
+        internal float readyAt;
         public event Action<AsyncOperation> completed;
         internal void Complete() { progress = 1f; isDone = true; completed?.Invoke(this); }
     }

@@ -27,6 +27,9 @@ namespace UnityEngine
         /// <summary>Game seconds per frame.</summary>
         public static float FrameStep = 0.02f;
 
+        /// <summary>Game seconds a background scene load takes (0: it ends on the next frame).</summary>
+        public static float AsyncLoadSeconds;
+
         static readonly List<GameObject> objects = new List<GameObject>();
         static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         static readonly List<Object> pendingDestroy = new List<Object>();
@@ -71,6 +74,7 @@ namespace UnityEngine
             foreach (GameObject go in objects.ToArray()) { go.destroyed = true; foreach (Component c in go.components) c.destroyed = true; }
             objects.Clear(); behaviours.Clear(); pendingDestroy.Clear(); later.Clear(); pendingLoads.Clear(); pendingOps.Clear();
             activeScene = "";
+            AsyncLoadSeconds = 0f;
             Time.Reset();
             PlayerPrefs.Reload();
         }
@@ -259,7 +263,7 @@ namespace UnityEngine
             c.destroyed = true;
         }
 
-        internal static AsyncOperation QueueLoad(string name, LoadSceneMode mode)
+        internal static AsyncOperation QueueLoad(string name, LoadSceneMode mode, bool background = false)
         {
             if (!scenes.ContainsKey(name))
             {
@@ -267,7 +271,7 @@ namespace UnityEngine
                 return null;
             }
             pendingLoads.Add(new KeyValuePair<string, LoadSceneMode>(name, mode));
-            var op = new AsyncOperation();
+            var op = new AsyncOperation { readyAt = background ? Time.time + AsyncLoadSeconds : 0f };
             pendingOps.Add(op);
             return op;
         }
@@ -278,6 +282,7 @@ namespace UnityEngine
             {
                 KeyValuePair<string, LoadSceneMode> load = pendingLoads[0];
                 AsyncOperation op = pendingOps[0];
+                if (Time.time < op.readyAt) { op.progress = 0.9f * (1f - (op.readyAt - Time.time) / AsyncLoadSeconds); return; }
                 if (!op.allowSceneActivation) { op.progress = 0.9f; return; }
                 pendingLoads.RemoveAt(0); pendingOps.RemoveAt(0);
                 BuildScene(load.Key, load.Value);
@@ -371,6 +376,6 @@ namespace UnityEngine.SceneManagement
         public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
         public static void LoadScene(string sceneName, LoadSceneMode mode) { Host.QueueLoad(sceneName, mode); }
         public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
-        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) { return Host.QueueLoad(sceneName, mode); }
+        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) { return Host.QueueLoad(sceneName, mode, true); }
     }
 }
