@@ -145,7 +145,7 @@ public class
 					CardManager.Instance.AddRareCard((BasicUpgradeType)UnityEngine.Random.Range(0, Enum.GetNames(typeof(BasicUpgradeType)).Length));
 					break;
 				case 2:
-					CardManager.Instance.AddEpicCard((AscendType)UnityEngine.Random.Range(0, Enum.GetNames(typeof(AscendType)).Length));
+					CardManager.Instance.AddEpicCard((AscendType)UnityEngine.Random.Range(1, Enum.GetNames(typeof(AscendType)).Length + 1));
 					break;
 				case 3:
 					CardManager.Instance.AddLegendaryCard((SkillID)UnityEngine.Random.Range(0, Enum.GetNames(typeof(SkillID)).Length));

@@ -468,6 +468,14 @@ public class PlayfabManager : MonoBehaviour
 			PlayerPrefsManager.Init(PlayerPrefsInitSuccess, PlayerPrefsInitDifferentDevices, PlayerPrefsInitFail);
 		}
 	}
+	void GetCloudScriptVersions()
+	{
+		PlayFabAuthentication.GetCloudScriptVersions(GetCloudScriptVersionsSuccess, GetCloudScriptVersionsFail);
+	}
+	void InitPlayerPrefs()
+	{
+		PlayerPrefsManager.Init(PlayerPrefsInitSuccess, PlayerPrefsInitDifferentDevices, PlayerPrefsInitFail);
+	}
 	void GetTimeSuccess(DateTime dateTime)
 	{
 		Log("GetTimeSuccess");
