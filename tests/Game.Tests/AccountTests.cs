@@ -180,6 +180,8 @@ namespace Game.Tests
         {
             LoggedIn();
             GUIController gui = Gui();
+            // A fetch left in flight by an earlier test would make Init ignore this one.
+            typeof(TournamentManager).GetField("initializing", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
             TournamentManager.Init();
             Frames(5);
             Assert.False(gui.tournamentButton.activeSelf);
