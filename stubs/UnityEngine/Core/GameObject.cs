@@ -37,7 +37,6 @@ namespace UnityEngine
         {
             get { return !destroyed && activeSelfValue && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
         }
-        public bool isStatic { get; set; }
 
         public void SetActive(bool value)
         {
@@ -74,13 +73,6 @@ namespace UnityEngine
             foreach (Component c in components) if (type.IsInstanceOfType(c)) return c;
             return null;
         }
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in components) if (c.GetType().Name == type) return c;
-            return null;
-        }
-        public T[] GetComponents<T>() { return Collect<T>(false, true, false).ToArray(); }
-        public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(Collect<T>(false, true, false)); }
         public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
         public T GetComponentInChildren<T>(bool includeInactive)
         {
@@ -120,27 +112,5 @@ namespace UnityEngine
         }
 
         public bool CompareTag(string tag) { return this.tag == tag; }
-        public void SendMessage(string methodName) { SendMessage(methodName, null); }
-        public void SendMessage(string methodName, object value)
-        {
-            foreach (Component c in components.ToArray())
-                if (c is MonoBehaviour mb) Host.Call(mb, methodName, value);
-        }
-
-        public static GameObject Find(string name)
-        {
-            foreach (Object o in Host.FindAll(typeof(GameObject))) if (o.name == name) return (GameObject)o;
-            return null;
-        }
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            foreach (Object o in Host.FindAll(typeof(GameObject))) if (((GameObject)o).tag == tag) return (GameObject)o;
-            return null;
-        }
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            return Host.FindAll(typeof(GameObject)).FindAll(o => ((GameObject)o).tag == tag).ConvertAll(o => (GameObject)o).ToArray();
-        }
     }
 }

@@ -13,9 +13,8 @@ namespace UnityEngine
         public sealed class Invocation
         {
             internal readonly string method;
-            internal float at;
-            internal readonly float repeat;
-            internal Invocation(string method, float at, float repeat) { this.method = method; this.at = at; this.repeat = repeat; }
+            internal readonly float at;
+            internal Invocation(string method, float at) { this.method = method; this.at = at; }
         }
 
         sealed class SceneDefinition
@@ -119,7 +118,7 @@ namespace UnityEngine
             foreach (Invocation i in mb.invokes.ToArray())
             {
                 if (i.at > Time.time) continue;
-                if (i.repeat >= 0f) i.at += Math.Max(i.repeat, FrameStep); else mb.invokes.Remove(i);
+                mb.invokes.Remove(i);
                 Call(mb, i.method, null);
             }
         }
@@ -329,10 +328,9 @@ namespace UnityEngine
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
-        public static float unscaledTime { get; private set; }
+        static float unscaledTime;
         public static float smoothDeltaTime { get { return deltaTime; } }
         public static float realtimeSinceStartup { get { return unscaledTime; } }
-        public static float timeSinceLevelLoad { get { return time; } }
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; private set; }
@@ -364,8 +362,6 @@ namespace UnityEngine.SceneManagement
     {
         public string name { get; }
         internal Scene(string name) { this.name = name; }
-        public bool IsValid() { return name != null; }
-        public bool isLoaded { get { return name != null; } }
     }
 
     public static class SceneManager

@@ -15,8 +15,6 @@ namespace UnityEngine
         string objectName;
 
         public virtual string name { get { return objectName ?? GetType().Name; } set { objectName = value; } }
-        public HideFlags hideFlags { get; set; }
-        public int GetInstanceID() { return id; }
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
         static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
@@ -97,8 +95,6 @@ namespace UnityEngine
         }
     }
 
-    public enum HideFlags { None = 0, HideInHierarchy = 1, DontSave = 52, HideAndDontSave = 61 }
-
     [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
     public abstract class PropertyAttribute : Attribute { }
@@ -106,11 +102,8 @@ namespace UnityEngine
     public class TooltipAttribute : PropertyAttribute { public TooltipAttribute(string tooltip) { } }
     public class SpaceAttribute : PropertyAttribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
     public class RangeAttribute : PropertyAttribute { public RangeAttribute(float min, float max) { } }
-    public class TextAreaAttribute : PropertyAttribute { }
-    public class MultilineAttribute : PropertyAttribute { }
     public class CreateAssetMenuAttribute : Attribute { public string fileName { get; set; } public string menuName { get; set; } public int order { get; set; } }
     public class ExecuteInEditMode : Attribute { }
-    public class DisallowMultipleComponent : Attribute { }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public class RequireComponent : Attribute
     {

@@ -166,27 +166,6 @@ namespace UnityEngine
             if (node.GetValueKind() == System.Text.Json.JsonValueKind.String) return double.Parse(node.GetValue<string>(), CultureInfo.InvariantCulture);
             return node.GetValue<double>();
         }
-
-        internal static JsonNode ToJson(object v)
-        {
-            switch (v)
-            {
-                case null: return null;
-                case string s: return JsonValue.Create(s);
-                case bool b: return JsonValue.Create(b);
-                case Enum e: return JsonValue.Create(Convert.ToInt64(e));
-                case Object _: return null;
-                case IList list:
-                    var arr = new JsonArray();
-                    foreach (object item in list) arr.Add(ToJson(item));
-                    return arr;
-            }
-            if (v.GetType().IsPrimitive || v is decimal) return JsonValue.Create(Convert.ToDouble(v, CultureInfo.InvariantCulture));
-            (v as ISerializationCallbackReceiver)?.OnBeforeSerialize();
-            var obj = new JsonObject();
-            foreach (FieldInfo f in Fields(v.GetType())) obj[f.Name] = ToJson(f.GetValue(v));
-            return obj;
-        }
     }
 
     public static class JsonUtility
@@ -195,15 +174,6 @@ namespace UnityEngine
         public static object FromJson(string json, Type type)
         {
             return Serialization.FromJson(JsonNode.Parse(json), type, null);
-        }
-        public static void FromJsonOverwrite(string json, object objectToOverwrite)
-        {
-            Serialization.Fill((JsonObject)JsonNode.Parse(json), objectToOverwrite.GetType(), objectToOverwrite);
-        }
-        public static string ToJson(object obj) { return ToJson(obj, false); }
-        public static string ToJson(object obj, bool prettyPrint)
-        {
-            return Serialization.ToJson(obj).ToJsonString(new System.Text.Json.JsonSerializerOptions { WriteIndented = prettyPrint });
         }
     }
 }

@@ -11,8 +11,7 @@ using System.Text.Json;
 namespace UnityEngine
 {
     public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
-    public enum SystemLanguage { English = 10, Unknown = 43 }
+    public enum SystemLanguage { English = 10 }
 
     public static class Application
     {
@@ -23,42 +22,16 @@ namespace UnityEngine
             get { return persistent ?? Path.Combine(dataPath, "PersistentData"); }
             set { persistent = value; PlayerPrefs.Reload(); }
         }
-        public static string streamingAssetsPath { get { return Path.Combine(dataPath, "StreamingAssets"); } }
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.NotReachable;
-        public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
         public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
-        public static bool isEditor { get { return false; } }
-        public static bool isPlaying { get { return true; } }
-        public static bool isMobilePlatform { get { return false; } }
-        public static string version { get { return "1.0"; } }
-        public static string identifier { get { return "game"; } }
-        public static string productName { get { return "Game"; } }
-        public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
         public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
-        public static void Quit() { PlayerPrefs.Save(); Debug.Log("Application.Quit"); }
     }
 
     public static class Debug
     {
-        public static bool isDebugBuild { get { return true; } }
         public static void Log(object message) { Console.WriteLine(message); }
-        public static void Log(object message, Object context) { Log(message); }
-        public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
-        public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
-        public static void LogWarning(object message, Object context) { LogWarning(message); }
-        public static void LogWarningFormat(string format, params object[] args) { LogWarning(string.Format(format, args)); }
         public static void LogError(object message) { Console.WriteLine("Error: " + message); }
-        public static void LogError(object message, Object context) { LogError(message); }
-        public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
         public static void LogException(Exception exception) { Console.WriteLine("Exception: " + exception); }
-        public static void LogException(Exception exception, Object context) { LogException(exception); }
-        public static void Assert(bool condition) { if (!condition) LogError("Assertion failed"); }
-        public static void Assert(bool condition, object message) { if (!condition) LogError("Assertion failed: " + message); }
-        public static void DrawLine(Vector3 start, Vector3 end) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
     }
 
     public static class PlayerPrefs
@@ -87,17 +60,11 @@ namespace UnityEngine
 
         static void Set(string key, object value) { Values[key] = JsonSerializer.SerializeToElement(value); dirty = true; }
         public static void SetInt(string key, int value) { Set(key, value); }
-        public static void SetFloat(string key, float value) { Set(key, value); }
         public static void SetString(string key, string value) { Set(key, value); }
         public static int GetInt(string key) { return GetInt(key, 0); }
         public static int GetInt(string key, int defaultValue)
         {
             return Values.TryGetValue(key, out JsonElement e) && e.ValueKind == JsonValueKind.Number && e.TryGetInt32(out int v) ? v : defaultValue;
-        }
-        public static float GetFloat(string key) { return GetFloat(key, 0f); }
-        public static float GetFloat(string key, float defaultValue)
-        {
-            return Values.TryGetValue(key, out JsonElement e) && e.ValueKind == JsonValueKind.Number ? e.GetSingle() : defaultValue;
         }
         public static string GetString(string key) { return GetString(key, ""); }
         public static string GetString(string key, string defaultValue)
@@ -118,8 +85,7 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         readonly byte[] data;
-        public TextAsset() : this("") { }
-        public TextAsset(string text) { data = Encoding.UTF8.GetBytes(text); }
+        public TextAsset() : this(new byte[0]) { }
         internal TextAsset(byte[] data) { this.data = data; }
         public string text { get { return Encoding.UTF8.GetString(data); } }
         public byte[] bytes { get { return data; } }
@@ -132,7 +98,7 @@ namespace UnityEngine
         internal static ScriptableObject Create(Type type, string json)
         {
             var so = (ScriptableObject)Activator.CreateInstance(type, true);
-            if (json != null) JsonUtility.FromJsonOverwrite(json, so);
+            if (json != null) Serialization.Fill((System.Text.Json.Nodes.JsonObject)System.Text.Json.Nodes.JsonNode.Parse(json), type, so);
             Serialization.FillDefaults(so, json != null);
             foreach (string message in new[] { "Awake", "OnEnable" })
                 type.GetMethod(message, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic, null, Type.EmptyTypes, null)?.Invoke(so, null);
@@ -147,7 +113,6 @@ namespace UnityEngine
         static string Root { get { return Path.Combine(Application.dataPath, "Resources"); } }
 
         public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
-        public static Object Load(string path) { return Load(path, typeof(Object)); }
         public static Object Load(string path, Type type)
         {
             string file = Path.Combine(Root, path);
@@ -169,6 +134,5 @@ namespace UnityEngine
             return blank;
         }
         public static T GetBuiltinResource<T>(string path) where T : Object { return (T)Serialization.Placeholder(typeof(T)); }
-        public static void UnloadUnusedAssets() { }
     }
 }
