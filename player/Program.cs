@@ -1,5 +1,5 @@
 // The start: does the host's part that Unity does for the game, and no more. It registers the
-// two scenes the code loads, loads "Loader" and runs the frame loop for the game time asked.
+// scenes the code loads, loads "Loader" and runs the frame loop for the game time asked.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -88,27 +88,25 @@ public static class Program
 
     static void SetUp(Component c, List<Component> scene)
     {
-        {
-            if (Array.IndexOf(OwnParts, c.GetType().Name) >= 0) FillChildren(c, 0, scene, true);
-            if (Companions.TryGetValue(c.GetType().Name, out Type[] companions))
-                foreach (Type t in companions) c.gameObject.AddComponent(t);
-            for (Type t = c.GetType(); t != null; t = t.BaseType)
-                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+        if (Array.IndexOf(OwnParts, c.GetType().Name) >= 0) FillChildren(c, 0, scene, true);
+        if (Companions.TryGetValue(c.GetType().Name, out Type[] companions))
+            foreach (Type t in companions) c.gameObject.AddComponent(t);
+        for (Type t = c.GetType(); t != null; t = t.BaseType)
+            foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            {
+                string key = c.GetType().Name + "." + f.Name;
+                Type root = ScenePrefabs.TryGetValue(key, out string script) ? Type.GetType(script + ", Game") : null;
+                if (SceneArrays.TryGetValue(key, out int count))
                 {
-                    string key = c.GetType().Name + "." + f.Name;
-                    Type root = ScenePrefabs.TryGetValue(key, out string script) ? Type.GetType(script + ", Game") : null;
-                    if (SceneArrays.TryGetValue(key, out int count))
-                    {
-                        bool list = f.FieldType.IsGenericType;
-                        Type element = list ? f.FieldType.GetGenericArguments()[0] : f.FieldType.GetElementType();
-                        Array items = Array.CreateInstance(element, count);
-                        for (int i = 0; i < count; i++) items.SetValue(root != null ? Prefab(root, element, f.Name + i, scene) : Blank(element, f.Name + i, scene), i);
-                        f.SetValue(c, list ? Activator.CreateInstance(f.FieldType, items) : items);
-                    }
-                    else if (root != null) f.SetValue(c, Prefab(root, f.FieldType, f.Name, scene));
-                    else if (SceneLinks.TryGetValue(key, out string target)) f.SetValue(c, scene.Find(x => x.GetType().Name == target).gameObject);
+                    bool list = f.FieldType.IsGenericType;
+                    Type element = list ? f.FieldType.GetGenericArguments()[0] : f.FieldType.GetElementType();
+                    Array items = Array.CreateInstance(element, count);
+                    for (int i = 0; i < count; i++) items.SetValue(root != null ? Prefab(root, element, f.Name + i, scene) : Blank(element, f.Name + i, scene), i);
+                    f.SetValue(c, list ? Activator.CreateInstance(f.FieldType, items) : items);
                 }
-        }
+                else if (root != null) f.SetValue(c, Prefab(root, f.FieldType, f.Name, scene));
+                else if (SceneLinks.TryGetValue(key, out string target)) f.SetValue(c, scene.Find(x => x.GetType().Name == target).gameObject);
+            }
     }
 
     // An asset object holding the script, its unset references on children of its own, so
