@@ -19,7 +19,7 @@ public static class Program
         "CarHolder", "GamePrefabHolder", "GlobalRenderTexture", "BasicUpgradeItemsController", "SkillItemsController",
         "CardsMenuController", "AscendTeamMemberItemsController", "PremiumShopItemController", "ModuleTrackController",
         "CameraManager", "SwipeArrowController", "TournamentManager",
-        "TutorialGUIControllsr", "CarEngineController", "AmplifyColorEffectController", "ShaderGlobalVariableSetter",
+        "TutorialGUIControllsr", "CarEngineController", "AmplifyColorEffectController", "ShaderGlobalVariableSetter", "BonusCashAds",
     };
 
     static readonly string[] IngameGUIScene = { "SceneInitializer" };
@@ -34,7 +34,7 @@ public static class Program
         { "FingerMover.targets", 14 }, { "LeagueListController.tournamentsList", 10 }, { "LeagueTitleController.numberI", 3 }, { "NitroDevidersSeter.gearDividers", 7 }, { "NitroDevidersSeter.gearNumbers", 8 },
         { "SpriteHolder.carIcons", 3 }, { "SpriteHolder.basicUpgradeIcons", 5 }, { "SpriteHolder.skillIcons", 5 },
         { "SpriteHolder.milestoneIcons", 5 }, { "SpriteHolder.ascendIcons", 24 }, { "SpriteHolder.cardBackground", 4 },
-        { "SpriteHolder.cardProgressBar", 4 }, { "LocalizedLabel.localizationParams", 1 }, { "CarHolder.carModels", 3 }, { "GamePrefabHolder.trafficCars", 1 }, { "SpriteHolder.diamondPackIcons", 5 }, { "SpriteHolder.dailyIcons", 8 },
+        { "SpriteHolder.cardProgressBar", 4 }, { "LocalizedLabel.localizationParams", 1 }, { "CarHolder.carModels", 3 }, { "CarHolder.carModelsGarage", 3 }, { "GarageController.carBonuses", 3 }, { "GamePrefabHolder.trafficCars", 1 }, { "SpriteHolder.diamondPackIcons", 5 }, { "SpriteHolder.dailyIcons", 8 },
     };
 
     // Prefabs a scene file would point at, "Component.field" (a single field, or an array of
@@ -46,16 +46,17 @@ public static class Program
         { "AscendTeamMemberItemsController.ascendTeamMemberItemPrefab", "AscendTeamMemberItem" },
         { "BlueprintAnimationContainer.blueprintPrefab", "BlueprintAnimationController" }, { "CardAlbumController.cardPrefab", "CardItem" },
         { "CardBoxController.boxPrefab", "CardsInstantiate" }, { "CardsInstantiate.cardPrefab", "CardInstantiatePath" },
+        { "CardsInstantiate.common", "CardViewer" }, { "CardsInstantiate.rare", "CardViewer" }, { "CardsInstantiate.epic", "CardViewer" }, { "CardsInstantiate.legendary", "CardViewer" },
         { "CompetitionController.template", "LeagueController" }, { "GUIController.loaderBlendPrefab", "LoaderBlend" },
         { "GameController.trophyPrefab", "Trophy" }, { "LeaderboardsController.element", "FriendElement" },
         { "PremiumShopItemController.purchasePrefab", "IAPItem" }, { "PremiumShopItemController.perkPrefab", "PerkViewController" },
-        { "SkillItemsController.skillItemPrefab", "SkillItem" },
+        { "SkillItemsController.skillItemPrefab", "SkillItem" }, { "BuyDiamondsPopup.iapSmall", "IAPItem" }, { "BuyDiamondsPopup.iapBig", "IAPItem" },
     };
 
     // Object fields that point at the object of one of the scene's scripts.
     static readonly Dictionary<string, string> SceneLinks = new Dictionary<string, string>
     {
-        { "MenuPanel.premiumShop", "PremiumShopItemController" },
+        { "MenuPanel.premiumShop", "PremiumShopItemController" }, { "GameController.CashMultiplerItem", "BonusCashAds" },
     };
 
     // Scripts whose objects hold their parts on children of their own, not on the scene's shared
@@ -68,7 +69,7 @@ public static class Program
         { "MenuAnimTournamentRaceScript", new[] { typeof(Animator) } },
         { "MenuAnimPrefabTournamentRaceTunelScript", new[] { typeof(Animator) } },
         { "DailyElement", new[] { typeof(Animation) } },
-        { "PerkViewController", new[] { typeof(UnityEngine.UI.Image) } }, { "CardItem", new[] { typeof(UnityEngine.UI.Button) } },
+        { "PerkViewController", new[] { typeof(UnityEngine.UI.Image) } }, { "CardItem", new[] { typeof(UnityEngine.UI.Button) } }, { "Image", new[] { typeof(UnityEngine.UI.Button) } },
         { "Car", new[] { Type.GetType("SetRotation, Game") } },
     };
 

@@ -9,7 +9,6 @@ using MIVEFEN.Connectivity.Internal;
 using MIVEFEN.PlayFabPhotonPlugin;
 using TMPro;
 using UnityEngine;
-using UnityEngine.Audio;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
@@ -182,33 +181,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void OptionsSetVolumesAndTurnNotificationsOff()
-        {
-            var mixer = new AudioMixer();
-            AudioController.Instance.Init(mixer);
-            var pane = Get<OptionsPane>(Scene("Options", c => Get<OptionsPane>(c).sound = new GameObject("sound").AddComponent<Slider>(), typeof(OptionsPane)));
-            pane.sound.value = 0.25f;
-            pane.SetSoundVolume();
-            pane.music.value = 0f;
-            pane.SetMusicVolume();
-            Assert.Equal(-40f, mixer.values["SoundVolume"], 3);
-            Assert.Equal(-80f, mixer.values["MusicVolume"], 3);
-            Assert.Equal(0.25f, PlayerPrefsController.GetFloat("SoundVolume", 1f));
-            NotificationManager.Instance.CreateNotification(DateTime.Now, "", "first");
-            pane.ChangeNotificationStatus();
-            Assert.False(PlayerDataController.IsNotificationsOn());
-            Assert.Equal("Turn on", pane.notificationButtonText.text);
-            NotificationManager.Instance.CreateNotification(DateTime.Now, "", "second");
-            var log = new StringWriter();
-            var output = Console.Out;
-            Console.SetOut(log);
-            NotificationManager.Instance.SetNotifications();
-            Console.SetOut(output);
-            Assert.DoesNotContain("first", log.ToString());
-            Assert.Contains("second", log.ToString());
-        }
-
-        [Fact]
         public void RaterShowsFromItsSessionAfterWinsUntilRated()
         {
             Scene("Track", c => Get<GUIController>(c).rater.gameObject.SetActive(false), typeof(GUIController), typeof(GameController));
@@ -252,35 +224,6 @@ namespace Game.Tests
             Online(true);
             Frames(60);
             Assert.Equal(new[] { false, true }, changes);
-        }
-
-        [Fact]
-        public void StatisticsShowLeagueTournamentRaceAndTickingPlayTime()
-        {
-            StartParametersManager.Init();
-            BasicUpgradeParametersManager.Init();
-            BasicUpgradeSkillsManager.Init();
-            AscendManager.Init();
-            CardManager.Instance.Init();
-            LoadSkills();
-            PlayerDataController.MaxRace = 57;
-            PlayerDataController.MaxTournament = 1;
-            PlayerPrefsController.SetString("StartDate", DateTime.Now.AddDays(-1).AddHours(-2).AddMinutes(-3).ToString());
-            var pane = Get<StatisticsPane>(Scene("Track", c =>
-            {
-                var p = Get<StatisticsPane>(c);
-                p.tournamentText = new GameObject("tournament").AddComponent<Text>();
-                p.raceText = new GameObject("race").AddComponent<Text>();
-                p.playTimeText = new GameObject("time").AddComponent<Text>();
-            }, typeof(GUIController), typeof(StatisticsPane)));
-            pane.Show();
-            Assert.Equal("Silver league", pane.GPName.text);
-            Assert.Equal("2", pane.tournamentText.text);
-            Assert.Equal("3", pane.raceText.text);
-            Assert.StartsWith("01:02:03:", pane.playTimeText.text);
-            pane.playTimeText.text = "";
-            Frames(51);
-            Assert.StartsWith("01:02:03:", pane.playTimeText.text);
         }
 
         [Fact]

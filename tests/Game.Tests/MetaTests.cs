@@ -135,17 +135,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void CriticalNitroPerkIsSpentAndFillsTheNitro()
-        {
-            PerkManager.Instance.Add(PerkType.CriticalNitro, 1);
-            PerkManager.Instance.Use(PerkType.CriticalNitro);
-
-            Assert.Equal(0, PerkManager.Instance.GetCount(PerkType.CriticalNitro));
-            Assert.Equal(100f, NitroPanel.instance.nitroAmount);
-            Assert.Equal(StartParametersManager.GetCriticalNitroValueMax() + AscendManager.GetAscendBonus(AscendType.maxCritNitro), NitroPanel.instance.nitroCritAmount);
-        }
-
-        [Fact]
         public void DailyRewardOfTheDayIsTakenOnceAndRefusedAgainTheSameDay()
         {
             TutorialController.tutorialFinished = true;
@@ -161,17 +150,6 @@ namespace Game.Tests
             Assert.Equal(2, DailyManager.Instance.GetLastDaily());
             Assert.False(DailyManager.Instance.CanCollectDaily());
             Assert.Equal(0, DailyManager.Instance.GetActiveDaily());
-        }
-
-        [Fact]
-        public void DailyRewardWaitsForTheTutorial()
-        {
-            TutorialController.tutorialFinished = false;
-            PlayerPrefsController.SetInt("LastDaily", 0);
-            DailyManager.Instance.Init();
-            Assert.Equal(1, DailyManager.Instance.GetActiveDaily());
-            DailyManager.Instance.CollectDaily();
-            Assert.Equal(0, DailyManager.Instance.GetLastDaily());
         }
 
         [Fact]

@@ -25,6 +25,7 @@ namespace Game.Tests
             StagesManager.Init();
             BoxManager.Instance.Init();
             CardManager.Instance.Init();
+            CardManager.Instance.RefreshAllCards();
             CarManager.Instance.Init();
             AchievmentManager.Instance.Init();
             GarageLevelsContainer.Instance.Load();
