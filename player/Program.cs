@@ -35,6 +35,7 @@ public static class Program
         { "SpriteHolder.carIcons", 3 }, { "SpriteHolder.basicUpgradeIcons", 5 }, { "SpriteHolder.skillIcons", 5 },
         { "SpriteHolder.milestoneIcons", 5 }, { "SpriteHolder.ascendIcons", 24 }, { "SpriteHolder.cardBackground", 4 },
         { "SpriteHolder.cardProgressBar", 4 }, { "LocalizedLabel.localizationParams", 1 }, { "CarHolder.carModels", 3 }, { "GamePrefabHolder.trafficCars", 1 }, { "SpriteHolder.diamondPackIcons", 5 }, { "SpriteHolder.dailyIcons", 8 },
+        { "GlobalRenderTexture.renderTextures", 3 },
     };
 
     // Prefabs a scene file would point at, "Component.field" (a single field, or an array of
@@ -52,10 +53,10 @@ public static class Program
         { "SkillItemsController.skillItemPrefab", "SkillItem" },
     };
 
-    // Object fields that point at the object of one of the scene's scripts.
+    // Object fields that point at one of the scene's scripts (or its object).
     static readonly Dictionary<string, string> SceneLinks = new Dictionary<string, string>
     {
-        { "MenuPanel.premiumShop", "PremiumShopItemController" },
+        { "MenuPanel.premiumShop", "PremiumShopItemController" }, { "BasicUpgradeItem.controller", "BasicUpgradeItemsController" },
     };
 
     // Scripts whose objects hold their parts on children of their own, not on the scene's shared
@@ -66,7 +67,8 @@ public static class Program
     static readonly Dictionary<string, Type[]> Companions = new Dictionary<string, Type[]>
     {
         { "MenuAnimTournamentRaceScript", new[] { typeof(Animator) } },
-        { "MenuAnimPrefabTournamentRaceTunelScript", new[] { typeof(Animator) } },
+        { "MenuAnimPrefabTournamentRaceTunelScript", new[] { typeof(Animator) } }, { "MenuAnimPrefabAscendScript", new[] { typeof(Animator) } },
+        { "AscendPaneController", new[] { typeof(Animation) } },
         { "DailyElement", new[] { typeof(Animation) } },
         { "PerkViewController", new[] { typeof(UnityEngine.UI.Image) } }, { "CardItem", new[] { typeof(UnityEngine.UI.Button) } },
         { "Car", new[] { Type.GetType("SetRotation, Game") } },
@@ -106,7 +108,11 @@ public static class Program
                         f.SetValue(c, list ? Activator.CreateInstance(f.FieldType, items) : items);
                     }
                     else if (root != null) f.SetValue(c, Prefab(root, f.FieldType, f.Name, scene));
-                    else if (SceneLinks.TryGetValue(key, out string target)) f.SetValue(c, scene.Find(x => x.GetType().Name == target).gameObject);
+                    else if (SceneLinks.TryGetValue(key, out string target))
+                    {
+                        Component linked = scene.Find(x => x.GetType().Name == target);
+                        f.SetValue(c, f.FieldType == typeof(GameObject) ? linked.gameObject : (object)linked);
+                    }
                 }
         }
     }
@@ -163,10 +169,11 @@ public static class Program
         }
         if (type == typeof(string)) return "";
         if (typeof(UnityEngine.Object).IsAssignableFrom(type)) return Activator.CreateInstance(type);
-        // A serializable record: its object fields blank, its arrays empty.
+        // A serializable record: its object fields blank, its arrays and lists empty.
         object record = Activator.CreateInstance(type);
         foreach (FieldInfo f in type.GetFields())
             f.SetValue(record, f.FieldType.IsArray ? Array.CreateInstance(f.FieldType.GetElementType(), 0)
+                : f.FieldType.IsGenericType ? Activator.CreateInstance(f.FieldType)
                 : typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType) ? Blank(f.FieldType, f.Name, scene) : f.GetValue(record));
         return record;
     }

@@ -25,12 +25,14 @@ namespace Game.Tests
             StagesManager.Init();
             BoxManager.Instance.Init();
             CardManager.Instance.Init();
+            CardManager.Instance.RefreshAllCards();
             CarManager.Instance.Init();
             AchievmentManager.Instance.Init();
             GarageLevelsContainer.Instance.Load();
             GarageManager.Instance.Load();
             GameController.Instance.enabled = false; // its Start would run GameManager.Init
             OpponentsController.Instance.opponents.Clear();
+            BasicUpgradeParametersManager.UpdateTotalGearScoreFromUpgrades();
         }
 
         // A component in a scene of its own, its references filled as the scene file would.
@@ -128,57 +130,6 @@ namespace Game.Tests
             BuyUpgrade(1);
             Assert.Equal(2, BasicUpgradeParametersManager.GetTotalGearScoreFromUpgrades().GetValue());
             Assert.Equal(3.3, GameManager.RewardForOpponent(StagesManager.LoadCurrentOpponent()).GetValue(), 4);
-        }
-
-        [Fact]
-        public void ASkillRunsForItsDurationThenCoolsDown()
-        {
-            LoadGame();
-            Assert.True(SkillsManager.UpgradeSkill(0));
-            Assert.False(SkillsManager.UpgradeSkill(1));
-            Assert.Equal(20, Soft);
-            var skill = Built<SkillBase>();
-            skill.Init();
-            GameController.Instance.skills = new[] { skill };
-            var player = new GameObject().AddComponent<PlayerCarController>();
-            player.enabled = false;
-            player.car = Built<Car>();
-            player.car.rotateWeels = false;
-            new GameObject().AddComponent<NitroPanel>().enabled = false;
-
-            skill.Run();
-            Assert.True(SkillsManager.GetSkillActive(SkillID.Skill_1));
-            Assert.Equal(10f, skill.duration);
-            Assert.Equal(110f, skill.cooldown);
-            Frames(520);
-            Assert.False(SkillsManager.GetSkillActive(SkillID.Skill_1));
-            skill.Run();
-            Assert.False(skill.isActive);
-            Frames(5500);
-            Assert.True(skill.canRun);
-        }
-
-        [Fact]
-        public void AnAscendFromStageSixSavesItsRewardAndResetsProgress()
-        {
-            LoadGame();
-            BuyUpgrade(1);
-            Assert.True(SkillsManager.UpgradeSkill(0));
-            StagesManager.Reset(6, 5);
-            var gui = new GameObject().AddComponent<GUIController>();
-            gui.loaderBlendPrefab = new GameObject();
-            gui.skillButtons = new GameObject().AddComponent<SkillButtonsController>();
-            GameController.Instance.ascendSplash = new GameObject().AddComponent<UnityEngine.UI.Image>();
-            PlayerAmountController.Instance.SoftAction = () => { };
-
-            AscendManager.ASCEND_RESET();
-            LoadGame();
-            Assert.Equal(5f, PlayerPrefsController.GetFloat("Ascend_Reward", 0));
-            Assert.Equal(1, StagesManager.LoadCurrentStage().stageNumber);
-            Assert.Equal(1, StagesManager.LoadCurrentOpponent().id);
-            Assert.Equal(0, BasicUpgradeParametersManager.GetUpgradeLv(BasicUpgradeType.SteeringWheel));
-            Assert.Equal(0, SkillsManager.GetSkillLv(0));
-            Assert.Equal(50, Soft);
         }
 
         [Fact]

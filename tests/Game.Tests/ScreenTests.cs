@@ -11,9 +11,17 @@ namespace Game.Tests
         protected ScreenTest()
         {
             GameManager.initDone = false;
+            // Cached balances, cards, listeners and gear score would carry over from an earlier test.
+            PlayerPrefsController.Init();
+            PlayerAmountController.Instance.SoftAction = null;
+            PlayerAmountController.Clear();
+            PlayerGearScoreController.Clear();
+            CardManager.Instance.Init();
+            CardManager.Instance.RefreshAllCards();
             Program.RegisterScenes();
             SceneManager.LoadScene("Loader");
             for (int i = 0; i < 1000 && !GameManager.initDone; i++) Host.Step();
+            BasicUpgradeParametersManager.UpdateTotalGearScoreFromUpgrades();
             Frames(50);
         }
     }

@@ -1,0 +1,110 @@
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    // The race, upgrades, skills and ascend screens of the track scene, used as a person would.
+    public class RaceScreenTests : ScreenTest
+    {
+        static double Soft { get { return PlayerAmountController.Instance.SoftAmount.GetValue(); } }
+
+        static void EndTutorial()
+        {
+            TutorialController.Finish();
+            TutorialController.Skip();
+            GameController.Instance.StartGame();
+        }
+
+        [Fact]
+        public void NitroTapsShiftUpAndTheCarBeatsTheFirstOpponentSoonerForItsReward()
+        {
+            EndTutorial();
+            for (int i = 0; i < 10; i++) NitroPanel.instance.NitroTapAction();
+            Assert.True(NitroPanel.instance.GetNitroGrearScoreMultiplier() > 1f);
+            // In first gear the opponent takes 1.82 s; a higher gear reaches the 1.5 s floor.
+            int frames = 0;
+            while (OpponentsController.Instance.opponents[0].opponent.id == 1 && frames < 200) { Host.Step(); frames++; }
+            Assert.InRange(frames, 70, 80);
+            Assert.Equal(53, Soft);
+            Assert.Equal(2, StagesManager.LoadCurrentOpponent().id);
+        }
+
+        [Fact]
+        public void TheUpgradeRowBuysOneLevelThenTenWithTheMultiplierWhenCashAllows()
+        {
+            MenuPanel.instance.Show(MenuPanelEnum.BasicUpgrades);
+            BasicUpgradeItem row = BasicUpgradeItemsController.instance.GetBasicUpgradeItem(0);
+            row.BuyUpgrade();
+            Frames(20);
+            Assert.Equal(1, BasicUpgradeParametersManager.GetUpgradeLv(BasicUpgradeType.SteeringWheel));
+            Assert.Equal(40, Soft);
+
+            BasicUpgradeItemsController.instance.SwitchUpgradeMultiplier();
+            row.BuyUpgrade();
+            Frames(20);
+            Assert.Equal(1, BasicUpgradeParametersManager.GetUpgradeLv(BasicUpgradeType.SteeringWheel));
+            PlayerAmountController.Instance.SoftAmount = 300;
+            row.BuyUpgrade();
+            Frames(20);
+            Assert.Equal(11, BasicUpgradeParametersManager.GetUpgradeLv(BasicUpgradeType.SteeringWheel));
+            Assert.Equal("11", row.lvText.text);
+            Assert.Equal(300 - (243 - 10), Soft);
+        }
+
+        [Fact]
+        public void ABoughtSkillsButtonRunsItForItsDurationThenCoolsDown()
+        {
+            MenuPanel.instance.Show(MenuPanelEnum.SkillsMenu);
+            SkillItemsController.instance.GetSkillItem(1).BuySkill();
+            SkillItemsController.instance.GetSkillItem(0).BuySkill();
+            Assert.Equal(new[] { 1, 0 }, new[] { SkillsManager.GetSkillLv(0), SkillsManager.GetSkillLv(1) });
+            Assert.Equal(20, Soft);
+            SkillButtonsController buttons = GUIController.instance.skillButtons;
+            Assert.True(buttons.buttons[0].activeSelf);
+            Assert.False(buttons.buttons[1].activeSelf);
+
+            EndTutorial();
+            MenuPanel.instance.Close();
+            double gearScore = PlayerGearScoreController.GetTotalGearScore().GetValue();
+            SkillBase skill = buttons.skills[0];
+            skill.Run();
+            Assert.True(SkillsManager.GetSkillActive(SkillID.Skill_1));
+            Assert.Equal(2 * gearScore, PlayerGearScoreController.GetTotalGearScore().GetValue(), 4);
+            Assert.Equal(10f, skill.duration);
+            Assert.Equal(110f, skill.cooldown);
+            Frames(520);
+            Assert.False(SkillsManager.GetSkillActive(SkillID.Skill_1));
+            skill.Run();
+            Assert.False(skill.isActive);
+            Frames(5500);
+            Assert.True(skill.canRun);
+        }
+
+        [Fact]
+        public void AnAscendFromStageSixResetsProgressReloadsTheTrackAndPaysItsReward()
+        {
+            BasicUpgradeItemsController.instance.GetBasicUpgradeItem(0).BuyUpgrade();
+            SkillItemsController.instance.GetSkillItem(0).BuySkill();
+            Frames(20);
+            Assert.Equal(50 - 10 - 30, Soft);
+            StagesManager.Reset(6, 5);
+            SkillItemsController.instance.AscendReset();
+            AscendPaneController pane = SkillItemsController.instance.ascendPane;
+            pane.ShowAscendPopup();
+            GameManager.initDone = false;
+            pane.ascendPopup.AscendActions();
+            for (int i = 0; i < 1000 && !GameManager.initDone; i++) Host.Step();
+            Frames(5);
+
+            Assert.Equal(5f, PlayerPrefsController.GetFloat("Ascend_Reward", 0));
+            Assert.Equal(1, StagesManager.LoadCurrentStage().stageNumber);
+            Assert.Equal(1, StagesManager.LoadCurrentOpponent().id);
+            Assert.Equal(0, BasicUpgradeParametersManager.GetUpgradeLv(BasicUpgradeType.SteeringWheel));
+            Assert.Equal(0, SkillsManager.GetSkillLv(0));
+            Assert.Equal(50, Soft);
+            GameController.Instance.ascendReward.GetReward();
+            Assert.Equal(5, PlayerAmountController.Instance.AscendAmount.GetValue());
+            Assert.Equal(-10f, PlayerPrefsController.GetFloat("Ascend_Reward", 0));
+        }
+    }
+}
