@@ -29,8 +29,7 @@ public static class Program
     static readonly Dictionary<string, int> SceneArrays = new Dictionary<string, int>
     {
         { "MenuPanel.lockers", 4 }, { "MenuPanel.textButtons", 5 },
-        { "SkillButtonsController.buttons", 5 }, { "SkillButtonsController.skills", 5 },
-        { "GameController.skills", 5 }, { "DailyController.list", 20 }, { "CameraManager.frames", 2 },
+        { "DailyController.list", 20 }, { "CameraManager.frames", 2 },
         { "FingerMover.targets", 14 }, { "LeagueListController.tournamentsList", 10 }, { "LeagueTitleController.numberI", 3 }, { "NitroDevidersSeter.gearDividers", 7 }, { "NitroDevidersSeter.gearNumbers", 8 },
         { "SpriteHolder.carIcons", 3 }, { "SpriteHolder.basicUpgradeIcons", 5 }, { "SpriteHolder.skillIcons", 5 },
         { "SpriteHolder.milestoneIcons", 5 }, { "SpriteHolder.ascendIcons", 24 }, { "SpriteHolder.cardBackground", 4 },
@@ -88,6 +87,19 @@ public static class Program
     static void SetUp(List<Component> scene)
     {
         foreach (Component c in scene.ToArray()) SetUp(c, scene);
+        // The skill bar: a button a skill in SkillID order, the second a TapSkill; the game
+        // controller runs the same skills.
+        SkillButtonsController bar = scene.OfType<SkillButtonsController>().FirstOrDefault();
+        if (bar == null) return;
+        bar.skills = new SkillBase[5];
+        bar.buttons = new GameObject[5];
+        for (int i = 0; i < 5; i++)
+        {
+            bar.skills[i] = (SkillBase)Blank(i == 1 ? typeof(TapSkill) : typeof(SkillBase), "skill" + i, scene);
+            bar.skills[i].skillID = i;
+            bar.buttons[i] = bar.skills[i].gameObject;
+        }
+        scene.OfType<GameController>().First().skills = bar.skills;
     }
 
     static void SetUp(Component c, List<Component> scene)
