@@ -64,7 +64,8 @@ public static class Program
     // placeholders.
     static readonly string[] OwnParts = { "PlayerCarController", "TutorialGUIControllsr", "BasicTutorial", "UpgradeTutorial", "SkillTutorial", "CardTutorial", "AscendTutorial" };
 
-    // Components that the scene's objects carry beside a script that looks them up.
+    // Components that the scene's objects carry beside a script that looks them up, by the script
+    // ("Component") or by the field pointing at the objects ("Component.field").
     static readonly Dictionary<string, Type[]> Companions = new Dictionary<string, Type[]>
     {
         { "MenuAnimTournamentRaceScript", new[] { typeof(Animator) } },
@@ -73,6 +74,8 @@ public static class Program
         { "DailyElement", new[] { typeof(Animation) } },
         { "PerkViewController", new[] { typeof(UnityEngine.UI.Image) } }, { "CardItem", new[] { typeof(UnityEngine.UI.Button) } }, { "Image", new[] { typeof(UnityEngine.UI.Button) } },
         { "Car", new[] { Type.GetType("SetRotation, Game") } },
+        { "MenuPanel.lockers", new[] { typeof(Animation) } }, { "SkillTutorial.fullFade", new[] { typeof(UnityEngine.UI.Image) } },
+        { "CardTutorial.fullFade", new[] { typeof(UnityEngine.UI.Image) } }, { "CardTutorial.upgradeCardFade", new[] { Type.GetType("MaskPosition, Game") } },
     };
 
     /// <summary>Registers the scenes the game's code loads, as the start does.</summary>
@@ -126,6 +129,9 @@ public static class Program
                     Component linked = scene.Find(x => x.GetType().Name == target);
                     f.SetValue(c, f.FieldType == typeof(GameObject) ? linked.gameObject : (object)linked);
                 }
+                if (Companions.TryGetValue(key, out Type[] parts))
+                    foreach (object o in f.GetValue(c) as Array ?? new[] { f.GetValue(c) })
+                        foreach (Type part in parts) ((o as GameObject) ?? ((Component)o).gameObject).AddComponent(part);
             }
     }
 
@@ -227,6 +233,13 @@ public static class Program
             if (loader != null && loader.infoText.text != shown) Console.WriteLine("[Screen] " + (shown = loader.infoText.text));
             // Nobody taps here, so unless asked not to, the start taps the tutorial's popup when it
             // waits for a tap, as a person would.
+            TutorialStep step = TutorialController.GetStep();
+            if (playTutorial && GameManager.initDone && Time.time >= nextTap && (step == TutorialStep.PracticeTapping || step == TutorialStep.BeatFirstOpponent))
+            {
+                Console.WriteLine("[Input] tap the screen at " + step);
+                NitroPanel.instance.NitroTapAction();
+                nextTap = Time.time + 0.2f;
+            }
             if (playTutorial && GameManager.initDone && Time.time >= nextTap)
                 foreach (TutorialClass tutorial in UnityEngine.Object.FindObjectsOfType<TutorialClass>())
                     if (tutorial.infoPopup.activeSelf && TutorialController.currentTutorial != TutorialType.None)
