@@ -34,7 +34,7 @@ public static class Program
         { "SpriteHolder.carIcons", 3 }, { "SpriteHolder.basicUpgradeIcons", 5 }, { "SpriteHolder.skillIcons", 5 },
         { "SpriteHolder.milestoneIcons", 5 }, { "SpriteHolder.ascendIcons", 24 }, { "SpriteHolder.cardBackground", 4 },
         { "SpriteHolder.cardProgressBar", 4 }, { "LocalizedLabel.localizationParams", 1 }, { "CarHolder.carModels", 3 }, { "CarHolder.carModelsGarage", 3 }, { "GarageController.carBonuses", 3 }, { "GamePrefabHolder.trafficCars", 1 }, { "SpriteHolder.diamondPackIcons", 5 }, { "SpriteHolder.dailyIcons", 8 },
-        { "GlobalRenderTexture.renderTextures", 3 },
+        { "GlobalRenderTexture.renderTextures", 3 }, { "AchievmentItem.stars", 10 },
     };
 
     // Prefabs a scene file would point at, "Component.field" (a single field, or an array of
@@ -74,7 +74,7 @@ public static class Program
         { "DailyElement", new[] { typeof(Animation) } },
         { "PerkViewController", new[] { typeof(UnityEngine.UI.Image) } }, { "CardItem", new[] { typeof(UnityEngine.UI.Button) } }, { "Image", new[] { typeof(UnityEngine.UI.Button) } },
         { "Car", new[] { Type.GetType("SetRotation, Game") } },
-        { "MenuPanel.lockers", new[] { typeof(Animation) } }, { "SkillTutorial.fullFade", new[] { typeof(UnityEngine.UI.Image) } },
+        { "MenuPanel.lockers", new[] { typeof(Animation) } }, { "AchievmentItem.stars", new[] { typeof(Animation) } }, { "SkillTutorial.fullFade", new[] { typeof(UnityEngine.UI.Image) } },
         { "CardTutorial.fullFade", new[] { typeof(UnityEngine.UI.Image) } }, { "CardTutorial.upgradeCardFade", new[] { Type.GetType("MaskPosition, Game") } },
     };
 
