@@ -76,11 +76,11 @@ namespace UnityEngine
         public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
         public T GetComponentInChildren<T>(bool includeInactive)
         {
-            List<T> all = Collect<T>(true, includeInactive, true);
+            List<T> all = Collect<T>(includeInactive, true);
             return all.Count > 0 ? all[0] : default(T);
         }
         public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive) { return Collect<T>(true, includeInactive, false).ToArray(); }
+        public T[] GetComponentsInChildren<T>(bool includeInactive) { return Collect<T>(includeInactive, false).ToArray(); }
         public T GetComponentInParent<T>()
         {
             for (Transform t = transform; t != null; t = t.parent)
@@ -92,21 +92,20 @@ namespace UnityEngine
             return default(T);
         }
 
-        List<T> Collect<T>(bool children, bool includeInactive, bool firstOnly)
+        List<T> Collect<T>(bool includeInactive, bool firstOnly)
         {
             var list = new List<T>();
-            Collect(list, children, includeInactive, firstOnly);
+            Collect(list, includeInactive, firstOnly);
             return list;
         }
-        void Collect<T>(List<T> list, bool children, bool includeInactive, bool firstOnly)
+        void Collect<T>(List<T> list, bool includeInactive, bool firstOnly)
         {
             if (!includeInactive && !activeInHierarchy) return;
             foreach (Component c in components)
                 if (c is T t) { list.Add(t); if (firstOnly) return; }
-            if (!children) return;
             foreach (Transform child in transform)
             {
-                child.gameObject.Collect(list, true, includeInactive, firstOnly);
+                child.gameObject.Collect(list, includeInactive, firstOnly);
                 if (firstOnly && list.Count > 0) return;
             }
         }

@@ -178,7 +178,6 @@ namespace UnityEngine
             foreach (GameObject go in objects)
             {
                 if (!go.activeInHierarchy) continue;
-                if (type.IsInstanceOfType(go)) found.Add(go);
                 foreach (Component c in go.components) if (type.IsInstanceOfType(c)) found.Add(c);
             }
             return found;
