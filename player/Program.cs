@@ -90,6 +90,21 @@ public static class Program
     static void SetUp(List<Component> scene)
     {
         foreach (Component c in scene.ToArray()) SetUp(c, scene);
+        // The engine sound's values: the RPM steps a tap adds, its range and times, the sound curve
+        // rising and the tap's fading over their time from 0 to 1.
+        CarEngineController engine = scene.OfType<CarEngineController>().FirstOrDefault();
+        if (engine != null)
+        {
+            engine.tapAdd = new[] { 100f, 200f, 300f };
+            engine.minRPM = 1000f;
+            engine.maxRPM = 3000f;
+            engine.maxTapRPM = 2000f;
+            engine.soundFadeTime = 2f;
+            engine.tapTime = 0.5f;
+            engine.tapAddResetTime = 1f;
+            engine.soundCurve.keys = new[] { new Keyframe(0f, 0f), new Keyframe(1f, 1f) };
+            engine.tapFade.keys = new[] { new Keyframe(0f, 1f), new Keyframe(1f, 0f) };
+        }
         // The skill bar: a button a skill in SkillID order, the second a TapSkill; the game
         // controller runs the same skills.
         SkillButtonsController bar = scene.OfType<SkillButtonsController>().FirstOrDefault();
@@ -199,7 +214,7 @@ public static class Program
     public static int Main(string[] args)
     {
         float seconds = 30f;
-        bool online = true, playTutorial = true;
+        bool online = true, playTutorial = true, fresh = false;
         for (int i = 0; i < args.Length; i++)
         {
             switch (args[i])
@@ -208,12 +223,13 @@ public static class Program
                 case "--data": Application.persistentDataPath = Path.GetFullPath(args[++i]); break;
                 case "--offline": online = false; break;
                 case "--no-taps": playTutorial = false; break;
-                case "--fresh": Directory.CreateDirectory(Application.persistentDataPath); File.Delete(Path.Combine(Application.persistentDataPath, "PlayerPrefs.json")); PlayerPrefs.DeleteAll(); break;
+                case "--fresh": fresh = true; break;
                 default:
                     Console.WriteLine("usage: player [--seconds N] [--data DIR] [--fresh] [--offline] [--no-taps]");
                     return 2;
             }
         }
+        if (fresh) { Directory.CreateDirectory(Application.persistentDataPath); File.Delete(Path.Combine(Application.persistentDataPath, "PlayerPrefs.json")); PlayerPrefs.DeleteAll(); }
         // The stand-in services answer on this machine, so the start counts the network as reachable
         // unless asked not to; it registers the two session ticket functions of the game's server.
         Application.internetReachability = online ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
@@ -237,7 +253,7 @@ public static class Program
             if (playTutorial && GameManager.initDone && Time.time >= nextTap && (step == TutorialStep.PracticeTapping || step == TutorialStep.BeatFirstOpponent))
             {
                 Console.WriteLine("[Input] tap the screen at " + step);
-                NitroPanel.instance.NitroTapAction();
+                GUIController.instance.Tap();
                 nextTap = Time.time + 0.2f;
             }
             if (playTutorial && GameManager.initDone && Time.time >= nextTap)

@@ -13,6 +13,7 @@ namespace Game.Tests
         protected GameTest()
         {
             Host.Reset();
+            Application.internetReachability = NetworkReachability.NotReachable;
             Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
         }
 

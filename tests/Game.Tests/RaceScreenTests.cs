@@ -19,10 +19,13 @@ namespace Game.Tests
         public void NitroTapsShiftUpAndTheCarBeatsTheFirstOpponentSoonerForItsReward()
         {
             EndTutorial();
-            for (int i = 0; i < 10; i++) NitroPanel.instance.NitroTapAction();
+            int taps = PlayerDataController.TapCount;
+            // The screen's tap area; taps within one frame count as one.
+            for (int i = 0; i < 10; i++) { GUIController.instance.Tap(); Host.Step(); }
+            Assert.Equal(taps + 10, PlayerDataController.TapCount);
             Assert.True(NitroPanel.instance.GetNitroGrearScoreMultiplier() > 1f);
             // In first gear the opponent takes 1.82 s; a higher gear reaches the 1.5 s floor.
-            int frames = 0;
+            int frames = 10;
             while (OpponentsController.Instance.opponents[0].opponent.id == 1 && frames < 200) { Host.Step(); frames++; }
             Assert.InRange(frames, 70, 80);
             Assert.Equal(53, Soft);

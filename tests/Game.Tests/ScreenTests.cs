@@ -18,6 +18,10 @@ namespace Game.Tests
             PlayerGearScoreController.Clear();
             CardManager.Instance.Init();
             CardManager.Instance.RefreshAllCards();
+            // Online, as the start counts the network.
+            Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+            PlayFab.PlayFabServer.Reset();
+            PlayFab.PlayFabServer.KeepSessionTickets();
             Program.RegisterScenes();
             SceneManager.LoadScene("Loader");
             for (int i = 0; i < 1000 && !GameManager.initDone; i++) Host.Step();

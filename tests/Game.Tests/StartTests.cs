@@ -22,6 +22,7 @@ namespace Game.Tests
             PlayerPrefsController.Init();
             Assert.True(StagesManager.LoadCurrentOpponent().id > 1);
             Assert.True(PlayerAmountController.Instance.SoftAmount.GetValue() > 50);
+            Assert.True(PlayerPrefsController.GetInt("TapCount", 0) > 0);
         }
     }
 }
