@@ -18,7 +18,7 @@ public static class Program
         "ProgressBarController", "Trophy", "PlayerCarController", "CarSpawner", "TrackController", "MainCam",
         "CarHolder", "GamePrefabHolder", "GlobalRenderTexture", "BasicUpgradeItemsController", "SkillItemsController",
         "CardsMenuController", "AscendTeamMemberItemsController", "PremiumShopItemController", "ModuleTrackController",
-        "CameraManager", "SwipeArrowController", "TournamentManager",
+        "CameraManager", "SwipeArrowController", "TournamentManager", "AchievmentPaneController", "CardAlbumController", "SkillInfoPane", "AscendPaneController",
         "TutorialGUIControllsr", "CarEngineController", "AmplifyColorEffectController", "ShaderGlobalVariableSetter", "BonusCashAds",
     };
 
@@ -60,9 +60,17 @@ public static class Program
         { "BasicUpgradeItem.controller", "BasicUpgradeItemsController" },
     };
 
-    // Scripts whose objects hold their parts on children of their own, not on the scene's shared
-    // placeholders.
-    static readonly string[] OwnParts = { "PlayerCarController", "TutorialGUIControllsr", "BasicTutorial", "UpgradeTutorial", "SkillTutorial", "CardTutorial", "AscendTutorial" };
+    // Popups and windows that the code shows itself (with their subclasses), and object fields
+    // of popups and windows by the end of their names: hidden until shown, as in a scene file.
+    static readonly string[] Windows =
+    {
+        "ActiveTournamentPopup", "AdPopup", "AscendPaneController", "AscendPopup", "AscendRewardPopup", "BuyBoxPopup", "BuyDiamondsPopup",
+        "CompetitionController", "DailyController", "ExchangeController", "FacebookConflictPopup", "FailPopup", "FinishTournamentPopup",
+        "GarageController", "InfoPopupController", "LeaderboardsController", "NewCrewMemberWindow", "NoInternetPopup", "PlayerPrefsConflictPopup",
+        "RaterWindow", "RewardsPanePopup", "SellPopupController", "SharePopup", "SkillInfoPane", "StartTournamentPopup",
+        "StarterPackWindowController", "StatisticsPane", "UpgradeInfoPopup", "WrongSessionTicketPopup",
+    };
+    static readonly string[] WindowFields = { "Popup", "Window", "Pane" };
 
     // Components that the scene's objects carry beside a script that looks them up, by the script
     // ("Component") or by the field pointing at the objects ("Component.field").
@@ -105,8 +113,8 @@ public static class Program
             engine.soundCurve.keys = new[] { new Keyframe(0f, 0f), new Keyframe(1f, 1f) };
             engine.tapFade.keys = new[] { new Keyframe(0f, 1f), new Keyframe(1f, 0f) };
         }
-        // The skill bar: a button a skill in SkillID order, the second a TapSkill; the game
-        // controller runs the same skills.
+        // The skill bar: a skill in SkillID order, the second a TapSkill, and a button of its own
+        // beside each; the game controller runs the same skills.
         SkillButtonsController bar = scene.OfType<SkillButtonsController>().FirstOrDefault();
         if (bar == null) return;
         bar.skills = new SkillBase[5];
@@ -115,14 +123,16 @@ public static class Program
         {
             bar.skills[i] = (SkillBase)Blank(i == 1 ? typeof(TapSkill) : typeof(SkillBase), "skill" + i, scene);
             bar.skills[i].skillID = i;
-            bar.buttons[i] = bar.skills[i].gameObject;
+            bar.buttons[i] = new GameObject("button" + i);
+            bar.buttons[i].transform.SetParent(bar.transform, false);
         }
         scene.OfType<GameController>().First().skills = bar.skills;
     }
 
     static void SetUp(Component c, List<Component> scene)
     {
-        if (Array.IndexOf(OwnParts, c.GetType().Name) >= 0) FillChildren(c, 0, scene, true);
+        for (Type t = c.GetType(); t != typeof(MonoBehaviour) && t != null; t = t.BaseType)
+            if (Array.IndexOf(Windows, t.Name) >= 0) c.gameObject.SetActive(false);
         if (Companions.TryGetValue(c.GetType().Name, out Type[] companions))
             foreach (Type t in companions) c.gameObject.AddComponent(t);
         for (Type t = c.GetType(); t != null; t = t.BaseType)
@@ -144,6 +154,8 @@ public static class Program
                     Component linked = scene.Find(x => x.GetType().Name == target);
                     f.SetValue(c, f.FieldType == typeof(GameObject) ? linked.gameObject : (object)linked);
                 }
+                if (f.FieldType == typeof(GameObject) && WindowFields.Any(f.Name.EndsWith) && f.GetValue(c) is GameObject window && window.transform.parent == c.transform)
+                    window.SetActive(false);
                 if (Companions.TryGetValue(key, out Type[] parts))
                     foreach (object o in f.GetValue(c) as Array ?? new[] { f.GetValue(c) })
                         foreach (Type part in parts) ((o as GameObject) ?? ((Component)o).gameObject).AddComponent(part);
@@ -168,12 +180,12 @@ public static class Program
         return c;
     }
 
-    static void FillChildren(Component c, int depth, List<Component> scene, bool own = false)
+    static void FillChildren(Component c, int depth, List<Component> scene)
     {
         for (Type t = c.GetType(); t != typeof(MonoBehaviour) && t != null; t = t.BaseType)
             foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
             {
-                if (!(f.IsPublic || f.IsDefined(typeof(SerializeField))) || !typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType) || f.FieldType.IsAbstract || (f.GetValue(c) as UnityEngine.Object != null && !(own && (f.FieldType == typeof(GameObject) || f.FieldType == typeof(Transform))))) continue;
+                if (!(f.IsPublic || f.IsDefined(typeof(SerializeField))) || !typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType) || f.FieldType.IsAbstract || f.GetValue(c) as UnityEngine.Object != null) continue;
                 var child = new GameObject(f.Name);
                 child.transform.SetParent(c.transform, false);
                 object value = f.FieldType == typeof(GameObject) ? child : f.FieldType == typeof(Transform) || f.FieldType == typeof(RectTransform) ? child.transform : null;
@@ -241,7 +253,8 @@ public static class Program
         SceneManager.LoadScene("Loader");
         string shown = null;
         float nextTap = 0f;
-        for (float end = Time.time + seconds; Time.time < end;)
+        // Game time counts on while a popup pauses the game (timeScale 0).
+        for (float end = Time.realtimeSinceStartup + seconds; Time.realtimeSinceStartup < end;)
         {
             Host.Step();
             // Nothing is drawn: the loader's hint line is printed when it changes.
@@ -250,24 +263,34 @@ public static class Program
             // Nobody taps here, so unless asked not to, the start taps the tutorial's popup when it
             // waits for a tap, as a person would.
             TutorialStep step = TutorialController.GetStep();
-            if (playTutorial && GameManager.initDone && Time.time >= nextTap && (step == TutorialStep.PracticeTapping || step == TutorialStep.BeatFirstOpponent))
+            if (playTutorial && GameManager.initDone && Time.realtimeSinceStartup >= nextTap && (step == TutorialStep.PracticeTapping || step == TutorialStep.BeatFirstOpponent))
             {
                 Console.WriteLine("[Input] tap the screen at " + step);
                 GUIController.instance.Tap();
-                nextTap = Time.time + 0.2f;
+                nextTap = Time.realtimeSinceStartup + 0.2f;
             }
-            if (playTutorial && GameManager.initDone && Time.time >= nextTap)
+            // The nickname popup: OK keeps the stored name, then Accept, then a tap on the popup.
+            TutorialGUIControllsr nickname = TutorialGUIControllsr.instance;
+            if (playTutorial && GameManager.initDone && Time.realtimeSinceStartup >= nextTap && nickname != null && (nickname.nicknamePopup.activeSelf || nickname.acceptPopup.activeSelf))
+            {
+                Console.WriteLine("[Input] tap the nickname popup");
+                if (nickname.nicknamePopup.activeSelf) nickname.CloseNicknamePopup();
+                else if (nickname.acceptPopupButtons.activeSelf) nickname.AcceptNickname();
+                else nickname.EndNicknameTutorial();
+                nextTap = Time.realtimeSinceStartup + 1f;
+            }
+            if (playTutorial && GameManager.initDone && Time.realtimeSinceStartup >= nextTap)
                 foreach (TutorialClass tutorial in UnityEngine.Object.FindObjectsOfType<TutorialClass>())
                     if (tutorial.infoPopup.activeSelf && TutorialController.currentTutorial != TutorialType.None)
                     {
                         Console.WriteLine("[Input] tap the " + TutorialController.currentTutorial + " tutorial at " + TutorialController.GetStep());
                         try { tutorial.CloseInfoPopup(); }
                         catch (Exception e) { Debug.LogException(e); }
-                        nextTap = Time.time + 1f;
+                        nextTap = Time.realtimeSinceStartup + 1f;
                     }
         }
         PlayerPrefs.Save();
-        Console.WriteLine("[Host] ran " + Time.frameCount + " frames, " + Time.time.ToString("0.##") + " s of game time; saved data in " + Application.persistentDataPath);
+        Console.WriteLine("[Host] ran " + Time.frameCount + " frames, " + Time.realtimeSinceStartup.ToString("0.##") + " s of game time; saved data in " + Application.persistentDataPath);
         return 0;
     }
 

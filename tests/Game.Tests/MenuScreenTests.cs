@@ -183,6 +183,11 @@ namespace Game.Tests
             pane.ChangeNotificationStatus();
             Assert.False(PlayerDataController.IsNotificationsOn());
             Assert.Equal("Turn on", pane.notificationButtonText.text);
+            // Nobody is signed in to Facebook: the login fails and says so.
+            pane.LoginToFacebook();
+            Frames(2);
+            Assert.True(Gui.failPopup.gameObject.activeSelf);
+            Assert.Equal("Login to facebook failed.", Gui.failPopup.popupText.text);
             NotificationManager.Instance.CreateNotification(DateTime.Now, "", "second");
             var log = new StringWriter();
             TextWriter output = Console.Out;
@@ -194,12 +199,35 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AClearedLeaguePaysOnceAndTheLeaderboardListsEachFriend()
+        {
+            PlayerPrefsController.SetInt("Best_stage", 51);
+            Gui.ShowCompetition();
+            LeagueController first = Gui.competition.content.GetComponentsInChildren<LeagueController>().First(l => l.leagueIndex == 0);
+            LeagueController second = Gui.competition.content.GetComponentsInChildren<LeagueController>().First(l => l.leagueIndex == 1);
+            Assert.True(first.collectButton.interactable);
+            Assert.False(second.collectButton.interactable);
+            Premium = 0;
+            first.CollectReward();
+            second.CollectReward();
+            first.Refresh();
+            first.CollectReward();
+            Assert.Equal(LeagueReward.Instance.GetLeaguedata(0).amount, Premium);
+            Assert.True(first.completeButton.activeSelf);
+
+            PlayFab.PlayFabServer.CloudScript["GetFacebookFriends"] = p => "{\"apiCallCount\":1,\"friendList\":[{\"facebookData\":{\"fullName\":\"Ann\"},\"data\":{}}]}";
+            MIVEFEN.PlayFabPhotonPlugin.PlayFabFriends.ForceUpdate();
+            Frames(5);
+            Gui.leaderbords.CreateList();
+            Gui.leaderbords.CreateList();
+            Frames(1);
+            Assert.Equal(new[] { "Ann", "" }, Gui.leaderbords.listParent.GetComponentsInChildren<FriendElement>(true).Select(f => f.friendName.text).OrderBy(n => n.Length == 0));
+        }
+
+        [Fact]
         public void StatisticsShowLeagueTournamentRaceAndTickingPlayTime()
         {
             StatisticsPane pane = Gui.optionsPane.statisticsPane;
-            // The scene file gives each label an object of its own.
-            foreach (var f in typeof(StatisticsPane).GetFields().Where(f => f.FieldType == typeof(Text)))
-                f.SetValue(pane, new GameObject(f.Name).AddComponent<Text>());
             PlayerDataController.MaxRace = 57;
             PlayerDataController.MaxTournament = 1;
             PlayerDataController.TapCount = 7;

@@ -300,6 +300,7 @@ namespace UnityEngine
             SceneDefinition def = scenes[name];
             var created = new List<Component>();
             var shared = new Dictionary<Type, Object>();
+            var owners = new Dictionary<Component, Component>();
             building = true;
             try
             {
@@ -307,14 +308,14 @@ namespace UnityEngine
                 {
                     Component c = new GameObject(type.Name).AddComponent(type);
                     created.Add(c);
-                    shared[type] = c;
+                    for (Type t = type; t != null && t != typeof(MonoBehaviour) && !shared.ContainsKey(t); t = t.BaseType) shared[t] = c;
                 }
                 int filled = 0;
-                for (; filled < created.Count; filled++) Serialization.FillReferences(created[filled], shared, created);
+                for (; filled < created.Count; filled++) Serialization.FillReferences(created[filled], shared, created, owners);
                 // The start may set what a scene file would (arrays, companion components); the
                 // components it adds to the list get their references filled too.
                 def.setup?.Invoke(created);
-                for (; filled < created.Count; filled++) Serialization.FillReferences(created[filled], shared, created);
+                for (; filled < created.Count; filled++) Serialization.FillReferences(created[filled], shared, created, owners);
             }
             finally { building = false; }
             foreach (Component c in created.ToArray()) Activate(c.gameObject);

@@ -74,32 +74,45 @@ namespace UnityEngine
             finally { Host.creatingAssets = was; }
         }
 
-        // The scene's part: each unset reference gets one shared object of its declared type.
-        internal static void FillReferences(Component target, Dictionary<Type, Object> shared, List<Component> created)
+        // The scene's part: each unset reference gets an object of its own on a child of the object
+        // holding it, as a scene file gives it. Only the scene's roots, the objects a part belongs to
+        // and the scripts reached through a static instance of their own type are shared.
+        internal static void FillReferences(Component target, Dictionary<Type, Object> shared, List<Component> created, Dictionary<Component, Component> owners)
         {
             foreach (FieldInfo f in Fields(target.GetType()))
             {
                 Type t = f.FieldType;
                 if (!typeof(Object).IsAssignableFrom(t) || (f.GetValue(target) as Object) != null) continue;
-                if (!shared.TryGetValue(t, out Object value))
+                Object value = null;
+                for (Component c = target; c != null && value == null; c = owners.TryGetValue(c, out Component owner) ? owner : null)
+                    if (t.IsInstanceOfType(c)) value = c;
+                if (value == null && !shared.TryGetValue(t, out value) && !t.IsAbstract)
                 {
-                    foreach (Component c in created) if (t.IsInstanceOfType(c)) { value = c; break; }
-                    if (value == null && !t.IsAbstract)
+                    if (t == typeof(GameObject) || t == typeof(Transform) || t == typeof(RectTransform) || typeof(Component).IsAssignableFrom(t))
                     {
-                        if (t == typeof(GameObject)) value = new GameObject(f.Name);
-                        else if (t == typeof(Transform) || t == typeof(RectTransform)) value = new GameObject(f.Name).transform;
-                        else if (typeof(Component).IsAssignableFrom(t))
+                        var go = new GameObject(f.Name);
+                        go.transform.SetParent(target.transform, false);
+                        value = t == typeof(GameObject) ? go : (Object)go.AddComponent(t);
+                        if (value is Component c && !(value is Transform))
                         {
-                            Component c = new GameObject(t.Name).AddComponent(t);
                             created.Add(c);
-                            value = c;
+                            owners[c] = target;
+                            if (Singleton(t)) shared[t] = c;
                         }
-                        else value = Placeholder(t);
                     }
-                    shared[t] = value;
+                    else value = Placeholder(t);
                 }
                 if (value != null) f.SetValue(target, value);
             }
+        }
+
+        static bool Singleton(Type t)
+        {
+            foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.FlattenHierarchy))
+                if (f.FieldType.IsAssignableFrom(t) && f.FieldType != typeof(object)) return true;
+            foreach (PropertyInfo p in t.GetProperties(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.FlattenHierarchy))
+                if (p.PropertyType.IsAssignableFrom(t) && p.PropertyType != typeof(object)) return true;
+            return false;
         }
 
         internal static void CopyFields(Object from, Object to, Dictionary<Object, Object> map)
