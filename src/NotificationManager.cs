@@ -29,7 +29,6 @@ public class NotificationManager
     }
 
     private List<Notification> created = new List<Notification>();
-    private List<Notification> scheduled = new List<Notification>();
 
     // Back in the game, the reminders set when leaving are no longer wanted.
     public void Init()
@@ -48,13 +47,11 @@ public class NotificationManager
         {
             Debug.Log(string.Format("Notification {0} (channel {1}): {2} - {3}", notification.date, notification.channel, notification.title, notification.text));
         }
-        scheduled.AddRange(created);
         created.Clear();
     }
 
     public void DeleteAllNotifications()
     {
         created.Clear();
-        scheduled.Clear();
     }
 }

@@ -139,7 +139,7 @@ public class StartParametersManager : StartParametersDataController
 	/// <param name="gear">Gear.</param>
 	public static float GetGearPercentRequire(int gear)
 	{
-		// Gear thresholds and multipliers come from CarGearsContainer, not from the start table.
+		// Gear thresholds and multipliers come from CarGearsDataController, not from the start table.
 		return CarGearsDataController.GetGearPercentRequaire (gear);
 	}
 

@@ -1,6 +1,6 @@
 // Stand-in for DOTween (DG.Tweening): a tween moves its target's value to the end over its duration
-// on the engine's frame clock (Time.deltaTime, one step per frame through Host.Later), then runs
-// OnComplete; DOKill stops the target's tweens.
+// on the engine's frame clock (Time.deltaTime, one step per frame through Host.Later); DOKill stops
+// the target's tweens.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -14,7 +14,6 @@ namespace DG.Tweening
         readonly float duration;
         readonly Action<float> apply;
         float elapsed;
-        Action onComplete;
 
         internal Tweener(Component target, float duration, Action<float> apply)
         {
@@ -23,12 +22,6 @@ namespace DG.Tweening
             this.apply = apply;
             active.Add(this);
             Host.Later(Step);
-        }
-
-        public Tweener OnComplete(Action action)
-        {
-            onComplete = action;
-            return this;
         }
 
         void Step()
@@ -44,7 +37,6 @@ namespace DG.Tweening
         {
             active.Remove(this);
             apply(1f);
-            onComplete?.Invoke();
         }
 
         internal static int Kill(Component target, bool complete)

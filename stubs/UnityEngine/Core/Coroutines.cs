@@ -32,7 +32,6 @@ namespace UnityEngine
     {
         public bool isDone { get; internal set; }
         public float progress { get; internal set; }
-        public bool allowSceneActivation { get; set; } = true;
         internal float readyAt;
         internal void Complete() { progress = 1f; isDone = true; }
     }

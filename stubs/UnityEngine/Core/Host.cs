@@ -59,14 +59,6 @@ namespace UnityEngine
         public static void Later(Action action) { later.Add(new KeyValuePair<float, Action>(-1f, action)); }
         public static void Later(float seconds, Action action) { later.Add(new KeyValuePair<float, Action>(Time.time + seconds, action)); }
 
-        /// <summary>Runs frames until the given game seconds have passed.</summary>
-        public static void Run(float seconds)
-        {
-            float end = Time.time + seconds;
-            while (Time.time < end) Step();
-            PlayerPrefs.Save();
-        }
-
         /// <summary>Ends every object and clears the clock, for a fresh start.</summary>
         public static void Reset()
         {
@@ -281,7 +273,6 @@ namespace UnityEngine
                 KeyValuePair<string, LoadSceneMode> load = pendingLoads[0];
                 AsyncOperation op = pendingOps[0];
                 if (Time.time < op.readyAt) { op.progress = 0.9f * (1f - (op.readyAt - Time.time) / AsyncLoadSeconds); return; }
-                if (!op.allowSceneActivation) { op.progress = 0.9f; return; }
                 pendingLoads.RemoveAt(0); pendingOps.RemoveAt(0);
                 BuildScene(load.Key, load.Value);
                 op.Complete();
@@ -327,7 +318,6 @@ namespace UnityEngine
     {
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
         static float unscaledTime;
         public static float smoothDeltaTime { get { return deltaTime; } }
         public static float realtimeSinceStartup { get { return unscaledTime; } }
@@ -339,7 +329,6 @@ namespace UnityEngine
         internal static void Advance(float step)
         {
             frameCount++;
-            unscaledDeltaTime = step;
             unscaledTime += step;
             deltaTime = step * timeScale;
             time += deltaTime;
@@ -347,7 +336,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            time = deltaTime = unscaledDeltaTime = unscaledTime = 0f;
+            time = deltaTime = unscaledTime = 0f;
             frameCount = 0;
             timeScale = 1f;
         }
