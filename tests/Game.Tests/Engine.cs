@@ -14,6 +14,8 @@ namespace Game.Tests
         {
             Host.Reset();
             Application.internetReachability = NetworkReachability.NotReachable;
+            // The nickname prompt's time is kept in a static, as for one run of the game.
+            TutorialController.nicknameStart = -1f;
             Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
         }
 

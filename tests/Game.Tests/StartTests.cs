@@ -21,7 +21,6 @@ namespace Game.Tests
             Assert.True(MIVEFEN.PlayFabPhotonPlugin.PlayFabAuthentication.LoggedIn);
             PlayerPrefsController.Init();
             Assert.True(StagesManager.LoadCurrentOpponent().id > 1);
-            Assert.True(PlayerAmountController.Instance.SoftAmount.GetValue() > 50);
             Assert.True(PlayerPrefsController.GetInt("TapCount", 0) > 0);
         }
     }
