@@ -35,6 +35,7 @@ public static class Program
         { "SpriteHolder.milestoneIcons", 5 }, { "SpriteHolder.ascendIcons", 24 }, { "SpriteHolder.cardBackground", 4 },
         { "SpriteHolder.cardProgressBar", 4 }, { "LocalizedLabel.localizationParams", 1 }, { "CarHolder.carModels", 3 }, { "CarHolder.carModelsGarage", 3 }, { "GarageController.carBonuses", 3 }, { "GamePrefabHolder.trafficCars", 1 }, { "SpriteHolder.diamondPackIcons", 5 }, { "SpriteHolder.dailyIcons", 8 },
         { "GlobalRenderTexture.renderTextures", 3 }, { "AchievmentItem.stars", 10 },
+        { "CurrencyPremiumCollectStarterPackWindowController.bonuses", 2 }, { "CarStarterPackWindowController.bonuses", 1 }, { "CarStarterPackWindowController.carBonuses", 3 },
     };
 
     // Prefabs a scene file would point at, "Component.field" (a single field, or an array of
@@ -60,15 +61,16 @@ public static class Program
         { "BasicUpgradeItem.controller", "BasicUpgradeItemsController" },
     };
 
-    // Popups and windows that the code shows itself (with their subclasses), and object fields
-    // of popups and windows by the end of their names: hidden until shown, as in a scene file.
+    // Popups, windows and buttons that the code shows itself (scripts with their subclasses, or
+    // "Component.field"), and object fields of popups and windows by the end of their names: hidden
+    // until shown, as in a scene file.
     static readonly string[] Windows =
     {
         "ActiveTournamentPopup", "AdPopup", "AscendPaneController", "AscendPopup", "AscendRewardPopup", "BuyBoxPopup", "BuyDiamondsPopup",
         "CompetitionController", "DailyController", "ExchangeController", "FacebookConflictPopup", "FailPopup", "FinishTournamentPopup",
         "GarageController", "InfoPopupController", "LeaderboardsController", "NewCrewMemberWindow", "NoInternetPopup", "PlayerPrefsConflictPopup",
         "RaterWindow", "RewardsPanePopup", "SellPopupController", "SharePopup", "SkillInfoPane", "StartTournamentPopup",
-        "StarterPackWindowController", "StatisticsPane", "UpgradeInfoPopup", "WrongSessionTicketPopup",
+        "StarterPackWindowController", "StarterpackButton", "StatisticsPane", "UpgradeInfoPopup", "WrongSessionTicketPopup", "GUIController.tournamentButton",
     };
     static readonly string[] WindowFields = { "Popup", "Window", "Pane" };
 
@@ -154,7 +156,7 @@ public static class Program
                     Component linked = scene.Find(x => x.GetType().Name == target);
                     f.SetValue(c, f.FieldType == typeof(GameObject) ? linked.gameObject : (object)linked);
                 }
-                if (f.FieldType == typeof(GameObject) && WindowFields.Any(f.Name.EndsWith) && f.GetValue(c) is GameObject window && window.transform.parent == c.transform)
+                if (f.FieldType == typeof(GameObject) && (WindowFields.Any(f.Name.EndsWith) || Windows.Contains(key)) && f.GetValue(c) is GameObject window && window.transform.parent == c.transform)
                     window.SetActive(false);
                 if (Companions.TryGetValue(key, out Type[] parts))
                     foreach (object o in f.GetValue(c) as Array ?? new[] { f.GetValue(c) })

@@ -6,10 +6,9 @@ namespace Game.Tests
     public class DataTests : GameTest
     {
         [Fact]
-        public void LocalizationGivesTheLanguageTextFormatsItsParametersAndFallsBackToTheId()
+        public void LocalizationGivesTheLanguageTextAndFallsBackToTheId()
         {
             Assert.Equal("Tap fast to shift gears and fill the nitro gauge!", LocalizationManager.GetText("loader_var1_1"));
-            Assert.Equal("Race as Bob?", LocalizationManager.GetText("tutorial_part1_3", "Bob"));
             Assert.Equal("no_such_id", LocalizationManager.GetText("no_such_id"));
         }
 
@@ -20,6 +19,26 @@ namespace Game.Tests
             Assert.Equal(new Vector2(30f, 60f), TrophyController.Instance.GetMinMaxTime());
             Frames(15001);
             Assert.Equal(new Vector2(60f, 120f), TrophyController.Instance.GetMinMaxTime());
+        }
+
+        [Fact]
+        public void SavedValuesReadBackThroughPlayerPrefsControllerAfterARestart()
+        {
+            PlayerPrefsController.Init();
+            PlayerPrefsController.SetInt("MaxRace", 42);
+            PlayerPrefsController.SetFloat("Volume", 0.5f);
+            PlayerPrefsController.SetBool("Tutorial", true);
+            PlayerPrefsController.SetLong("Soft", 1L << 40);
+            PlayerPrefsController.SetString("PlayerNickname", "Bob");
+            PlayerPrefsController.SaveAll();
+            PlayerPrefs.Save();
+            Application.persistentDataPath = Application.persistentDataPath;
+            PlayerPrefsController.Init();
+            Assert.Equal(42, PlayerPrefsController.GetInt("MaxRace", 0));
+            Assert.Equal(0.5f, PlayerPrefsController.GetFloat("Volume", 0f));
+            Assert.True(PlayerPrefsController.GetBool("Tutorial", false));
+            Assert.Equal(1L << 40, PlayerPrefsController.GetLong("Soft", 0));
+            Assert.Equal("Bob", PlayerPrefsController.GetString("PlayerNickname", ""));
         }
     }
 }

@@ -76,34 +76,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void LoaderStartsAdsSignInLoginHintAndLoadsTrack()
-        {
-            Online(true);
-            PlayFab.PlayFabServer.Reset();
-            PlayFab.PlayFabServer.KeepSessionTickets();
-            FreshAds();
-            string oldId = PlayFabAuthentication.PlayFabId;
-            PlayerPrefsController.SetInt("MaxRace", 9);
-            PlayerDataController.LoadAscendsCount();
-            // The loader as the start builds it; the track it loads is left empty (its start is job 2).
-            Program.RegisterScenes();
-            Host.RegisterScene("Track_1_A", new Type[0]);
-            SceneManager.LoadScene("Loader");
-            Frames(1);
-            var loader = UnityEngine.Object.FindObjectOfType<LoaderManager>();
-            Assert.True(AdManager.Instance.IsRewardedVideoCached());
-            Assert.Equal(LocalizationManager.GetText("loader_var1_1"), loader.infoText.text);
-            Assert.Equal(0, PlayerPrefsController.GetInt("MaxRace", 0));
-            Assert.Equal(0f, loader.loadingBar.localScale.x);
-            Frames(1);
-            Assert.Equal("Track_1_A", SceneManager.GetActiveScene().name);
-            Assert.True(loader == null);
-            Frames(5);
-            Assert.True(PlayFabAuthentication.LoggedIn);
-            Assert.NotEqual(oldId, PlayFabAuthentication.PlayFabId);
-        }
-
-        [Fact]
         public void ContentFailsEachTableOfflineThenMenuSkipsToTrack()
         {
             new GameObject("Connectivity").AddComponent<ConnectivityManager>();
@@ -124,29 +96,6 @@ namespace Game.Tests
             loader.SkipLoad();
             Frames(1);
             Assert.Equal("Track_1_A", SceneManager.GetActiveScene().name);
-        }
-
-        [Fact]
-        public void WatchedVideoPaysRewardAndEveryFifthABlueprint()
-        {
-            FreshAds();
-            Scene("Track", c => Get<SpriteHolder>(c).carIcons = new Sprite[3], typeof(GUIController), typeof(SpriteHolder));
-            CarManager.Instance.Init();
-            CarBlueprintsController.Instance.Load();
-            PlayerPrefsController.SetInt("RewardedAdCount", 3);
-            AdManager.Instance.Init();
-            AdRewardController.Instance.currentReward = new RewardData { type = RewardType.Hard, amount = 2 };
-            BigNumber premium = PlayerAmountController.Instance.PremiumAmount;
-            Func<int> blueprints = () => CarManager.Instance.GetBlueprints(2) + CarManager.Instance.GetBlueprints(3);
-            AdManager.Instance.TryShowRewardedVideo();
-            Frames(1);
-            Assert.Equal(4, AdManager.VideoAds);
-            Assert.Equal(0, blueprints());
-            AdManager.Instance.TryShowRewardedVideo();
-            Frames(1);
-            Assert.Equal(0, PlayerPrefsController.GetInt("RewardedAdCount", -1));
-            Assert.Equal(1, blueprints());
-            Assert.Equal(premium + 4, PlayerAmountController.Instance.PremiumAmount);
         }
 
         [Fact]

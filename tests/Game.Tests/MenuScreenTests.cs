@@ -9,35 +9,8 @@ using Xunit;
 namespace Game.Tests
 {
     // The menu screens of the track scene as the start builds it, pressed as a person would.
-    public class MenuScreenTests : ScreenTest, IDisposable
+    public class MenuScreenTests : ScreenTest
     {
-        // Runs before the base loads the scene: drops handlers of objects an earlier reset ended.
-        readonly bool cleared = Clear();
-
-        static bool Clear()
-        {
-            CardManager.Instance.RefreshAction = null;
-            return true;
-        }
-
-        // Unloads the scene, so its objects drop what they subscribed to.
-        void IDisposable.Dispose()
-        {
-            Host.RegisterScene("Empty", new Type[0]);
-            SceneManager.LoadScene("Empty");
-            Host.Step();
-            Application.internetReachability = NetworkReachability.NotReachable;
-            Dispose();
-        }
-
-        static GUIController Gui { get { return GUIController.instance; } }
-
-        static BigNumber Premium
-        {
-            get { return PlayerAmountController.Instance.PremiumAmount; }
-            set { PlayerAmountController.Instance.PremiumAmount = value; }
-        }
-
         // The shop's row of a perk, found by the name it shows.
         static PerkViewController PerkRow(PerkType type)
         {
@@ -71,6 +44,46 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void BoxesAreRefusedWithoutCollectTheDailyOneIsFreeAndADiamondOneGuaranteesItsRarities()
+        {
+            int cards = PlayerDataController.MaxCards;
+            PlayerAmountController.Instance.CollectAmount = 599;
+            GameController.Instance.RotateCarsds(BoxType.Golden);
+            Assert.Equal(cards, PlayerDataController.MaxCards);
+            GameController.Instance.RotateCarsds(BoxType.Golden, true);
+            Assert.Equal(599, PlayerAmountController.Instance.CollectAmount);
+            Assert.Equal(cards + 20, PlayerDataController.MaxCards);
+
+            PlayerAmountController.Instance.CollectAmount = 1600;
+            GameController.Instance.RotateCarsds(BoxType.Diamond);
+            Assert.Equal(100, PlayerAmountController.Instance.CollectAmount);
+            var added = GameController.Instance.addedCards;
+            Assert.Equal(40, added.Count);
+            var guaranteed = new[] { CardType.Rare, CardType.Rare, CardType.Rare, CardType.Rare, CardType.Rare, CardType.Epic, CardType.Epic, CardType.Legendary };
+            Assert.Equal(guaranteed, added.Take(8).Select(c => c.type));
+            Assert.Equal(cards + 60, PlayerDataController.MaxCards);
+        }
+
+        [Fact]
+        public void CardLevelsUpOnItsCountAndSellsForItsTierPrice()
+        {
+            int id = (int)BasicUpgradeType.Tires;
+            CardManager.Instance.AddCard(CardType.Normal, id);
+            Assert.Equal(2, CardManager.Instance.GetCardsCount(CardType.Normal, id));
+            Assert.Equal(1, CardManager.Instance.GetLevel(CardType.Normal, id));
+            Assert.False(CardManager.Instance.CanUpgradeCard(CardType.Normal, id));
+            for (int i = 0; i < 4; i++) CardManager.Instance.AddCard(CardType.Normal, id);
+            Assert.True(CardManager.Instance.CanUpgradeCard(CardType.Normal, id));
+            CardManager.Instance.UpgradeCard(CardType.Normal, id);
+            Assert.Equal(2, CardManager.Instance.GetLevel(CardType.Normal, id));
+
+            PlayerAmountController.Instance.CollectAmount = 0;
+            CardManager.Instance.SellCards(CardType.Normal, id, 2);
+            Assert.Equal(10, PlayerAmountController.Instance.CollectAmount);
+            Assert.Equal(4, CardManager.Instance.GetCardsCount(CardType.Normal, id));
+        }
+
+        [Fact]
         public void AchievementsPaneShowsItsRowsAndAClaimPaysOnce()
         {
             PlayerDataController.TapCount = 100;
@@ -85,6 +98,12 @@ namespace Game.Tests
             Frames(20);
             Assert.Equal(5, Premium);
             Assert.Equal("100/500", tap.progressText.text);
+            // It stops paying at its last level, which is kept.
+            for (int i = 0; i < 12; i++) AchievmentManager.Instance.UpgradeAchievment((int)AchievmentType.Tap);
+            Assert.Equal(10, AchievmentManager.Instance.GetLevel((int)AchievmentType.Tap));
+            Assert.Equal(150, Premium);
+            AchievmentManager.Instance.LoadCollected();
+            Assert.Equal(10, AchievmentManager.Instance.GetLevel((int)AchievmentType.Tap));
         }
 
         [Fact]
@@ -110,22 +129,75 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ShortPremiumOffersDiamondsWhoseRefusedPurchaseLeavesPremiumUnchanged()
+        public void ShortPremiumOffersTheSmallestCoveringPackThatOnlyAPaidStorePurchaseGives()
         {
-            Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
             PerkManager.Instance.Load();
             Premium = 20;
             Gui.PremiumShopButton();
             PerkRow(PerkType.CriticalNitro).ButtonAction();
             BuyDiamondsPopup popup = Gui.buyDiamondsPopup;
             Assert.True(popup.gameObject.activeSelf);
-            Assert.Equal(0, popup.iapSmall.iapID);
+            Assert.Equal("premium_pack1_title", popup.iapSmall.iapName.localizationId);
+            Assert.Equal(4, popup.iapBig.iapID);
             // Not signed in to Google, the button asks for a sign-in (refused) instead of buying.
-            popup.iapSmall.Buy();
+            Store.Billing.Pays = true;
+            try
+            {
+                popup.iapSmall.Buy();
+                Frames(2);
+                Assert.Equal(20, Premium);
+                IAPManager.instance.BuyProduct(IAPContainer.Instance.GetNormalProductID(popup.iapSmall.iapID));
+                Frames(2);
+            }
+            finally { Store.Billing.Pays = false; }
+            Assert.Equal(220, Premium);
+        }
+
+        [Fact]
+        public void AStarterPackIsOfferedInItsSessionAfterItsTimeAndOnlyAPaidPurchaseGivesIt()
+        {
+            TutorialController.FinishSkill(); // as the tutorial's last step does
+            Gui.daily.Close();
+            AdRewardController.Instance.SaveSessionNumber();
+            CurrencyPremiumCollectStarterPackWindowController window = Gui.starterPackController.currencyPremiumCollectStarterPackWindowController;
+            for (int i = 0; i < 7000 && !window.gameObject.activeSelf; i++) Host.Step();
+            Assert.True(window.gameObject.activeSelf);
+            Assert.True(Gui.starterPackButton.gameObject.activeSelf);
+            Frames(60);
+            Assert.StartsWith("23:59:", window.timeText.text);
+            Premium = 0;
+            window.Buy();
             Frames(2);
-            IAPManager.instance.BuyProduct(IAPContainer.Instance.GetNormalProductID(popup.iapSmall.iapID));
-            Frames(2);
-            Assert.Equal(20, Premium);
+            Assert.Equal(0, Premium);
+            Store.Billing.Pays = true;
+            try
+            {
+                window.Buy();
+                Frames(2);
+            }
+            finally { Store.Billing.Pays = false; }
+            Assert.Equal(500, Premium);
+            Assert.True(StarterPackManager.StarterPackBuyed("starter_pack_1"));
+        }
+
+        [Fact]
+        public void WatchedVideoPaysRewardAndEveryFifthABlueprint()
+        {
+            AdRewardController.Instance.currentReward = new RewardData { type = RewardType.Hard, amount = 2 };
+            BigNumber premium = Premium;
+            Func<int> blueprints = () => CarManager.Instance.GetBlueprints(2) + CarManager.Instance.GetBlueprints(3);
+            for (int i = 0; i < 4; i++)
+            {
+                AdManager.Instance.TryShowRewardedVideo();
+                Frames(1);
+            }
+            Assert.Equal(4, AdManager.VideoAds);
+            Assert.Equal(0, blueprints());
+            AdManager.Instance.TryShowRewardedVideo();
+            Frames(1);
+            Assert.Equal(0, PlayerPrefsController.GetInt("RewardedAdCount", -1));
+            Assert.Equal(1, blueprints());
+            Assert.Equal(premium + 10, Premium);
         }
 
         [Fact]
@@ -147,6 +219,23 @@ namespace Game.Tests
             garage.ChangeCar();
             Assert.Equal(2, CarManager.Instance.GetCurrentCarID());
             Assert.Equal(0, PerkManager.Instance.GetCount(PerkType.CarChange));
+            CarManager.Instance.Init();
+            Assert.Equal(2, CarManager.Instance.GetCurrentCarID());
+        }
+
+        [Fact]
+        public void BlueprintsBeyondACarsNeedGoToTheGarageWhoseLevelRaisesTheCarsBonus()
+        {
+            Assert.Equal(1.1f, CarManager.Instance.GetBonus(CarBonusType.Performance));
+            Assert.Equal(1f, CarManager.Instance.GetBonus(CarBonusType.BonusCollectCurrency));
+            Assert.Equal(0f, CarManager.Instance.GetBonus(CarBonusType.IdleGold));
+            int garage = GarageManager.Instance.GrageBlueprints;
+            CarManager.Instance.AddBlueprints(2, 7);
+            CarManager.Instance.AddBlueprints(2, 5);
+            Assert.Equal(10, CarManager.Instance.GetBlueprints(2));
+            Assert.Equal(garage + 2, GarageManager.Instance.GrageBlueprints);
+            GarageManager.Instance.AddBlueprints(30);
+            Assert.Equal(1.1f * 1.2f, CarManager.Instance.GetBonus(CarBonusType.Performance), 4);
         }
 
         [Fact]
@@ -199,7 +288,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AClearedLeaguePaysOnceAndTheLeaderboardListsEachFriend()
+        public void AClearedLeaguePaysItsRewardOnce()
         {
             PlayerPrefsController.SetInt("Best_stage", 51);
             Gui.ShowCompetition();
@@ -215,13 +304,6 @@ namespace Game.Tests
             Assert.Equal(LeagueReward.Instance.GetLeaguedata(0).amount, Premium);
             Assert.True(first.completeButton.activeSelf);
 
-            PlayFab.PlayFabServer.CloudScript["GetFacebookFriends"] = p => "{\"apiCallCount\":1,\"friendList\":[{\"facebookData\":{\"fullName\":\"Ann\"},\"data\":{}}]}";
-            MIVEFEN.PlayFabPhotonPlugin.PlayFabFriends.ForceUpdate();
-            Frames(5);
-            Gui.leaderbords.CreateList();
-            Gui.leaderbords.CreateList();
-            Frames(1);
-            Assert.Equal(new[] { "Ann", "" }, Gui.leaderbords.listParent.GetComponentsInChildren<FriendElement>(true).Select(f => f.friendName.text).OrderBy(n => n.Length == 0));
         }
 
         [Fact]

@@ -6,8 +6,6 @@ namespace Game.Tests
     // The race, upgrades, skills and ascend screens of the track scene, used as a person would.
     public class RaceScreenTests : ScreenTest
     {
-        static double Soft { get { return PlayerAmountController.Instance.SoftAmount.GetValue(); } }
-
         static void EndTutorial()
         {
             TutorialController.Finish();
@@ -19,6 +17,9 @@ namespace Game.Tests
         public void NitroTapsShiftUpAndTheCarBeatsTheFirstOpponentSoonerForItsReward()
         {
             EndTutorial();
+            Stage stage = StagesManager.LoadCurrentStage();
+            Assert.Equal(20, stage.opponents.Count);
+            Assert.Equal(OpponentType.Boss, stage.opponents[19].type);
             int taps = PlayerDataController.TapCount;
             // The screen's tap area; taps within one frame count as one.
             for (int i = 0; i < 10; i++) { GUIController.instance.Tap(); Host.Step(); }
@@ -30,6 +31,33 @@ namespace Game.Tests
             Assert.InRange(frames, 70, 80);
             Assert.Equal(53, Soft);
             Assert.Equal(2, StagesManager.LoadCurrentOpponent().id);
+            Assert.Equal(1, StagesManager.GetLastDefeatedOpponent().id);
+        }
+
+        [Fact]
+        public void AFifthStageBossPaysDoubleCollectCurrencyAndEndsTheStage()
+        {
+            StagesManager.Reset(5, 20);
+            Opponent boss = StagesManager.LoadCurrentOpponent();
+            Assert.Equal(OpponentType.Boss, boss.type);
+            GameManager.OpponentDefeted(boss);
+            Assert.Equal(50 + 4050, Soft);
+            Assert.Equal(2, PlayerAmountController.Instance.CollectAmount.GetValue());
+            StagesManager.StageDefeted(StagesManager.LoadCurrentStage());
+            Assert.Equal(6, StagesManager.LoadCurrentStage().stageNumber);
+            Assert.Equal(101, StagesManager.LoadCurrentOpponent().id);
+        }
+
+        [Fact]
+        public void TheTutorialStartsAtItsFirstStepAndATapOnItsPopupMovesItOn()
+        {
+            Assert.Equal(TutorialType.Basic, TutorialController.currentTutorial);
+            Assert.Equal(TutorialStep.LetsStart, TutorialController.GetStep());
+            BasicTutorial basic = GameController.Instance.tutorialGUI.basic;
+            Assert.True(basic.infoPopup.activeSelf);
+            basic.CloseInfoPopup();
+            Frames(5);
+            Assert.Equal(TutorialStep.PlayerPerformance, TutorialController.GetStep());
         }
 
         [Fact]
@@ -52,6 +80,22 @@ namespace Game.Tests
             Assert.Equal(11, BasicUpgradeParametersManager.GetUpgradeLv(BasicUpgradeType.SteeringWheel));
             Assert.Equal("11", row.lvText.text);
             Assert.Equal(300 - (243 - 10), Soft);
+        }
+
+        [Fact]
+        public void UpgradeMilestonesCostCashAndRaiseGearScoreAndRewards()
+        {
+            var type = BasicUpgradeType.SteeringWheel;
+            Assert.False(BasicUpgradeSkillsManager.BuyBasicUpgradeSkill(type));
+            PlayerAmountController.Instance.SoftAmount = 5510;
+            Assert.True(BasicUpgradeSkillsManager.BuyBasicUpgradeSkill(type));
+            Assert.True(BasicUpgradeSkillsManager.BuyBasicUpgradeSkill(type));
+            Assert.Equal(2, BasicUpgradeSkillsManager.GetLevel(type));
+            Assert.Equal(10, Soft);
+            BasicUpgradeItemsController.instance.GetBasicUpgradeItem(0).BuyUpgrade();
+            Frames(20);
+            Assert.Equal(2, BasicUpgradeParametersManager.GetTotalGearScoreFromUpgrades().GetValue());
+            Assert.Equal(3.3, GameManager.RewardForOpponent(StagesManager.LoadCurrentOpponent()).GetValue(), 4);
         }
 
         [Fact]
@@ -95,7 +139,10 @@ namespace Game.Tests
             AscendPaneController pane = SkillItemsController.instance.ascendPane;
             pane.ShowAscendPopup();
             GameManager.initDone = false;
-            pane.ascendPopup.AscendActions();
+            int cards = PlayerDataController.MaxCards;
+            pane.ascendPopup.ShowSharePopup();
+            Assert.True(pane.ascendPopup.sharePopup.gameObject.activeSelf);
+            pane.ascendPopup.sharePopup.Share();
             for (int i = 0; i < 1000 && !GameManager.initDone; i++) Host.Step();
             Frames(5);
 
@@ -108,6 +155,29 @@ namespace Game.Tests
             GameController.Instance.ascendReward.GetReward();
             Assert.Equal(5, PlayerAmountController.Instance.AscendAmount.GetValue());
             Assert.Equal(-10f, PlayerPrefsController.GetFloat("Ascend_Reward", 0));
+            Assert.Equal(cards + 5, PlayerDataController.MaxCards);
+        }
+
+        [Fact]
+        public void TheCrewHiresForAscendCurrencyAndMembersUpgradeAreSoldAndShortenStages()
+        {
+            PlayerAmountController.Instance.AscendAmount = 4;
+            AscendTeamMemberItemsController.instance.HireNewAscendMember();
+            int id = Assert.Single(AscendManager.GetOwnedAscendUpgradesIds());
+            Assert.Equal(3, PlayerAmountController.Instance.AscendAmount.GetValue());
+            AscendManager.UpgradeAscend(id);
+            Assert.Equal(2, AscendManager.GetAscendUpgradeLv(id));
+            Assert.Equal(1, PlayerAmountController.Instance.AscendAmount.GetValue());
+            AscendManager.UpgradeAscend(id);
+            Assert.Equal(2, AscendManager.GetAscendUpgradeLv(id));
+            AscendManager.SellAscend((AscendType)id);
+            Assert.Empty(AscendManager.GetOwnedAscendUpgradesIds());
+            Assert.Equal(0f, AscendManager.GetAscendBonus(id));
+
+            AscendManager.SetAscendUpgradeLv((int)AscendType.LessStages, 2);
+            Stage stage = StagesManager.LoadCurrentStage();
+            Assert.Equal(18, stage.opponents.Count);
+            Assert.Equal(OpponentType.Boss, stage.opponents[17].type);
         }
     }
 }

@@ -1,3 +1,5 @@
+using System;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -6,20 +8,25 @@ namespace Game.Tests
 {
     // A screen of the track scene as the start builds it: from a fresh save, the Loader scene loads
     // the track and GameManager.Init runs to its end.
-    public abstract class ScreenTest : GameTest
+    public abstract class ScreenTest : GameTest, IDisposable
     {
-        protected ScreenTest()
+        protected ScreenTest(bool online = true)
         {
             GameManager.initDone = false;
-            // Cached balances, cards, listeners and gear score would carry over from an earlier test.
+            // Cached balances, cards, listeners, gear score, the ads' singleton and a tournament fetch
+            // left in flight would carry over from an earlier test; a new program starts without them.
             PlayerPrefsController.Init();
             PlayerAmountController.Instance.SoftAction = null;
             PlayerAmountController.Clear();
             PlayerGearScoreController.Clear();
+            CardManager.Instance.RefreshAction = null;
             CardManager.Instance.Init();
             CardManager.Instance.RefreshAllCards();
-            // Online, as the start counts the network.
-            Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+            foreach (string field in new[] { "instance", "RewardedVideoClosedEvent" })
+                typeof(MIVEFEN.Ads.AdManagerBase<AdManager>).GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            typeof(TournamentManager).GetField("initializing", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+            // Online, as the start counts the network unless asked not to.
+            if (online) Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
             PlayFab.PlayFabServer.Reset();
             PlayFab.PlayFabServer.KeepSessionTickets();
             Program.RegisterScenes();
@@ -27,6 +34,25 @@ namespace Game.Tests
             for (int i = 0; i < 1000 && !GameManager.initDone; i++) Host.Step();
             BasicUpgradeParametersManager.UpdateTotalGearScoreFromUpgrades();
             Frames(50);
+        }
+
+        protected static GUIController Gui { get { return GUIController.instance; } }
+
+        protected static double Soft { get { return PlayerAmountController.Instance.SoftAmount.GetValue(); } }
+
+        protected static BigNumber Premium
+        {
+            get { return PlayerAmountController.Instance.PremiumAmount; }
+            set { PlayerAmountController.Instance.PremiumAmount = value; }
+        }
+
+        // Unloads the scene, so its objects drop what they subscribed to.
+        void IDisposable.Dispose()
+        {
+            Host.RegisterScene("Empty", new Type[0]);
+            SceneManager.LoadScene("Empty");
+            Host.Step();
+            Dispose();
         }
     }
 }

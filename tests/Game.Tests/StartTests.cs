@@ -9,6 +9,9 @@ namespace Game.Tests
         [Fact]
         public void TheStartInitsAdsShowsHintsLogsInLoadsTheTrackAndTheRaceBeatsOpponents()
         {
+            // A value the loader's PlayerPrefsController.Init drops: it was never saved.
+            PlayerPrefsController.Init();
+            PlayerPrefsController.SetInt("MaxRace", 90);
             var log = new System.IO.StringWriter();
             System.IO.TextWriter console = System.Console.Out;
             System.Console.SetOut(log);
@@ -21,6 +24,7 @@ namespace Game.Tests
             Assert.True(MIVEFEN.PlayFabPhotonPlugin.PlayFabAuthentication.LoggedIn);
             PlayerPrefsController.Init();
             Assert.True(StagesManager.LoadCurrentOpponent().id > 1);
+            Assert.True(PlayerPrefsController.GetInt("MaxRace", 0) < 90);
             Assert.True(PlayerPrefsController.GetInt("TapCount", 0) > 0);
         }
     }
