@@ -228,7 +228,7 @@ public static class Program
     public static int Main(string[] args)
     {
         float seconds = 30f;
-        bool online = true, playTutorial = true, fresh = false;
+        bool online = true, playTutorial = true, fresh = false, fast = false;
         for (int i = 0; i < args.Length; i++)
         {
             switch (args[i])
@@ -238,8 +238,9 @@ public static class Program
                 case "--offline": online = false; break;
                 case "--no-taps": playTutorial = false; break;
                 case "--fresh": fresh = true; break;
+                case "--fast": fast = true; break;
                 default:
-                    Console.WriteLine("usage: player [--seconds N] [--data DIR] [--fresh] [--offline] [--no-taps]");
+                    Console.WriteLine("usage: player [--seconds N] [--data DIR] [--fresh] [--offline] [--no-taps] [--fast]");
                     return 2;
             }
         }
@@ -255,10 +256,15 @@ public static class Program
         SceneManager.LoadScene("Loader");
         string shown = null;
         float nextTap = 0f;
+        // As on a device, a frame's game time passes in real time, so that the game's clock and
+        // the machine's (the server's) agree from one start to the next; --fast runs frames at once.
+        var clock = System.Diagnostics.Stopwatch.StartNew();
         // Game time counts on while a popup pauses the game (timeScale 0).
-        for (float end = Time.realtimeSinceStartup + seconds; Time.realtimeSinceStartup < end;)
+        for (float begin = Time.realtimeSinceStartup, end = begin + seconds; Time.realtimeSinceStartup < end;)
         {
             Host.Step();
+            double ahead = Time.realtimeSinceStartup - begin - clock.Elapsed.TotalSeconds;
+            if (!fast && ahead > 0) System.Threading.Thread.Sleep(TimeSpan.FromSeconds(ahead));
             // Nothing is drawn: the loader's hint line is printed when it changes.
             LoaderManager loader = UnityEngine.Object.FindObjectOfType<LoaderManager>();
             if (loader != null && loader.infoText.text != shown) Console.WriteLine("[Screen] " + (shown = loader.infoText.text));
@@ -291,6 +297,7 @@ public static class Program
                         nextTap = Time.realtimeSinceStartup + 1f;
                     }
         }
+        Host.Quit();
         PlayerPrefs.Save();
         Console.WriteLine("[Host] ran " + Time.frameCount + " frames, " + Time.realtimeSinceStartup.ToString("0.##") + " s of game time; saved data in " + Application.persistentDataPath);
         return 0;

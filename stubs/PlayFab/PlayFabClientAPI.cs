@@ -45,8 +45,13 @@ namespace PlayFab
         // thrown exception is the script's error.
         public static readonly Dictionary<string, Func<object, object>> CloudScript = new Dictionary<string, Func<object, object>>();
 
+        // How far the server's clock runs ahead of the machine's: a test's own call may set it, to
+        // come back later than it can wait.
+        public static TimeSpan ClockAhead;
+
         public static void Reset()
         {
+            ClockAhead = TimeSpan.Zero;
             accounts.Clear();
             player = null;
             CloudScript.Clear();
@@ -232,7 +237,7 @@ namespace PlayFab
 
         public static void GetTime(GetTimeRequest r, Action<GetTimeResult> ok, Action<PlayFabError> fail, object customData = null)
         {
-            Answer(customData, ok, fail, () => { Player(); return new GetTimeResult { Time = DateTime.UtcNow }; });
+            Answer(customData, ok, fail, () => { Player(); return new GetTimeResult { Time = DateTime.UtcNow + PlayFabServer.ClockAhead }; });
         }
 
         public static void GetTitleData(GetTitleDataRequest r, Action<GetTitleDataResult> ok, Action<PlayFabError> fail, object customData = null)

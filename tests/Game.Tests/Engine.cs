@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -14,9 +15,27 @@ namespace Game.Tests
         {
             Host.Reset();
             Application.internetReachability = NetworkReachability.NotReachable;
-            // The nickname prompt's time is kept in a static, as for one run of the game.
-            TutorialController.nicknameStart = -1f;
             Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+        }
+
+        // Cached balances, cards, listeners, gear score, the ads' singleton, a tournament fetch left
+        // in flight, the session's first stage and a nickname prompt's time would carry over from an earlier run in this
+        // process; a new program starts without them.
+        protected static void NewProgram()
+        {
+            GameManager.initDone = false;
+            GameManager.firstStageInSession = true;
+            TutorialController.nicknameStart = -1f;
+            PlayerPrefsController.Init();
+            PlayerAmountController.Instance.SoftAction = null;
+            PlayerAmountController.Clear();
+            PlayerGearScoreController.Clear();
+            CardManager.Instance.RefreshAction = null;
+            CardManager.Instance.Init();
+            CardManager.Instance.RefreshAllCards();
+            foreach (string field in new[] { "instance", "RewardedVideoClosedEvent" })
+                typeof(MIVEFEN.Ads.AdManagerBase<AdManager>).GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            typeof(TournamentManager).GetField("initializing", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
         }
 
         protected static void Frames(int count)

@@ -1,5 +1,4 @@
 using System;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -12,19 +11,7 @@ namespace Game.Tests
     {
         protected ScreenTest(bool online = true)
         {
-            GameManager.initDone = false;
-            // Cached balances, cards, listeners, gear score, the ads' singleton and a tournament fetch
-            // left in flight would carry over from an earlier test; a new program starts without them.
-            PlayerPrefsController.Init();
-            PlayerAmountController.Instance.SoftAction = null;
-            PlayerAmountController.Clear();
-            PlayerGearScoreController.Clear();
-            CardManager.Instance.RefreshAction = null;
-            CardManager.Instance.Init();
-            CardManager.Instance.RefreshAllCards();
-            foreach (string field in new[] { "instance", "RewardedVideoClosedEvent" })
-                typeof(MIVEFEN.Ads.AdManagerBase<AdManager>).GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-            typeof(TournamentManager).GetField("initializing", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+            NewProgram();
             // Online, as the start counts the network unless asked not to.
             if (online) Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
             PlayFab.PlayFabServer.Reset();

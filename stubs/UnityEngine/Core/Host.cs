@@ -3,6 +3,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using UnityEngine.SceneManagement;
 
@@ -175,21 +176,32 @@ namespace UnityEngine
             return found;
         }
 
-        // Awake and OnEnable of a component added to a live object.
+        // Awake and OnEnable of a component added to a live object, then the launch call
+        // OnApplicationPause(false) that a script gets as it starts.
         internal static void Wake(Component c)
         {
             if (!(c is Behaviour b) || !c.gameObject.activeInHierarchy) return;
-            if (!b.awoken) { b.awoken = true; if (b is MonoBehaviour mb) Call(mb, "Awake", null); }
+            bool waking = !b.awoken;
+            if (waking) { b.awoken = true; if (b is MonoBehaviour mb) Call(mb, "Awake", null); }
             if (b.enabledValue && !b.destroyed && !b.enabledCalled) EnableChanged(b, true);
+            if (waking && b is MonoBehaviour started && !b.destroyed) Call(started, "OnApplicationPause", false);
         }
 
-        internal static void Activate(GameObject root)
+        internal static void Activate(params GameObject[] roots)
         {
-            if (root.isAsset || !root.activeInHierarchy) return;
             var all = new List<Component>();
-            Gather(root, all);
-            foreach (Component c in all) if (c is Behaviour b && !b.awoken && c.gameObject.activeInHierarchy) { b.awoken = true; if (b is MonoBehaviour mb) Call(mb, "Awake", null); }
+            foreach (GameObject root in roots) if (!root.isAsset && root.activeInHierarchy) Gather(root, all);
+            var woken = new List<MonoBehaviour>();
+            foreach (Component c in all) if (c is Behaviour b && !b.awoken && c.gameObject.activeInHierarchy) { b.awoken = true; if (b is MonoBehaviour mb) { woken.Add(mb); Call(mb, "Awake", null); } }
             foreach (Component c in all) Wake(c);
+            foreach (MonoBehaviour mb in woken) if (Live(mb)) Call(mb, "OnApplicationPause", false);
+        }
+
+        /// <summary>The app quits: OnApplicationQuit to every live script.</summary>
+        public static void Quit()
+        {
+            foreach (MonoBehaviour mb in behaviours.ToArray())
+                if (mb.awoken && Live(mb)) Call(mb, "OnApplicationQuit", null);
         }
 
         static void Gather(GameObject go, List<Component> all)
@@ -309,7 +321,8 @@ namespace UnityEngine
                 for (; filled < created.Count; filled++) Serialization.FillReferences(created[filled], shared, created, owners);
             }
             finally { building = false; }
-            foreach (Component c in created.ToArray()) Activate(c.gameObject);
+            // The whole scene wakes before its scripts get their launch call.
+            Activate(created.ConvertAll(c => c.gameObject.transform.root.gameObject).FindAll(go => !go.destroyed).Distinct().ToArray());
             SceneManager.RaiseLoaded(new Scene(name), mode);
         }
     }
