@@ -19,8 +19,8 @@ namespace Game.Tests
         }
 
         // Cached balances, cards, listeners, gear score, the ads' singleton, a tournament fetch left
-        // in flight, the session's first stage and a nickname prompt's time would carry over from an earlier run in this
-        // process; a new program starts without them.
+        // in flight, the session's first stage and a nickname prompt's time would carry over from
+        // an earlier run in this process; a new program starts without them.
         protected static void NewProgram()
         {
             GameManager.initDone = false;
@@ -33,9 +33,20 @@ namespace Game.Tests
             CardManager.Instance.RefreshAction = null;
             CardManager.Instance.Init();
             CardManager.Instance.RefreshAllCards();
-            foreach (string field in new[] { "instance", "RewardedVideoClosedEvent" })
-                typeof(MIVEFEN.Ads.AdManagerBase<AdManager>).GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-            typeof(TournamentManager).GetField("initializing", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+            FreshAds();
+            Fresh(typeof(TournamentManager), "initializing", false);
+        }
+
+        // A static of the game's as a new program has it.
+        protected static void Fresh(Type type, string field = "instance", object value = null)
+        {
+            type.GetField(field, BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public).SetValue(null, value);
+        }
+
+        protected static void FreshAds()
+        {
+            Fresh(typeof(MIVEFEN.Ads.AdManagerBase<AdManager>));
+            Fresh(typeof(MIVEFEN.Ads.AdManagerBase<AdManager>), "RewardedVideoClosedEvent");
         }
 
         protected static void Frames(int count)

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using MIVEFEN;
 using MIVEFEN.Ads;
 using MIVEFEN.Connectivity.Internal;
@@ -57,17 +56,6 @@ namespace Game.Tests
         }
 
         static T Get<T>(List<Component> scene) { return scene.OfType<T>().First(); }
-
-        static void Fresh(Type type, string field = "instance")
-        {
-            type.GetField(field, BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public).SetValue(null, null);
-        }
-
-        static void FreshAds()
-        {
-            Fresh(typeof(AdManagerBase<AdManager>));
-            Fresh(typeof(AdManagerBase<AdManager>), "RewardedVideoClosedEvent");
-        }
 
         static void LoadSkills()
         {
