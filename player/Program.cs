@@ -36,6 +36,10 @@ public static class Program
         { "SpriteHolder.cardProgressBar", 4 }, { "LocalizedLabel.localizationParams", 1 }, { "CarHolder.carModels", 3 }, { "CarHolder.carModelsGarage", 3 }, { "GarageController.carBonuses", 3 }, { "GamePrefabHolder.trafficCars", 1 }, { "SpriteHolder.diamondPackIcons", 5 }, { "SpriteHolder.dailyIcons", 8 },
         { "GlobalRenderTexture.renderTextures", 3 }, { "AchievmentItem.stars", 10 },
         { "CurrencyPremiumCollectStarterPackWindowController.bonuses", 2 }, { "CarStarterPackWindowController.bonuses", 1 }, { "CarStarterPackWindowController.carBonuses", 3 },
+        { "StarterpackCarAnimationController.carPrefabs", 2 }, { "DoubleStarterPackController.mixedCollectStarterPackWindowController", 2 }, { "DoubleStarterPackController.ascendMixedStarterPackWindowController", 2 },
+        { "MixedCollectStarterPackWindowController.bonuses", 2 }, { "AscendMixedStarterPackWindowController.bonuses", 2 }, { "CardAlbumController.backgrounds", 4 }, { "CardAlbumController.buttonTexts", 4 },
+        { "TournamentProgress.icons", 4 }, { "ActiveTournamentPopup.leaderboardPlayers", 5 },
+        { "PlayerPrefsConflictPopup.oldAccount", 3 }, { "PlayerPrefsConflictPopup.currentAccount", 3 }, { "FacebookConflictPopup.progressDescription", 3 },
     };
 
     // Prefabs a scene file would point at, "Component.field" (a single field, or an array of
@@ -52,6 +56,14 @@ public static class Program
         { "GameController.trophyPrefab", "Trophy" }, { "LeaderboardsController.element", "FriendElement" },
         { "PremiumShopItemController.purchasePrefab", "IAPItem" }, { "PremiumShopItemController.perkPrefab", "PerkViewController" },
         { "SkillItemsController.skillItemPrefab", "SkillItem" }, { "BuyDiamondsPopup.iapSmall", "IAPItem" }, { "BuyDiamondsPopup.iapBig", "IAPItem" },
+        { "StarterpackCarAnimationController.carPrefabs", "MenuAnimPrefabCarScript" },
+    };
+
+    // The named parts of models that the game looks up by their path, "Component.field": each
+    // part's path and the component it carries, if any.
+    static readonly Dictionary<string, (string, Type)[]> ModelParts = new Dictionary<string, (string, Type)[]>
+    {
+        { "MenuAnimPrefabCarScript.carPrefab", new (string, Type)[] { ("body_group/car_body", typeof(Collider)), ("flare/road", null), ("shadow", null), ("wheels/wheel_right", null), ("wheels/wheel_left", null), ("wheels/wheel_back", null) } },
     };
 
     // Object fields that point at one of the scene's scripts (or its object).
@@ -75,7 +87,8 @@ public static class Program
     static readonly string[] WindowFields = { "Popup", "Window", "Pane" };
 
     // Components that the scene's objects carry beside a script that looks them up, by the script
-    // ("Component") or by the field pointing at the objects ("Component.field").
+    // ("Component") or by the field pointing at the objects ("Component.field"); their own
+    // references are filled as the scene's are.
     static readonly Dictionary<string, Type[]> Companions = new Dictionary<string, Type[]>
     {
         { "MenuAnimTournamentRaceScript", new[] { typeof(Animator) } },
@@ -136,7 +149,7 @@ public static class Program
         for (Type t = c.GetType(); t != typeof(MonoBehaviour) && t != null; t = t.BaseType)
             if (Array.IndexOf(Windows, t.Name) >= 0) c.gameObject.SetActive(false);
         if (Companions.TryGetValue(c.GetType().Name, out Type[] companions))
-            foreach (Type t in companions) c.gameObject.AddComponent(t);
+            foreach (Type t in companions) scene.Add(c.gameObject.AddComponent(t));
         for (Type t = c.GetType(); t != null; t = t.BaseType)
             foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
             {
@@ -160,7 +173,7 @@ public static class Program
                     window.SetActive(false);
                 if (Companions.TryGetValue(key, out Type[] parts))
                     foreach (object o in f.GetValue(c) as Array ?? new[] { f.GetValue(c) })
-                        foreach (Type part in parts) ((o as GameObject) ?? ((Component)o).gameObject).AddComponent(part);
+                        foreach (Type part in parts) scene.Add(((o as GameObject) ?? ((Component)o).gameObject).AddComponent(part));
             }
     }
 
@@ -190,6 +203,18 @@ public static class Program
                 if (!(f.IsPublic || f.IsDefined(typeof(SerializeField))) || !typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType) || f.FieldType.IsAbstract || f.GetValue(c) as UnityEngine.Object != null) continue;
                 var child = new GameObject(f.Name);
                 child.transform.SetParent(c.transform, false);
+                if (ModelParts.TryGetValue(c.GetType().Name + "." + f.Name, out (string, Type)[] parts))
+                    foreach ((string path, Type part) in parts)
+                    {
+                        Transform model = child.transform;
+                        foreach (string name in path.Split('/'))
+                        {
+                            Transform next = model.Find(name) ?? new GameObject(name).transform;
+                            next.SetParent(model, false);
+                            model = next;
+                        }
+                        if (part != null) model.gameObject.AddComponent(part);
+                    }
                 object value = f.FieldType == typeof(GameObject) ? child : f.FieldType == typeof(Transform) || f.FieldType == typeof(RectTransform) ? child.transform : null;
                 if (value == null && typeof(Component).IsAssignableFrom(f.FieldType))
                 {

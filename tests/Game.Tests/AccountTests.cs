@@ -85,6 +85,22 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ASaveFromAnotherDeviceAsksWhichToKeepWithEachOnesProgress()
+        {
+            // A new program's first login syncs the save; the server holds another phone's.
+            Fresh(typeof(PlayerPrefsManager), "initialized", false);
+            var save = new Dictionary<string, string> { [PlayerPrefsController.EncryptedIntKey] = ObscuredPrefs.EncryptStringValue(PlayerPrefsController.IntKey, "{\"MaxRace\":123}") };
+            PlayFabServer.CloudScript["GetAllPlayerPrefs"] = p => LitJson.JsonMapper.ToJson(new PlayerPrefsData { revisionData = new RevisionData { deviceId = "phone-2", deviceModel = "Phone" }, playerPrefs = save });
+            LogInAgain();
+            PlayerPrefsConflictPopup popup = Gui.playerPrefsConflictPopup;
+            Assert.True(popup.gameObject.activeSelf);
+            Assert.Equal(new[] { "Phone", "00d 00h 00m", "Gold league, Tournament 5" }, popup.oldAccount.Select(t => t.text));
+            // A Facebook account found with that progress reads the same.
+            Gui.facebookConflictPopup.Show(new FacebookUserData { data = save });
+            Assert.Equal("Gold league, Tournament 5", Gui.facebookConflictPopup.progressDescription[2].text);
+        }
+
+        [Fact]
         public void AWrongSessionTicketStopsSendingAndShowsItsPopupOnceTheRaterAllowsIt()
         {
             LogInAgain();
@@ -117,7 +133,7 @@ namespace Game.Tests
             Assert.False(Gui.tournamentButton.activeSelf);
 
             double sent = 0;
-            PlayFabServer.CloudScript["GetAllTournamentsConfiguration"] = p => "[{\"name\":\"Cup\",\"competitionKey\":\"stage\",\"endDate\":\"2030-01-01T00:00:00\",\"timeToEnd\":600.0}]";
+            PlayFabServer.CloudScript["GetAllTournamentsConfiguration"] = p => "[{\"name\":\"Cup\",\"competitionKey\":\"stage\",\"endDate\":\"2030-01-01T00:00:00\",\"timeToEnd\":600.0,\"rewards\":[]}]";
             PlayFabServer.CloudScript["SubmitTournamentValue"] = p => sent = (double)((Dictionary<string, object>)p)["Value"];
             Frames(2);
             Assert.True(Gui.tournamentButton.activeSelf);
@@ -125,6 +141,13 @@ namespace Game.Tests
             TournamentManager.SubmitTournamentValue(3, TournamentManager.cardKey, true);
             Frames(160);
             Assert.Equal(5, sent);
+
+            // The running tournament's popup: the top three, then the two after them.
+            string Row(int i) => "{\"playFabId\":\"" + (i == 2 ? PlayFabAuthentication.PlayFabId : "p" + i) + "\",\"displayName\":\"N" + i + "\",\"value\":" + (9 - i) + ",\"position\":" + i + "}";
+            PlayFabServer.CloudScript["GetTournament"] = p => "[" + string.Join(",", Enumerable.Range(0, 7).Select(Row)) + "]";
+            Gui.OpenTournament();
+            Frames(2);
+            Assert.Equal(new[] { "N0", "N1", "N2", "N3", "N4" }, Gui.activeTournamentPopup.leaderboardPlayers.Select(f => f.friendName.text));
         }
 
         [Fact]

@@ -41,6 +41,12 @@ namespace Game.Tests
                 Frames(30);
             }
             Assert.Equal("5/5", box.cardsCounter.text);
+
+            CardAlbumController album = GameController.Instance.cardAlbum;
+            album.Show();
+            Assert.StartsWith(CardManager.Instance.GetUniqueCardsCount() + "/", album.cardsCount.text);
+            Assert.True(album.backgrounds[0].activeSelf);
+            Assert.Equal(Color.white, album.buttonTexts[0].color);
         }
 
         [Fact]
@@ -104,6 +110,11 @@ namespace Game.Tests
             Assert.Equal(150, Premium);
             AchievmentManager.Instance.LoadCollected();
             Assert.Equal(10, AchievmentManager.Instance.GetLevel((int)AchievmentType.Tap));
+            // Closing it shows the tournament bar again: full at a fifth stage.
+            PlayerPrefsController.SetInt("CurrentStageNumber", 5);
+            Gui.achievmentsPane.Close();
+            Frames(40);
+            Assert.Equal(new[] { true, true, true, true }, Gui.tournamentProgress.icons.Select(icon => icon.activeSelf));
         }
 
         [Fact]
@@ -178,6 +189,21 @@ namespace Game.Tests
             finally { Store.Billing.Pays = false; }
             Assert.Equal(500, Premium);
             Assert.True(StarterPackManager.StarterPackBuyed("starter_pack_1"));
+            window.Close();
+
+            // The car pack: its diamonds and a preview of the car, built from its model.
+            CarStarterPackWindowController car = Gui.starterPackController.carStarterPackWindowController;
+            Gui.ShowStarterPack(1);
+            Frames(2);
+            Assert.Equal("+300", car.bonuses[0].bonusText.text);
+            Assert.Equal(1, car.carAnimation.GetComponentInChildren<MenuAnimPrefabCarScript>().carBody.childCount);
+            car.Close();
+            // The double pack: the collect pack above, the ascend pack below.
+            DoubleStarterPackController both = Gui.starterPackController.doubleStarterPackController;
+            Gui.ShowStarterPack(2);
+            Assert.True(both.gameObject.activeSelf);
+            Assert.Equal(new[] { "+300", "+300" }, both.mixedCollectStarterPackWindowController[0].bonuses.Select(b => b.bonusText.text));
+            Assert.Equal(new[] { "+50", "+300" }, both.ascendMixedStarterPackWindowController[1].bonuses.Select(b => b.bonusText.text));
         }
 
         [Fact]
