@@ -40,6 +40,8 @@ public static class Program
         { "MixedCollectStarterPackWindowController.bonuses", 2 }, { "AscendMixedStarterPackWindowController.bonuses", 2 }, { "CardAlbumController.backgrounds", 4 }, { "CardAlbumController.buttonTexts", 4 },
         { "TournamentProgress.icons", 4 }, { "ActiveTournamentPopup.leaderboardPlayers", 5 },
         { "PlayerPrefsConflictPopup.oldAccount", 3 }, { "PlayerPrefsConflictPopup.currentAccount", 3 }, { "FacebookConflictPopup.progressDescription", 3 },
+        { "TournamentRewardView.rewardText", 3 }, { "TournamentRewardView.rewardIcon", 3 }, { "StartTournamentPopup.rewardsView", 3 }, { "RewardsPanePopup.rewardsView", 6 },
+        { "BasicUpgradeItem.milestoneIcons", 5 }, { "UpgradeInfoPopup.list", 5 },
     };
 
     // Prefabs a scene file would point at, "Component.field" (a single field, or an array of
@@ -99,6 +101,7 @@ public static class Program
         { "Car", new[] { Type.GetType("SetRotation, Game") } },
         { "MenuPanel.lockers", new[] { typeof(Animation) } }, { "AchievmentItem.stars", new[] { typeof(Animation) } }, { "SkillTutorial.fullFade", new[] { typeof(UnityEngine.UI.Image) } },
         { "CardTutorial.fullFade", new[] { typeof(UnityEngine.UI.Image) } }, { "CardTutorial.upgradeCardFade", new[] { Type.GetType("MaskPosition, Game") } },
+        { "BasicUpgradeItem.milestoneIcons", new[] { typeof(Animation), typeof(AudioSource) } }, { "UpgradeInfo.buyIcon", new[] { typeof(CanvasGroup) } },
     };
 
     /// <summary>Registers the scenes the game's code loads, as the start does.</summary>
@@ -161,6 +164,9 @@ public static class Program
                     Type element = list ? f.FieldType.GetGenericArguments()[0] : f.FieldType.GetElementType();
                     Array items = Array.CreateInstance(element, count);
                     for (int i = 0; i < count; i++) items.SetValue(root != null ? Prefab(root, element, f.Name + i, scene) : Blank(element, f.Name + i, scene), i);
+                    // A prefab holds its elements, so that each copy gets its own.
+                    if (prefabs.ContainsValue(c))
+                        foreach (Component part in items.OfType<Component>()) part.transform.SetParent(c.transform, false);
                     f.SetValue(c, list ? Activator.CreateInstance(f.FieldType, items) : items);
                 }
                 else if (root != null) f.SetValue(c, Prefab(root, f.FieldType, f.Name, scene));
@@ -172,8 +178,12 @@ public static class Program
                 if (f.FieldType == typeof(GameObject) && (WindowFields.Any(f.Name.EndsWith) || Windows.Contains(key)) && f.GetValue(c) is GameObject window && window.transform.parent == c.transform)
                     window.SetActive(false);
                 if (Companions.TryGetValue(key, out Type[] parts))
+                {
+                    // A blank element's fields are not filled yet: the field gets its object here.
+                    if (f.GetValue(c) == null) f.SetValue(c, Blank(f.FieldType, f.Name, scene));
                     foreach (object o in f.GetValue(c) as Array ?? new[] { f.GetValue(c) })
                         foreach (Type part in parts) scene.Add(((o as GameObject) ?? ((Component)o).gameObject).AddComponent(part));
+                }
             }
     }
 

@@ -133,7 +133,11 @@ namespace Game.Tests
             Assert.False(Gui.tournamentButton.activeSelf);
 
             double sent = 0;
-            PlayFabServer.CloudScript["GetAllTournamentsConfiguration"] = p => "[{\"name\":\"Cup\",\"competitionKey\":\"stage\",\"endDate\":\"2030-01-01T00:00:00\",\"timeToEnd\":600.0,\"rewards\":[]}]";
+            // Places 1, 2, 3 and 4-10 get five cash cases and ten blueprints, three, two and one case.
+            string Prize(int from, int to, string prizes) => "{\"rangeFrom\":0,\"rangeTo\":1000,\"placeFrom\":" + from + ",\"placeTo\":" + to + ",\"prizes\":[" + prizes + "]}";
+            string Cup(string dates) => "[{\"name\":\"Cup\",\"competitionKey\":\"stage\"," + dates + ",\"rewards\":[" + Prize(0, 0, "{\"name\":\"cash_case\",\"count\":5},{\"name\":\"blueprint\",\"count\":10}")
+                + "," + string.Join(",", new[] { 3, 2, 1 }.Select((n, i) => Prize(i + 1, i == 2 ? 9 : i + 1, "{\"name\":\"cash_case\",\"count\":" + n + "}"))) + "]}]";
+            PlayFabServer.CloudScript["GetAllTournamentsConfiguration"] = p => Cup("\"endDate\":\"2030-01-01T00:00:00\",\"timeToEnd\":600.0");
             PlayFabServer.CloudScript["SubmitTournamentValue"] = p => sent = (double)((Dictionary<string, object>)p)["Value"];
             Frames(2);
             Assert.True(Gui.tournamentButton.activeSelf);
@@ -148,6 +152,15 @@ namespace Game.Tests
             Gui.OpenTournament();
             Frames(2);
             Assert.Equal(new[] { "N0", "N1", "N2", "N3", "N4" }, Gui.activeTournamentPopup.leaderboardPlayers.Select(f => f.friendName.text));
+            Assert.Equal("x2", Gui.activeTournamentPopup.reward.rewardText[0].text);
+            Gui.activeTournamentPopup.Close();
+
+            // A tournament open to join shows the first three places' prizes.
+            PlayFabServer.CloudScript["GetAllTournamentsConfiguration"] = p => Cup("\"joinEndDate\":\"2030-01-01T00:00:00\",\"timeToJoinEnd\":600.0");
+            TournamentManager.Init();
+            Frames(2);
+            Gui.OpenTournament();
+            Assert.Equal("x5", Gui.startTournamentPopup.rewardsView[0].rewardText[0].text);
         }
 
         [Fact]

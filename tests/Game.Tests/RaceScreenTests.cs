@@ -86,15 +86,27 @@ namespace Game.Tests
         public void UpgradeMilestonesCostCashAndRaiseGearScoreAndRewards()
         {
             var type = BasicUpgradeType.SteeringWheel;
-            Assert.False(BasicUpgradeSkillsManager.BuyBasicUpgradeSkill(type));
-            PlayerAmountController.Instance.SoftAmount = 5510;
-            Assert.True(BasicUpgradeSkillsManager.BuyBasicUpgradeSkill(type));
-            Assert.True(BasicUpgradeSkillsManager.BuyBasicUpgradeSkill(type));
-            Assert.Equal(2, BasicUpgradeSkillsManager.GetLevel(type));
-            Assert.Equal(10, Soft);
-            BasicUpgradeItemsController.instance.GetBasicUpgradeItem(0).BuyUpgrade();
+            BasicUpgradeItem row = BasicUpgradeItemsController.instance.GetBasicUpgradeItem(0);
+            // Ten levels reach the first milestone; the row's button unlocks it once cash allows.
+            PlayerAmountController.Instance.SoftAmount = 700;
+            BasicUpgradeItemsController.instance.SwitchUpgradeMultiplier();
+            row.BuyUpgrade();
             Frames(20);
-            Assert.Equal(2, BasicUpgradeParametersManager.GetTotalGearScoreFromUpgrades().GetValue());
+            double gearScore = BasicUpgradeParametersManager.GetTotalGearScoreFromUpgrades().GetValue();
+            row.BuyUpgrade();
+            Assert.Equal((10, 0), (BasicUpgradeParametersManager.GetUpgradeLv(type), BasicUpgradeSkillsManager.GetLevel(type)));
+            PlayerAmountController.Instance.SoftAmount = 600;
+            row.BuyUpgrade();
+            Frames(2);
+            Assert.Equal((1, 100), (BasicUpgradeSkillsManager.GetLevel(type), Soft));
+            Assert.True(row.buyButton.interactable);
+            Assert.Equal(2 * gearScore, BasicUpgradeParametersManager.GetTotalGearScoreFromUpgrades().GetValue());
+            // The info popup hides the level of the milestone reached and shows the next one's.
+            Gui.upgradeInfo.Show(type);
+            Assert.Equal(("10", false, "25"), (Gui.upgradeInfo.list[0].level.text, Gui.upgradeInfo.list[0].level.gameObject.activeSelf, Gui.upgradeInfo.list[1].level.text));
+            // The second milestone, bought directly, adds a tenth to each opponent's reward.
+            PlayerAmountController.Instance.SoftAmount = 5000;
+            Assert.True(BasicUpgradeSkillsManager.BuyBasicUpgradeSkill(type));
             Assert.Equal(3.3, GameManager.RewardForOpponent(StagesManager.LoadCurrentOpponent()).GetValue(), 4);
         }
 
