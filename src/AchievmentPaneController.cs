@@ -131,7 +131,7 @@ public class AchievmentPaneController : MonoBehaviour, IGuiControl, IClose
     }
 
     /// <summary>
-    /// Runs until StopAllCoroutines; Show stops it and it is started again only by Init.
+    /// Runs until StopAllCoroutines; started by Init and started again by Show after it stops it.
     /// </summary>
     IEnumerator UpdateAchievments()
     {
@@ -211,9 +211,10 @@ public class AchievmentPaneController : MonoBehaviour, IGuiControl, IClose
         rectTransform.DOLocalMoveY(0, 0.5f);
         Refresh(true);
         GUIController.instance.tournamentProgress.Hide();
-        // This also ends the once-a-second refresh loop and any pending alphaTo0 from an earlier
-        // Close.
+        // This also ends any pending alphaTo0 from an earlier Close; the once-a-second refresh
+        // loop is started again right after.
         StopAllCoroutines();
+        StartCoroutine("UpdateAchievments");
         if (scrollRect != null)
         {
             scrollRect.enabled = true;

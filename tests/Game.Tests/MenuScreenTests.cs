@@ -104,6 +104,11 @@ namespace Game.Tests
             Frames(20);
             Assert.Equal(5, Premium);
             Assert.Equal("100/500", tap.progressText.text);
+            // The pane goes on refreshing once a second after it was shown: more taps notify again.
+            Gui.achievementsNotification.SetActive(false);
+            PlayerDataController.TapCount = 500;
+            Frames(60);
+            Assert.True(Gui.achievementsNotification.activeSelf);
             // It stops paying at its last level, which is kept.
             for (int i = 0; i < 12; i++) AchievmentManager.Instance.UpgradeAchievment((int)AchievmentType.Tap);
             Assert.Equal(10, AchievmentManager.Instance.GetLevel((int)AchievmentType.Tap));
