@@ -53,9 +53,11 @@ public class AdManager : AdManagerBase<AdManager> {
             PlayerPrefsController.SetInt(adCountLabel, videoAds);
         }
 
-        // SpecialReward runs after every close, rewarded or not.
-        if(SpecialReward != null)
+        // SpecialReward runs only after a rewarded close; an unrewarded close drops it.
+        if(data && SpecialReward != null)
         SpecialReward.Invoke();
+        else
+        SpecialReward = null;
     }
 
     public static bool TryShowInGameInterstitial() {
