@@ -2,9 +2,11 @@ public class AdOffPopup : AdPopup, IClose
 {
     public override void ShowAd()
     {
-        // The base ShowAd may close without showing anything when no video is cached. Reward is
-        // then still subscribed, and any later special reward would trigger it.
-        AdManager.SpecialReward += Reward;
+        // Reward is subscribed once, and only when a video will play: with none cached the base
+        // ShowAd just closes.
+        AdManager.SpecialReward -= Reward;
+        if (AdManager.Instance.IsRewardedVideoCached())
+            AdManager.SpecialReward += Reward;
         base.ShowAd();
     }
 

@@ -229,6 +229,13 @@ namespace Game.Tests
             Assert.Equal(0, PlayerPrefsController.GetInt("RewardedAdCount", -1));
             Assert.Equal(1, blueprints());
             Assert.Equal(premium + 10, Premium);
+            // The offline popup's ad pays its 3 collect once, tapped twice.
+            PlayerAmountController.Instance.CollectAmount = 0;
+            Gui.adOffPopup.Show();
+            Gui.adOffPopup.ShowAd();
+            Gui.adOffPopup.ShowAd();
+            Frames(1);
+            Assert.Equal(3, PlayerAmountController.Instance.CollectAmount);
         }
 
         [Fact]
