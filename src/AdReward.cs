@@ -86,7 +86,7 @@ public class AdRewardContainer
 
     /// <summary>
     /// Column 1 is the type and column 2 the amount. An empty amount stays 0. float.Parse uses the
-    /// current culture's number format.
+    /// invariant culture's number format.
     /// </summary>
     RewardData ParseReward(string[] data)
     {
@@ -94,7 +94,7 @@ public class AdRewardContainer
          result.ParseType(data[1]);
          if (!String.IsNullOrEmpty(data[2]))
          {
-            result.amount = float.Parse(data[2]);
+            result.amount = float.Parse(data[2], System.Globalization.CultureInfo.InvariantCulture);
          }
          return result;
     }
