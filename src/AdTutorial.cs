@@ -121,8 +121,8 @@ public class AdTutorial : TutorialClass
 
     /// <summary>
     /// Polls each frame until the trophy is within 100 units. If it comes under 110 while the rate
-    /// popup is open or the step has moved on, the trophy is respawned ahead and checked again in
-    /// the same frame.
+    /// popup is open or the step has moved on, the trophy is respawned ahead and checked again on
+    /// the next frame.
     /// </summary>
     private IEnumerator WaitForStartAds()
     {
@@ -137,12 +137,16 @@ public class AdTutorial : TutorialClass
                 if (GUIController.instance.rater.gameObject.activeSelf)
                 {
                     Trophy.instance.Show();
+                    distance = 110;
+                    yield return null;
                     continue;
                 }
 
                 if (TutorialController.GetStep() != TutorialStep.StartAds)
                 {
                     Trophy.instance.Show();
+                    distance = 110;
+                    yield return null;
                     continue;
                 }
             }
