@@ -132,15 +132,15 @@ public class AscendManager
     }
 
     /// <summary>
-    /// Sums the gold bonus of each owned upgrade at its stored level plus the Epic card bonus.
+    /// Sums the gold bonus of each owned upgrade at its stored level plus its Epic card level.
     /// </summary>
     public static void UpdateSoftBonus()
     {
         softBonus = 0f;
         foreach(KeyValuePair<AscendType, int> v in ownedAscends)
         {
-            // The cast truncates the float card bonus toward zero.
-            int lv = v.Value + (int)CardManager.Instance.GetBonus(CardType.Epic, (int)v.Key);
+            // The Epic card level is added to the stored level.
+            int lv = v.Value + CardManager.Instance.GetLevel(CardType.Epic, (int)v.Key);
             softBonus += GetAscendUpgradeBonusSoft((int)v.Key, lv);
         }
     }
@@ -251,7 +251,7 @@ public class AscendManager
         upgrade.upgradelv = GetAscendUpgradeLv(id);
         upgrade.ascendUpgradeCost = GetAscendCost(id, upgrade.upgradelv + 1);
         upgrade.currentBonus = GetAscendBonus(id);
-        upgrade.currentSoftMultiplierBonus = AscendManager.GetAscendBonus(id);
+        upgrade.currentSoftMultiplierBonus = AscendManager.GetAscendUpgradeBonusSoft(id);
         upgrade.nextBonus = GetAscendBonus(id, upgrade.upgradelv + 1);
         upgrade.nextSoftMultiplierBonus = GetAscendUpgradeBonusSoft(id, upgrade.upgradelv + 1);
         upgrade.type = (AscendType)id;
@@ -363,10 +363,10 @@ public class AscendManager
     {
         int id = GetOwnedAscendUpgradesIds().Count;
         BigNumber cost = AscendParametersDataContainer.Instance.GetNewAscendCost(id);
-        if (PlayerAmountController.Instance.AscendAmount >= cost)
+        List<int> notOwnedAscendUpgradeIds = GetNotOwnedAscendUpgradesIds();
+        if (PlayerAmountController.Instance.AscendAmount >= cost && notOwnedAscendUpgradeIds.Count > 0)
         {
             PlayerAmountController.Instance.AscendAmount -= cost;
-            List<int> notOwnedAscendUpgradeIds = GetNotOwnedAscendUpgradesIds();
             // Random.Range with ints excludes the upper bound, so every index is reachable.
             int random = notOwnedAscendUpgradeIds[UnityEngine.Random.Range(0, notOwnedAscendUpgradeIds.Count)];
             SetAscendUpgradeLv(random, 1);
