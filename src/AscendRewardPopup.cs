@@ -56,7 +56,8 @@ public class AscendRewardPopup : MonoBehaviour, IClose
     public void GetReward()
     {
         PlayerAmountController.Instance.AscendAmount += reward;
-        StartCoroutine("PlayAnim");
+        // Runs on the anchor, since Close deactivates this popup and would end its own coroutine.
+        StaticCoroutineAnchor.StartCoro(PlayAnim());
         Close();
     }
 
