@@ -221,12 +221,18 @@ public class AscendTeamMemberItemsController : MenuObject
             }
             removeType++;
         }
+        AscendTeamMemberItem removedItem = null;
         if(found)
         {
+            removedItem = ascendTeamMemberItems[removeType];
             ascendTeamMemberItems[removeType].Remove();
             ascendTeamMemberItems.Remove(ascendTeamMemberItems[removeType]);
         }
         RefreshAscends();
+        if (removedItem != null)
+        {
+            ascendTeamMemberItems.Remove(removedItem);
+        }
         UpdateHireMemberField();
     }
 
