@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 
 /// <summary>
@@ -62,8 +63,8 @@ public class AscendUpgradeData
             }
 
             // float.Parse throws on a malformed bonus cell.
-            float bonusValue = float.Parse(s[row + 1]);
-            float bonusGold = float.Parse(s[row + 2]);
+            float bonusValue = float.Parse(s[row + 1], CultureInfo.InvariantCulture);
+            float bonusGold = float.Parse(s[row + 2], CultureInfo.InvariantCulture);
 
             AscendUpgradeLevelData data = new AscendUpgradeLevelData()
             {
