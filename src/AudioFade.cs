@@ -86,7 +86,6 @@ public class AudioFade : MonoBehaviour {
     }
 
     IEnumerator EndCoroutine() {
-        loopSource.Stop(); //stop looping clip
         firstSource.Play(); //play endClip
         // The end fade length comes from the loop clip length minus the end offset.
         float timeToEnd = loopClip.length - endFadeTimeOffset;
