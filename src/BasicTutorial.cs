@@ -156,13 +156,17 @@ public class BasicTutorial : TutorialClass
     }
 
     /// <summary>
-    /// The popup shows for one unscaled second, then game time stops and the step advances.
+    /// The popup shows for one second, then, if it is still open, game time stops and the step advances.
     /// </summary>
     public IEnumerator ShowSkipTutorialPopup()
     {
         skipTutorialPopup.SetActive(true);
 
         yield return new WaitForSeconds(1);
+        if (!skipTutorialPopup.activeSelf)
+        {
+            yield break;
+        }
         Time.timeScale = 0;
         MIVEFEN.TimeSmoother.instance.ForceStop();
         TutorialController.ChangeStep(TutorialType.Basic);
