@@ -36,8 +36,12 @@ public class BasicUpgradeData
 
         for (int i = 2; i < lines.Length; ++i)
         {
-            // Empty cells are removed, so a blank cell shifts every later column left.
-            s = lines[i].Split(new char[] { '\t' }, System.StringSplitOptions.RemoveEmptyEntries);
+            if (string.IsNullOrWhiteSpace(lines[i]))
+            {
+                continue;
+            }
+            // Empty cells are kept, so every column stays at its own index.
+            s = lines[i].Split(new char[] { '\t' }, System.StringSplitOptions.None);
             // Offset 1 reads gear score from column 5 and total cost from column 6. Rows start at
             // index 2.
             int gearRow = 2 + 3 * offset;
