@@ -35,7 +35,7 @@ public class BasicUpgradeItem : MonoBehaviour, IGuiControl
 	private float bonusPerformance = 1f;
 	private float bonusFromCards = 1f;
 	private float globalBonus = 1f;
-	private float cardCostBonus = 1f;
+	private float cardCostBonus = 0f;
 	public Animation upgradeAnimation;
 	/// <summary>
 	/// Null means the button look is unknown and must be redrawn; true/false caches the last drawn
@@ -104,7 +104,7 @@ public class BasicUpgradeItem : MonoBehaviour, IGuiControl
 		int reqLevel = BasicUpgradeSkillsManager.GetReqLevel(basicUpgradeParameter.basicUpgradeType);
 		// The target is only taken while the level is still under the next milestone's required
 		// level; otherwise the last target and its text stay.
-		if (reqLevel >= BasicUpgradeParametersManager.GetUpgradeLv(basicUpgradeType) && _basicUpgradeParameterToBuy.valid)
+		if (reqLevel > BasicUpgradeParametersManager.GetUpgradeLv(basicUpgradeType) && _basicUpgradeParameterToBuy.valid)
 		{
 			basicUpgradeParameterToBuy = _basicUpgradeParameterToBuy;
 			BigNumber bigNumber = basicUpgradeParameterToBuy.totalCost - basicUpgradeParameter.totalCost;
@@ -196,7 +196,7 @@ public class BasicUpgradeItem : MonoBehaviour, IGuiControl
 		{
 			basicUpgradeParameterToBuy = _basicUpgradeParameterToBuy;
 			BigNumber bigNumber = basicUpgradeParameterToBuy.totalCost - basicUpgradeParameter.totalCost;
-			bigNumber -= bigNumber * AscendManager.GetAscendCostBonus() * cardCostBonus;
+			bigNumber *= 1f - AscendManager.GetAscendCostBonus() - cardCostBonus;
 			if (softAmount >= bigNumber)
 			{
 				return true;
