@@ -77,8 +77,8 @@ public class BasicUpgradeParametersDataController
         // Level 0 leaves gear score and total cost at their defaults.
         if (basicUpgradeParameter.lv != 0)
         {
-            basicUpgradeParameter.gearScore = BasicUpgradeContainer.Instance.GetGearScore(basicUpgradeType, upgradeLv);
-            basicUpgradeParameter.totalCost = BasicUpgradeContainer.Instance.GetTotalCost(basicUpgradeType, upgradeLv);
+            basicUpgradeParameter.gearScore = BasicUpgradeContainer.Instance.GetGearScore(basicUpgradeType, basicUpgradeParameter.lv);
+            basicUpgradeParameter.totalCost = BasicUpgradeContainer.Instance.GetTotalCost(basicUpgradeType, basicUpgradeParameter.lv);
         }
 
         return basicUpgradeParameter;
