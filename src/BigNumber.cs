@@ -175,7 +175,7 @@ public struct BigNumber
     /// </summary>
     internal string GetSaveFormat()
     {
-        return GetValue().ToString("E6");
+        return GetValue().ToString("E6", CultureInfo.InvariantCulture);
     }
 
     /// <summary>
@@ -212,7 +212,7 @@ public struct BigNumber
         if (d < 0.0)
             d *= -1;
 
-        if (d < epsilon)
+        if (d < epsilon || double.IsInfinity(d))
             return e;
         if (d < 1.0)
         {

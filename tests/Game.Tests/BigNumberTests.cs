@@ -26,6 +26,11 @@ namespace Game.Tests
             Assert.True(new BigNumber(5.004) == 5.7);
             Assert.Equal(-2, BigNumber.GetMultiplier(0.05));
             Assert.Equal(2, BigNumber.GetMultiplier(-999));
+            // A value that overflowed to infinity must not hang; a hang fails after 2 s.
+            BigNumber overflowed = new BigNumber(double.MaxValue) * 10.0;
+            var amount = new System.Threading.Thread(() => overflowed.GetAmount()) { IsBackground = true };
+            amount.Start();
+            Assert.True(amount.Join(2000));
         }
     }
 }
