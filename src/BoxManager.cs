@@ -158,7 +158,7 @@ public class
 
 	/// <summary>
 	/// Sets i to the guaranteed count minus one. With cardCount 5 and 2 guaranteed, RandCards rolls
-	/// for i = 1..4, giving 6 cards, and the trim drops the last one.
+	/// for i = 1..3, giving 5 cards.
 	/// </summary>
 	void AddGuaranteedCards(ref int i, List<int> cards, BoxData box)
 	{
@@ -184,7 +184,7 @@ public class
 		int epic = box.epicGuarenteed;
 		int legendary = box.legendaryGuarenteed;
 
-		for (; i < box.cardCount; i++)
+		for (; i < box.cardCount - 1; i++)
 		{
 			float rand = UnityEngine.Random.Range(0f, 1f);
 			if (rand >= legendaryChanse)
