@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 
 public class
@@ -43,7 +44,7 @@ private const string tag = "CarGearsDataController";
         // multiplier. Commas become dots, and a cell that fails to parse gives 0.
         string[] parameters = lines[i].Split('\t');
         float speedToRequaire = 0;
-        float.TryParse(parameters[3].Replace(",", "."), out speedToRequaire);
+        float.TryParse(parameters[3].Replace(",", "."), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out speedToRequaire);
 
         return speedToRequaire;
     }
@@ -54,7 +55,7 @@ private const string tag = "CarGearsDataController";
 
         string[] parameters = lines[i].Split('\t');
         float speedMultiplier = 0;
-        float.TryParse(parameters[2].Replace(",", "."), out speedMultiplier);
+        float.TryParse(parameters[2].Replace(",", "."), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out speedMultiplier);
 
         return speedMultiplier;
     }
