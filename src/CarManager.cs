@@ -142,6 +142,8 @@ public class CarManager
 			else
 			{
 				blueprints[id-1] = maxValue;
+				SaveBlueprints(id-1);
+                GUIController.instance.garageNotification.SetActive(true);
                 GarageManager.Instance.AddBlueprints(value - blueprintsDiff);
 			}
 		}

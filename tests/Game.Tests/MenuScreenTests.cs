@@ -272,6 +272,8 @@ namespace Game.Tests
             CarManager.Instance.AddBlueprints(2, 5);
             Assert.Equal(10, CarManager.Instance.GetBlueprints(2));
             Assert.Equal(garage + 2, GarageManager.Instance.GrageBlueprints);
+            CarManager.Instance.Init();
+            Assert.Equal(10, CarManager.Instance.GetBlueprints(2));
             GarageManager.Instance.AddBlueprints(30);
             Assert.Equal(1.1f * 1.2f, CarManager.Instance.GetBonus(CarBonusType.Performance), 4);
         }
