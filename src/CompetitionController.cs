@@ -73,6 +73,7 @@ public class CompetitionController : MonoBehaviour, IGuiControl, IClose
 		GUIController.instance.tournamentProgress.Hide();
 		// Kills any running slide so the open and close tweens cannot fight each other.
 		this.rectTransform.DOKill();
+		base.StopCoroutine("Hide");
 		this.rectTransform.DOLocalMoveY(0f, 0.5f);
 		base.StartCoroutine("HideLockers");
 		GameController.Instance.AddFullScreenWindow();
