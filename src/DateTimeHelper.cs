@@ -27,12 +27,11 @@ public class DateTimeHelper
     {
         using (UnityWebRequest request = UnityWebRequest.Get(SERVER_URI))
         {
-            // Yields the request object itself, not SendWebRequest, so the header may still be
-            // empty at this point.
-            yield return request;
+            // Yields SendWebRequest, so the response header is available once this resumes.
+            yield return request.SendWebRequest();
             string dt = request.GetResponseHeader("DATE");
             if (!string.IsNullOrEmpty(dt))
-                dtOffset = DateTime.Parse(dt) - DateTime.UtcNow;
+                dtOffset = DateTime.Parse(dt, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.AdjustToUniversal | System.Globalization.DateTimeStyles.AssumeUniversal) - DateTime.UtcNow;
             if (callback != null)
                 callback(DateTime.UtcNow + dtOffset);
         }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's WWW and UnityEngine.Networking.UnityWebRequest: these machines are offline, so every request ends on a later frame with an error.
+// Stand-in for Unity's WWW and UnityEngine.Networking.UnityWebRequest: these machines are offline, so every request sent ends on a later frame with an error.
 using System;
 
 namespace UnityEngine
@@ -24,21 +24,26 @@ namespace UnityEngine
 
 namespace UnityEngine.Networking
 {
-    public class UnityWebRequest : CustomYieldInstruction, IDisposable
+    public class UnityWebRequest : IDisposable
     {
         public readonly string url;
         public bool isDone;
         public string error;
 
-        public UnityWebRequest(string url)
-        {
-            this.url = url;
-            Host.Later(() => { error = "Cannot resolve destination host"; isDone = true; });
-        }
+        public UnityWebRequest(string url) { this.url = url; }
 
         public static UnityWebRequest Get(string uri) { return new UnityWebRequest(uri); }
+
+        public UnityWebRequestAsyncOperation SendWebRequest()
+        {
+            var op = new UnityWebRequestAsyncOperation();
+            Host.Later(() => { error = "Cannot resolve destination host"; isDone = true; op.Complete(); });
+            return op;
+        }
+
         public string GetResponseHeader(string name) { return null; }
-        public override bool keepWaiting { get { return !isDone; } }
         public void Dispose() { }
     }
+
+    public class UnityWebRequestAsyncOperation : AsyncOperation { }
 }
