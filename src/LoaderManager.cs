@@ -62,6 +62,8 @@ public class LoaderManager : MonoBehaviour
 
     private IEnumerator LoadingCoroutine()
     {
+        // The ad manager is told from the sceneLoaded handler, since nothing after the loop runs.
+        SceneManager.sceneLoaded += OnTrackLoaded;
         AsyncOperation loading = SceneManager.LoadSceneAsync("Track_1_A");
         // progress never rises above 1, so this loop does not end on its own; it runs until the
         // scene change destroys this object.
@@ -72,6 +74,11 @@ public class LoaderManager : MonoBehaviour
             loadingBar.localScale = scale;
             yield return null;
         }
+    }
+
+    private static void OnTrackLoaded(Scene scene, LoadSceneMode mode)
+    {
+        SceneManager.sceneLoaded -= OnTrackLoaded;
         AdManager.Instance.MarkLoaderFinished();
     }
 
