@@ -2312,9 +2312,9 @@ namespace MIVEFEN.PlayFabPhotonPlugin
                 args.Add("PlayFabId", playfabID);
                 args.Add("Keys", prefsToCopy);
 
-                // Only one value is carried from here, so the result handlers cast it directly to
-                // EmptyResult.
-                PlayFabHelper.ExecuteCloudScript("OverrideFacebook", args, OverrideFacebookSuccess, OverrideFacebookFail, customDataArray[1]);
+                // The whole array is carried, so the result handlers read OnSuccess and OnFail
+                // from it.
+                PlayFabHelper.ExecuteCloudScript("OverrideFacebook", args, OverrideFacebookSuccess, OverrideFacebookFail, customDataArray);
             }
         }
 
@@ -2338,7 +2338,7 @@ namespace MIVEFEN.PlayFabPhotonPlugin
         {
             Log("OverrideFacebookSuccess");
 
-            EmptyResult OnSuccess = (EmptyResult)customData;
+            EmptyResult OnSuccess = (EmptyResult)((object[])customData)[1];
 
             if (OnSuccess != null)
             {
@@ -2350,11 +2350,11 @@ namespace MIVEFEN.PlayFabPhotonPlugin
         {
             Log("OverrideFacebookFail - " + errorType.ToString() + ((!string.IsNullOrEmpty(msg)) ? ", " + msg : string.Empty));
 
-            EmptyResult OnFail = (EmptyResult)customData;
+            Error OnFail = (Error)((object[])customData)[2];
 
             if (OnFail != null)
             {
-                OnFail();
+                OnFail(errorType, msg);
             }
         }
 
@@ -2772,7 +2772,7 @@ namespace MIVEFEN.PlayFabPhotonPlugin
                 // Only the PlayFab ID is sent; no Keys entry is given to the script.
                 args.Add("PlayFabId", playfabID);
 
-                PlayFabHelper.ExecuteCloudScript("OverrideFacebook", args, OverrideFacebookInPokerSuccess, OverrideFacebookInPokerFail, customDataArray[0]);
+                PlayFabHelper.ExecuteCloudScript("OverrideFacebook", args, OverrideFacebookInPokerSuccess, OverrideFacebookInPokerFail, customDataArray);
             }
         }
 
@@ -2796,7 +2796,7 @@ namespace MIVEFEN.PlayFabPhotonPlugin
         {
             Log("OverrideFacebookSuccess");
 
-            EmptyResult OnSuccess = (EmptyResult)customData;
+            EmptyResult OnSuccess = (EmptyResult)((object[])customData)[0];
 
             if (OnSuccess != null)
             {
@@ -2808,11 +2808,11 @@ namespace MIVEFEN.PlayFabPhotonPlugin
         {
             Log("OverrideFacebookFail - " + errorType.ToString() + ((!string.IsNullOrEmpty(msg)) ? ", " + msg : string.Empty));
 
-            EmptyResult OnFail = (EmptyResult)customData;
+            Error OnFail = (Error)((object[])customData)[1];
 
             if (OnFail != null)
             {
-                OnFail();
+                OnFail(errorType, msg);
             }
         }
 
