@@ -82,6 +82,22 @@ namespace Game.Tests
             Frames(2);
             Assert.True(sent);
             Assert.Equal(PlayerPrefsManager.Get(PlayerPrefsController.EncryptedIntKey), received[PlayerPrefsController.EncryptedIntKey]);
+
+            // A change goes once with the next pass, and again after sending is paused and resumed (as
+            // around the conflict popup).
+            int sends = 0;
+            PlayFabServer.CloudScript["UpdateUserData"] = p => sends += (received = (Dictionary<string, string>)((Dictionary<string, object>)p)["PlayerPrefsToSend"]).Count;
+            PlayerPrefsController.SetInt("MaxRace", 8);
+            PlayerPrefsController.SaveAll();
+            Frames(1500);
+            Assert.Equal(1, sends);
+            PlayerPrefsController.SetInt("MaxRace", 9);
+            PlayerPrefsController.SaveAll();
+            PlayerPrefsManager.DisableSend();
+            PlayerPrefsManager.EnableSend();
+            Frames(400);
+            Assert.Equal(2, sends);
+            Assert.Equal(PlayerPrefsManager.Get(PlayerPrefsController.EncryptedIntKey), received[PlayerPrefsController.EncryptedIntKey]);
         }
 
         [Fact]

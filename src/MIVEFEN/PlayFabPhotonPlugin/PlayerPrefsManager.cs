@@ -66,14 +66,21 @@ namespace MIVEFEN.PlayFabPhotonPlugin
 
 			// Set before the request so a second Init during the fetch returns at once.
 			initialized = true;
+			// A failed fetch clears the flag so Init can be called again.
+			Error onInitFail = (failType, failMsg) =>
+			{
+				initialized = false;
+				if (OnFail != null)
+					OnFail(failType, failMsg);
+			};
 
 			if (LoadPrefsOnStart)
 			{
-				GetPrefsFromServer(OnSuccess, OnFail);
+				GetPrefsFromServer(OnSuccess, onInitFail);
 			}
 			else
 			{
-				PlayerPrefsSynchronization(OnSuccess, OnDifferentDevice, OnFail);
+				PlayerPrefsSynchronization(OnSuccess, OnDifferentDevice, onInitFail);
 			}
 		}
 
@@ -84,11 +91,11 @@ namespace MIVEFEN.PlayFabPhotonPlugin
 
 		public static void DisableSend()
 		{
-			// Stopping the pass leaves sendCoroutine set, so EnableSend does not start a new pass
-			// until it is cleared.
+			// Stopping the pass clears sendCoroutine, so EnableSend can start a new pass.
 			if (sendCoroutine != null)
 			{
 				PlayFabHelper.PlayFabController.StopCoroutine(sendCoroutine);
+				sendCoroutine = null;
 				canStartCoroutine = true;
 			}
 			canSend = false;
@@ -304,7 +311,7 @@ namespace MIVEFEN.PlayFabPhotonPlugin
 				}
 			}
 
-			// The current user is recorded after every answer, success or failure, so the next
+			// The current user is recorded after every successful answer, so the next
 			// start compares against them.
 			PlayerPrefs.SetString(lastUserPrefName, PlayFabAuthentication.PlayFabId);
 		}
@@ -323,9 +330,10 @@ namespace MIVEFEN.PlayFabPhotonPlugin
 				}
 			}
 
-			// Recorded on failure too, so after a failed first fetch the next start treats this
-			// user as the previous one.
-			PlayerPrefs.SetString(lastUserPrefName, PlayFabAuthentication.PlayFabId);
+			// Recorded on failure only when no user is recorded yet, so another user's local
+			// prefs never count as this user's.
+			if (string.IsNullOrEmpty(PlayerPrefs.GetString(lastUserPrefName)))
+				PlayerPrefs.SetString(lastUserPrefName, PlayFabAuthentication.PlayFabId);
 		}
 
 		static void StartSendCourutine()
@@ -366,22 +374,23 @@ namespace MIVEFEN.PlayFabPhotonPlugin
 			yield return new WaitForSeconds(requestTimeout);
 
 			canStartCoroutine = true;
+			sendCoroutine = null;
 
-			// Keys sent in this pass are put back at the front of the queue; keys that are still
-			// queued are not added again.
+			// Keys whose value changed since this pass read them are put back at the front of the
+			// queue; keys that are still queued are not added again.
 			foreach (KeyValuePair<string, string> entry in playerPrefsToSend)
 			{
-				if (!keysToSend.Contains(entry.Key))
+				if (PlayerPrefs.HasKey(PlayFabHelper.prefixPlayerPref + entry.Key) && entry.Value != Get(entry.Key, string.Empty) && !keysToSend.Contains(entry.Key))
 					keysToSend.Insert(0, entry.Key);
 			}
 
-			// A removal is queued again only if the key is still missing locally, so a key set
-			// again in the meantime is not deleted on the server.
+			// A removed key that was set again in the meantime is queued to send, so the server
+			// gets its new value.
 			for (int i = removedKeys.Count - 1; i >= 0; i--)
 			{
-				if (!PlayerPrefs.HasKey(PlayFabHelper.prefixPlayerPref + removedKeys[i]) && !keysToRemove.Contains(removedKeys[i]))
+				if (PlayerPrefs.HasKey(PlayFabHelper.prefixPlayerPref + removedKeys[i]) && !keysToSend.Contains(removedKeys[i]))
 				{
-					keysToRemove.Insert(0, removedKeys[i]);
+					keysToSend.Insert(0, removedKeys[i]);
 				}
 			}
 
@@ -480,9 +489,9 @@ namespace MIVEFEN.PlayFabPhotonPlugin
 				}
 				for (int i = keysToRemoveLocal.Count - 1; i >= 0; i--)
 				{
-					if (!PlayerPrefs.HasKey(PlayFabHelper.prefixPlayerPref + keysToRemoveLocal[i]) && !keysToRemove.Contains(keysToRemoveLocal[i]))
+					if (PlayerPrefs.HasKey(PlayFabHelper.prefixPlayerPref + keysToRemoveLocal[i]) && !keysToSend.Contains(keysToRemoveLocal[i]))
 					{
-						keysToRemove.Insert(0, keysToRemoveLocal[i]);
+						keysToSend.Insert(0, keysToRemoveLocal[i]);
 					}
 				}
 				for (int i = 0; i < purchasesToClaimLocal.Count; i++)
