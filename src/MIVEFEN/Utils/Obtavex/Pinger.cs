@@ -49,9 +49,9 @@ namespace MIVEFEN.Utils.Obtavex
         {
             get
             {
-                // Reading starts polling when there is no result yet or no worker is recorded. The
+                // Reading starts polling when no worker is recorded. The
                 // first read returns NotSet because the request has not completed.
-                if (_isConnected == EPingReturnType.NotSet || Instance.worker == null)
+                if (Instance.worker == null)
                 {
                     Instance.worker = Instance.StartCoroutine(Instance.PingMe());
                 }
