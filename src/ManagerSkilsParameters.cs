@@ -194,7 +194,7 @@ public class SkillsManager
     }
 
     /// <summary>
-    /// Bonus gained by the next upgrade. From level 0 it returns entry 1 as is, and at level 35 it
+    /// Bonus gained by the next upgrade. From level 0 it returns entry 0 as is, and at level 35 it
     /// returns 0. Otherwise it is the gap between consecutive entries; for example, 1.5 and 1.2
     /// give 0.3.
     /// </summary>
@@ -204,7 +204,7 @@ public class SkillsManager
         lv = GetSkillLv(id);
         if (lv == 0)
         {
-            return SkillsDataContainer.Instance.GetSkillBonus(id, 1);
+            return SkillsDataContainer.Instance.GetSkillBonus(id, 0);
         }
         else
         {
