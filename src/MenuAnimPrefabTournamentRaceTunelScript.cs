@@ -20,8 +20,8 @@ public class MenuAnimPrefabTournamentRaceTunelScript : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Every enable instantiates four new tunnels without destroying the earlier ones, so repeated
-	/// activation adds more children.
+	/// Every enable destroys the earlier tunnels and instantiates four new ones, so repeated
+	/// activation keeps the same number of children.
 	/// </summary>
 	private void OnEnable()
 	{
@@ -36,6 +36,10 @@ public class MenuAnimPrefabTournamentRaceTunelScript : MonoBehaviour
 		}
 		for (int i = 0; i < this.go.Length; i++)
 		{
+			if (this.go[i] != null)
+			{
+				UnityEngine.Object.Destroy(this.go[i]);
+			}
 			this.go[i] = (UnityEngine.Object.Instantiate(this.tunelPrefab, base.transform.position, base.transform.rotation, this.tunelHolder) as GameObject);
 			// Tunnels are laid end to end, 400 units apart along -z: 0, -400, -800, -1200.
 			this.go[i].transform.localPosition = new Vector3(0f, 0f, 0f + (float)i * -400f);
