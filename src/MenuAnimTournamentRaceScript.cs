@@ -69,6 +69,16 @@ public class MenuAnimTournamentRaceScript : MonoBehaviour
 	/// </summary>
 	public void LoadCars(int player, ref int[] opp)
 	{
+		if (this.opponentPrefab != null)
+		{
+			for (int k = 0; k < this.opponentPrefab.Length; k++)
+			{
+				if (this.opponentPrefab[k] != null)
+				{
+					UnityEngine.Object.Destroy(this.opponentPrefab[k]);
+				}
+			}
+		}
 		this.opponentPrefab = new GameObject[opp.Length];
 		for (int i = 0; i < this.carModel.Length; i++)
 		{
