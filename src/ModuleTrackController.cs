@@ -156,15 +156,21 @@ public class ModuleTrackController : MonoBehaviour {
     }
 
     /// <summary>
-    /// Makes at most Length random picks looking for a free module. Without a previous module, it
-    /// places the module at index × moduleLength (index 2 with length 30 gives z 60) and offsets it
-    /// by half the path width. Otherwise it places it one moduleLength ahead of previous.
+    /// Makes at most Length random picks looking for a free module, then takes the first free one.
+    /// Without a previous module, it places the module at index × moduleLength (index 2 with
+    /// length 30 gives z 60) and offsets it by half the path width. Otherwise it places it one
+    /// moduleLength ahead of previous.
     /// </summary>
     private void SpawnModule(int index, Transform previous = null) {
         int r = 0;
         for (int i = 0; i < availableModules.Length; i++) {
             r = UnityEngine.Random.Range(0, availableModules.Length);
             if (availableModules[r].available) break;
+        }
+        if (!availableModules[r].available) {
+            for (int i = 0; i < availableModules.Length; i++) {
+                if (availableModules[i].available) { r = i; break; }
+            }
         }
 
         availableModules[r].available = false;
