@@ -305,6 +305,7 @@ public class PlayerDataController
         set
         {
             maxUniqueCards = value;
+            SaveMaxUniqueCards();
         }
     }
 

@@ -30,10 +30,13 @@ namespace Game.Tests
             PlayerPrefsController.SetBool("Tutorial", true);
             PlayerPrefsController.SetLong("Soft", 1L << 40);
             PlayerPrefsController.SetString("PlayerNickname", "Bob");
+            PlayerDataController.MaxUniqueCards = 9;
             PlayerPrefsController.SaveAll();
             PlayerPrefs.Save();
             Application.persistentDataPath = Application.persistentDataPath;
             PlayerPrefsController.Init();
+            Fresh(typeof(PlayerDataController), "maxUniqueCards", 0);
+            Assert.Equal(9, PlayerDataController.MaxUniqueCards);
             Assert.Equal(42, PlayerPrefsController.GetInt("MaxRace", 0));
             Assert.Equal(0.5f, PlayerPrefsController.GetFloat("Volume", 0f));
             Assert.True(PlayerPrefsController.GetBool("Tutorial", false));
