@@ -36,10 +36,12 @@ public class PlayerPrefsConflictPopup : MonoBehaviour
 
             if (stringData.ContainsKey("StartDate"))
             {
-                // DateTime.Parse throws on a malformed stored date, which leaves the popup
-                // unshown.
-                DateTime dataLoaded = DateTime.Parse(stringData["StartDate"]);
-                timeAccount2 = PlayfabManager.Instance.ServerTime - dataLoaded;
+                // A malformed stored date leaves the uploaded account's age at zero.
+                DateTime dataLoaded;
+                if (DateTime.TryParse(stringData["StartDate"], out dataLoaded))
+                {
+                    timeAccount2 = PlayfabManager.Instance.ServerTime - dataLoaded;
+                }
             }
         }
         int maxRace = 0;
