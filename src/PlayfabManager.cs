@@ -127,14 +127,14 @@ public class PlayfabManager : MonoBehaviour
 	void SetDisplayNameFail(ErrorType errorType, string msg)
 	{
 		Log("SetDisplayNameFail");
-		// Transient states retry after 3 seconds; any other error retries at once, with no limit.
+		// Transient states retry after 3 seconds; any other error is logged and not retried.
 		if (errorType == ErrorType.InternetNotReachable || errorType == ErrorType.UserNotLoggedIn || errorType == ErrorType.PluginNotInitialized)
 		{
 			Instance.Invoke("SetDisplayName", 3f);
 		}
 		else
 		{
-			PlayFabAuthentication.SetDisplayName(PlayerPrefsController.GetString("PlayerNickname", string.Empty), SetDisplayNameSuccess, SetDisplayNameFail);
+			Log("SetDisplayNameFail: " + errorType + " " + msg);
 		}
 	}
 
@@ -402,6 +402,7 @@ public class PlayfabManager : MonoBehaviour
         // device account is tried unless the network is down.
         if(ReloadingToFacebookAccout)
 		{
+			PlayerPrefsManager.EnableSend();
 			ReloadToFacebookAccountFailed();
 		}
 		else if (errorType != ErrorType.InternetNotReachable)

@@ -41,6 +41,17 @@ namespace Game.Tests
             Frames(5);
             LogInAgain();
             Assert.Equal("Racer", PlayFabAuthentication.Name);
+
+            // A new phone's account (made, then logged in) asks for the name another account holds:
+            // not again and again.
+            int asks = 0;
+            Func<object, object> check = PlayFabServer.CloudScript["CheckSessionTicket"];
+            PlayFabServer.CloudScript["CheckSessionTicket"] = p => { asks++; return check(p); };
+            PlayerPrefs.DeleteKey("PlayFab_CustomID");
+            LogInAgain();
+            LogInAgain();
+            Frames(100);
+            Assert.InRange(asks, 1, 3);
         }
 
         [Fact]
