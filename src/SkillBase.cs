@@ -137,7 +137,9 @@ public class SkillBase : MonoBehaviour
         if (!work)
         {
             cooldown = time;
-            StopAllCoroutines();
+            StopCoroutine("Cooldown");
+            StopCoroutine("Work");
+            StopCoroutine("ActionCoroutine");
             StartCoroutine("Cooldown");
         }
     }
@@ -270,7 +272,9 @@ public class SkillBase : MonoBehaviour
             canRun = false;
             SkillsManager.ActiveSkill(skillID, isActive, canRun);
             // Stops any running Cooldown before Work begins.
-            StopAllCoroutines();
+            StopCoroutine("Cooldown");
+            StopCoroutine("Work");
+            StopCoroutine("ActionCoroutine");
             StartCoroutine("Work");
             if (soundController != null)
             {
