@@ -83,6 +83,12 @@ public class SkillItem : MonoBehaviour
 		animBlock = false;
 	}
 
+	void OnDisable()
+	{
+		// Coroutines stop when the row is disabled, so the unlock block is released here.
+		animBlock = false;
+	}
+
 	public void Init(int _skillId)
 	{
 		skillId = _skillId;
