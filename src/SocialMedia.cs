@@ -203,6 +203,11 @@ public static class SocialMedia
 
     private static void GetMeResult(string arg1, Prime31.FacebookMeResult arg2)
     {
+        if (arg2 == null)
+        {
+            LoginFailed(null);
+            return;
+        }
         Log("GetMeResult: arg1 - " + arg1 + ", arg2 - " + JsonMapper.ToJson(arg2));
         facebookName = arg2.name;
         logged = true;
