@@ -46,6 +46,9 @@ namespace Game.Tests
             StagesManager.StageDefeted(StagesManager.LoadCurrentStage());
             Assert.Equal(6, StagesManager.LoadCurrentStage().stageNumber);
             Assert.Equal(101, StagesManager.LoadCurrentOpponent().id);
+            StagesManager.Reset(6, 20);
+            Opponent last = StagesManager.LoadCurrentOpponent();
+            Assert.Equal((120, OpponentType.Boss), (last.id, last.type));
         }
 
         [Fact]
