@@ -49,7 +49,7 @@ public class StagesManager : StagesDataController
     {
         SaveCurrentOpponentID(opponentDefeted.id + 1);
         // The number wraps by opponentsInStage: 5 saves 6, and 20 saves 1.
-        SaveCurrentOpponentNumber((opponentDefeted.numberInStage + 1) % opponentsInStage);
+        SaveCurrentOpponentNumber((opponentDefeted.numberInStage % opponentsInStage) + 1);
         // Removes any saved boss progress for the defeated opponent.
         DeleteOpponentProgress(opponentDefeted);
     }
