@@ -174,6 +174,7 @@ public class TournamentManager : MonoBehaviour
 		Log("GetAllTournamentsConfigurationSuccess: tournamentsData - " + JsonMapper.ToJson(tournamentsData));
 		if (GUIController.instance == null)
 		{
+			initializing = false;
 			return;
 		}
 		tournaments = tournamentsData;
@@ -392,14 +393,14 @@ public class TournamentManager : MonoBehaviour
 			return;
 		}
 		int position = userList[num].position;
-		double num3 = userList[num].value;
+		double num3 = userList[userIndex].value;
 		for (int i = num; i < userList.Count; i++)
 		{
 			if (i < userIndex)
 			{
 				Swap(ref userList, i, userIndex);
 			}
-			if (userList[i].value > num3)
+			if (userList[i].value < num3)
 			{
 				num3 = userList[i].value;
 				position = i;

@@ -181,6 +181,13 @@ namespace Game.Tests
             Assert.Equal(new[] { "N0", "N1", "N2", "N3", "N4" }, Gui.activeTournamentPopup.leaderboardPlayers.Select(f => f.friendName.text));
             Assert.Equal("x2", Gui.activeTournamentPopup.reward.rewardText[0].text);
             Gui.activeTournamentPopup.Close();
+            // A score of 10 passes the 9 and 8 above the player's: every row keeps a place of its own.
+            TournamentManager.SubmitTournamentValue(5, TournamentManager.stageKey, true);
+            Frames(160);
+            Gui.OpenTournament();
+            Frames(2);
+            Assert.Equal(new[] { "1", "2", "3", "4", "5" }, Gui.activeTournamentPopup.leaderboardPlayers.Select(f => f.number.text));
+            Gui.activeTournamentPopup.Close();
 
             // A tournament open to join shows the first three places' prizes.
             PlayFabServer.CloudScript["GetAllTournamentsConfiguration"] = p => Cup("\"joinEndDate\":\"2030-01-01T00:00:00\",\"timeToJoinEnd\":600.0");
