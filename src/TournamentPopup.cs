@@ -12,6 +12,7 @@ public class TournamentPopup : MonoBehaviour, IClose
 	public LocalizedLabel timeText;
 	protected Tournament	tournament;
 	private float startTime;
+	private Coroutine updateTimeRoutine;
 
 	protected void Init(Tournament tournament, float timeToEnd, bool showTime = true)
 	{
@@ -21,8 +22,11 @@ public class TournamentPopup : MonoBehaviour, IClose
 		if (showTime)
 		{
 			// Stops a countdown already running before starting a new one.
-			StopCoroutine("UpdateTime");
-			StartCoroutine(UpdateTime(timeToEnd));
+			if (updateTimeRoutine != null)
+			{
+				StopCoroutine(updateTimeRoutine);
+			}
+			updateTimeRoutine = StartCoroutine(UpdateTime(timeToEnd));
 		}
 	}
 
