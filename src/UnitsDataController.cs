@@ -50,10 +50,10 @@ public class UnitAmount
 		if(_eNotation.Contains("E"))
 		{
 			float value;
-			float.TryParse (_eNotation.Split(new char[]{'E'}, StringSplitOptions.RemoveEmptyEntries)[0], out value);
+			float.TryParse (_eNotation.Split(new char[]{'E'}, StringSplitOptions.RemoveEmptyEntries)[0], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out value);
 			eNotationAmount = value;
 			int resultMG;
-			if(int.TryParse(_eNotation.Split(new char[]{'E'}, StringSplitOptions.RemoveEmptyEntries)[1].Remove(0,1), out resultMG))
+			if(int.TryParse(_eNotation.Split(new char[]{'E'}, StringSplitOptions.RemoveEmptyEntries)[1].TrimStart('+'), out resultMG))
 				eNotationMultiplyingFactor = resultMG;
 		}
 		//If not, we need to calculate the data and convert it into the E notation equivalent in the corresponding variables.
@@ -63,7 +63,7 @@ public class UnitAmount
 			// are stripped.
 			string editedString = RemoveLetters(_eNotation);
 			float result;
-			if (float.TryParse(editedString, out result))
+			if (float.TryParse(editedString, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out result))
 				eNotationAmount = result;
 			
 			// The mantissa is not normalized here. "1500K" keeps 1500 with factor 3 until an
@@ -170,8 +170,8 @@ public class UnitAmount
 		if (unitType != UnitType.GearScore)
 			eNotationAmount = (float)System.Math.Round (eNotationAmount, Mathf.Clamp (eNotationMultiplyingFactor, 0, 15));
 
-		// From factor 100 up the suffix is the raw exponent, and amount is the unscaled mantissa.
-		if (eNotationMultiplyingFactor >= 100)
+		// From factor 93 up the suffix is the raw exponent, and amount is the unscaled mantissa.
+		if (eNotationMultiplyingFactor >= 93)
 		{
 			prefix = "E+" + eNotationMultiplyingFactor;
 			amount = eNotationAmount;
@@ -489,6 +489,8 @@ public class UnitAmount
 	{
 		UnitAmount result = new UnitAmount(left);
 		result.eNotationAmount = result.eNotationAmount / right;
+		result.GetENotationMultiplyingFactor ();
+		result.RecalculaPrefix();
 		return result;
 	}
 
