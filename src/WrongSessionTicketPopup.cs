@@ -49,6 +49,7 @@ public class WrongSessionTicketPopup : MonoBehaviour
 
     public void Continue()
     {
+        GameController.Instance.removeBlurOnWindow();
         gameObject.SetActive(false);
     }
 }
