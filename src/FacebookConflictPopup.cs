@@ -59,9 +59,11 @@ public class FacebookConflictPopup : MonoBehaviour {
                 JsonMapper.ToObject<Dictionary<string, string>>(decryptedString);
             if (decodedStrings.ContainsKey("StartDate")) {
                 // Play time is server time minus the saved start date; a start 3 days ago shows 3
-                // days.
-                var date = DateTime.Parse(decodedStrings["StartDate"]);
-                loadTime = PlayfabManager.Instance.ServerTime - date;
+                // days, and a malformed date leaves it zero.
+                DateTime date;
+                if (DateTime.TryParse(decodedStrings["StartDate"], out date)) {
+                    loadTime = PlayfabManager.Instance.ServerTime - date;
+                }
             }
         }
 
