@@ -94,29 +94,29 @@ public class BasicUpgradeItemsController : MenuObject
 	{
 		// Reserves hierarchy space for all rows at once, to avoid growing while they are added.
 		verticalLayoutGroup.transform.hierarchyCapacity = 400;
-		bool flag = false;
+		bool firstUnboughtShown = false;
 		for (int i = 0; i < System.Enum.GetNames(typeof(BasicUpgradeType)).Length; i++)
 		{
-			GameObject gameObject = Instantiate<GameObject>(prefabBasicUpgradeItem);
-			RectTransform component = gameObject.GetComponent<RectTransform>();
-			component.SetParent(verticalLayoutGroup.transform);
-			gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
-			BasicUpgradeItem component2 = gameObject.GetComponent<BasicUpgradeItem>();
-			component2.controller = this;
-			BasicUpgradeItemsList.Add(component2);
+			GameObject itemObject = Instantiate<GameObject>(prefabBasicUpgradeItem);
+			RectTransform itemRect = itemObject.GetComponent<RectTransform>();
+			itemRect.SetParent(verticalLayoutGroup.transform);
+			itemObject.transform.localScale = new Vector3(1f, 1f, 1f);
+			BasicUpgradeItem item = itemObject.GetComponent<BasicUpgradeItem>();
+			item.controller = this;
+			BasicUpgradeItemsList.Add(item);
 			int upgradeLv = BasicUpgradeParametersManager.GetUpgradeLv((BasicUpgradeType)i);
 			// The target level is the current level plus the multiplier's numeric value.
-			component2.Init(BasicUpgradeParametersManager.GetBasicUpgradeParameterByLv((BasicUpgradeType)i, upgradeLv), BasicUpgradeParametersManager.GetBasicUpgradeParameterByLv((BasicUpgradeType)i, upgradeLv + (int)upgradeMultiplierEnum));
+			item.Init(BasicUpgradeParametersManager.GetBasicUpgradeParameterByLv((BasicUpgradeType)i, upgradeLv), BasicUpgradeParametersManager.GetBasicUpgradeParameterByLv((BasicUpgradeType)i, upgradeLv + (int)upgradeMultiplierEnum));
 			// Only the first unbought upgrade is shown; further level-0 rows start hidden.
 			if (BasicUpgradeParametersManager.GetUpgradeLv((BasicUpgradeType)i) == 0)
 			{
-				if (flag)
+				if (firstUnboughtShown)
 				{
-					component2.gameObject.SetActive(false);
+					item.gameObject.SetActive(false);
 				}
 				else
 				{
-					flag = true;
+					firstUnboughtShown = true;
 				}
 			}
 		}
@@ -160,44 +160,44 @@ public class BasicUpgradeItemsController : MenuObject
 	/// </summary>
 	private int MaxLevel(BasicUpgradeItem basicUpgrade)
 	{
-		int num = 1000;
-		int num2 = num;
-		int num3 = num;
+		int maxLevels = 1000;
+		int step = maxLevels;
+		int levels = maxLevels;
 		int result = 1;
-		bool flag = true;
-		bool flag2 = false;
-		int num4 = 1;
-		float num5 = (float)num;
+		bool searching = true;
+		bool lastStep = false;
+		int stepsLeft = 1;
+		float range = maxLevels;
 		// Counts about log2(1000) steps, plus margin, as the search's iteration limit.
-		while (num5 > 1f)
+		while (range > 1f)
 		{
-			num5 /= 2f;
-			num4++;
+			range /= 2f;
+			stepsLeft++;
 		}
-		num4 += 1;
+		stepsLeft += 1;
 		BigNumber softAmount = PlayerAmountController.Instance.SoftAmount;
-		while (flag && num4 > 0)
+		while (searching && stepsLeft > 0)
 		{
-			num2 = Mathf.Clamp(Mathf.CeilToInt((float)num2 / 2f), 1, num);
-			if (basicUpgrade.CanBuyLevel(softAmount, BasicUpgradeParametersManager.GetBasicUpgradeParameterByLv(basicUpgrade.basicUpgradeType, basicUpgrade.basicUpgradeParameter.lv + num3)))
+			step = Mathf.Clamp(Mathf.CeilToInt(step / 2f), 1, maxLevels);
+			if (basicUpgrade.CanBuyLevel(softAmount, BasicUpgradeParametersManager.GetBasicUpgradeParameterByLv(basicUpgrade.basicUpgradeType, basicUpgrade.basicUpgradeParameter.lv + levels)))
 			{
-				result = num3;
-				num3 += num2;
+				result = levels;
+				levels += step;
 			}
 			else
 			{
-				num3 -= num2;
+				levels -= step;
 			}
 			// Once the step reaches 1, one more probe is made and then the search ends.
-			if (flag2)
+			if (lastStep)
 			{
-				flag = false;
+				searching = false;
 			}
-			if (num2 == 1)
+			if (step == 1)
 			{
-				flag2 = true;
+				lastStep = true;
 			}
-			num4--;
+			stepsLeft--;
 		}
 		// At least one level is always returned, even when none is affordable.
 		if (result == 0)
@@ -208,15 +208,15 @@ public class BasicUpgradeItemsController : MenuObject
 
 	public void UpdateBasicUpgradeCost()
 	{
-		int num = (int)upgradeMultiplierEnum;
+		int levelsToBuy = (int)upgradeMultiplierEnum;
 		foreach (BasicUpgradeItem current in BasicUpgradeItemsList)
 		{
 			if (upgradeMultiplierEnum == UpgradeMultiplierEnum.max)
 			{
-				num = MaxLevel(current);
+				levelsToBuy = MaxLevel(current);
 			}
 			current.ResetButtonState();
-			current.UpdateValues(BasicUpgradeParametersManager.GetBasicUpgradeParameterByLv(current.basicUpgradeType, current.basicUpgradeParameter.lv + num));
+			current.UpdateValues(BasicUpgradeParametersManager.GetBasicUpgradeParameterByLv(current.basicUpgradeType, current.basicUpgradeParameter.lv + levelsToBuy));
 			// Rows after the first unbought upgrade are skipped, matching which rows are visible.
 			if (BasicUpgradeParametersManager.GetUpgradeLv(current.basicUpgradeType) == 0)
 			{
@@ -235,15 +235,15 @@ public class BasicUpgradeItemsController : MenuObject
 		// The purchase is made first, so the new level below is read after it.
 		BasicUpgradeParametersManager.BuyUpgrade(basicUpgradeItem.basicUpgradeParameterToBuy);
 		BasicUpgradeType basicUpgradeType = basicUpgradeItem.basicUpgradeType;
-		int num = (int)upgradeMultiplierEnum;
+		int levelsToBuy = (int)upgradeMultiplierEnum;
 		if (upgradeMultiplierEnum == UpgradeMultiplierEnum.max)
 		{
-			num = MaxLevel(basicUpgradeItem);
+			levelsToBuy = MaxLevel(basicUpgradeItem);
 		}
 		int upgradeLv = BasicUpgradeParametersManager.GetUpgradeLv(basicUpgradeType);
-		BasicUpgradeParameter basicUpgradeParameterByLv = BasicUpgradeParametersManager.GetBasicUpgradeParameterByLv(basicUpgradeType, upgradeLv);
-		BasicUpgradeParameter basicUpgradeParameterByLv2 = BasicUpgradeParametersManager.GetBasicUpgradeParameterByLv(basicUpgradeType, upgradeLv + num);
-		basicUpgradeItem.UpdateBasicUpgradeItem(basicUpgradeParameterByLv, basicUpgradeParameterByLv2);
+		BasicUpgradeParameter currentParameter = BasicUpgradeParametersManager.GetBasicUpgradeParameterByLv(basicUpgradeType, upgradeLv);
+		BasicUpgradeParameter parameterToBuy = BasicUpgradeParametersManager.GetBasicUpgradeParameterByLv(basicUpgradeType, upgradeLv + levelsToBuy);
+		basicUpgradeItem.UpdateBasicUpgradeItem(currentParameter, parameterToBuy);
 	}
 
 	private BasicUpgradeItem GetBasicUpgradeItemByBasicUpgradeType(BasicUpgradeType basicUpgradeType)
