@@ -44,25 +44,25 @@ public class NewCrewMemberWindow : MonoBehaviour
 	/// </summary>
 	private void SetDescription()
 	{
-		string text = LocalizationManager.GetText(string.Format("ascend_popup_description_{0}", (int)this.ascendBase.type));
-		int num = 1;
-		// Inserting a newline lengthens the text, so later positions shift; num counts breaks made
+		string descriptionText = LocalizationManager.GetText(string.Format("ascend_popup_description_{0}", (int)this.ascendBase.type));
+		int breaks = 1;
+		// Inserting a newline lengthens the text, so later positions shift; breaks counts those made
 		// so each 50-character band gets at most one.
-		for (int i = 50; i < text.Length; i++)
+		for (int i = 50; i < descriptionText.Length; i++)
 		{
-			if (i / 50 >= num && text[i].Equals(' '))
+			if (i / 50 >= breaks && descriptionText[i].Equals(' '))
 			{
-				text = text.Insert(i + 1, Environment.NewLine);
-				num++;
+				descriptionText = descriptionText.Insert(i + 1, Environment.NewLine);
+				breaks++;
 			}
 		}
-		this.description.text = text;
+		this.description.text = descriptionText;
 	}
 
 	private void SetBonus()
 	{
-		string text = string.Empty;
-		string text2 = string.Empty;
+		string currentBonusText = string.Empty;
+		string nextBonusText = string.Empty;
 		// Next bonus is looked up one level above the combined upgrade level plus Epic card level.
 		this.ascendBase.nextBonus = AscendManager.GetAscendBonus((int)this.ascendBase.type, this.ascendBase.upgradelv + CardManager.Instance.GetLevel(CardType.Epic, (int)this.ascendBase.type) + 1);
 		this.ascendBase.currentBonus = AscendManager.GetAscendBonus((int)this.ascendBase.type, this.ascendBase.upgradelv + CardManager.Instance.GetLevel(CardType.Epic, (int)this.ascendBase.type));
@@ -70,41 +70,41 @@ public class NewCrewMemberWindow : MonoBehaviour
 		// rounding, so 0.015 gives "+1.5%".
 		if (this.ascendBase.type == AscendType.CritChance || this.ascendBase.type == AscendType.SlowerCritNitroLoss || this.ascendBase.type == AscendType.FasterGearChange || this.ascendBase.type == AscendType.LongerGearDowngrade)
 		{
-			text = string.Format("+{0}%", this.ascendBase.currentBonus * 100f);
-			text2 = string.Format("+{0}%", this.ascendBase.nextBonus * 100f);
+			currentBonusText = string.Format("+{0}%", this.ascendBase.currentBonus * 100f);
+			nextBonusText = string.Format("+{0}%", this.ascendBase.nextBonus * 100f);
 		}
 		else if (this.ascendBase.type == AscendType.SoftForOpponent || this.ascendBase.type == AscendType.SoftForBoss || this.ascendBase.type == AscendType.MoreAscendResource || this.ascendBase.type == AscendType.BonusWhenIdle)
 		{
 			// These are rounded to whole percents.
-			text = string.Format("+{0}%", Mathf.RoundToInt(this.ascendBase.currentBonus * 100f));
-			text2 = string.Format("+{0}%", Mathf.RoundToInt(this.ascendBase.nextBonus * 100f));
+			currentBonusText = string.Format("+{0}%", Mathf.RoundToInt(this.ascendBase.currentBonus * 100f));
+			nextBonusText = string.Format("+{0}%", Mathf.RoundToInt(this.ascendBase.nextBonus * 100f));
 		}
 		else if (this.ascendBase.type == AscendType.Skill1Duration || this.ascendBase.type == AscendType.Skill2Duration || this.ascendBase.type == AscendType.Skill3Duration || this.ascendBase.type == AscendType.Skill4Duration || this.ascendBase.type == AscendType.Skill5Duration || this.ascendBase.type == AscendType.BossTime || this.ascendBase.type == AscendType.maxCritNitro)
 		{
 			// Flat amounts with no percent sign.
-			text = string.Format("+{0}", this.ascendBase.currentBonus);
-			text2 = string.Format("+{0}", this.ascendBase.nextBonus);
+			currentBonusText = string.Format("+{0}", this.ascendBase.currentBonus);
+			nextBonusText = string.Format("+{0}", this.ascendBase.nextBonus);
 		}
 		else if (this.ascendBase.type == AscendType.LessUpgradeCost)
 		{
-			text = string.Format("-{0}%", this.ascendBase.currentBonus * 100f);
-			text2 = string.Format("-{0}%", this.ascendBase.nextBonus * 100f);
+			currentBonusText = string.Format("-{0}%", this.ascendBase.currentBonus * 100f);
+			nextBonusText = string.Format("-{0}%", this.ascendBase.nextBonus * 100f);
 		}
 		else if (this.ascendBase.type == AscendType.SoftForOpponentMultiplier)
 		{
-			text = string.Format("{0}%", this.ascendBase.currentBonus * 100f);
-			text2 = string.Format("{0}%", this.ascendBase.nextBonus * 100f);
+			currentBonusText = string.Format("{0}%", this.ascendBase.currentBonus * 100f);
+			nextBonusText = string.Format("{0}%", this.ascendBase.nextBonus * 100f);
 		}
 		else
 		{
-			text = string.Format("{0}", this.ascendBase.currentBonus);
-			text2 = string.Format("{0}", this.ascendBase.nextBonus);
+			currentBonusText = string.Format("{0}", this.ascendBase.currentBonus);
+			nextBonusText = string.Format("{0}", this.ascendBase.nextBonus);
 		}
 		// The localized template takes the formatted value as {0}; a template without {0} shows no
 		// number.
-		string text3 = LocalizationManager.GetText(string.Format("ascend_upgrade_bonus1_number_{0}", (int)this.ascendBase.type));
-		this.bonusValue1.text = string.Format(text3, text);
-		this.bonusNext1.text = string.Format(text3, text2);
+		string bonusFormat = LocalizationManager.GetText(string.Format("ascend_upgrade_bonus1_number_{0}", (int)this.ascendBase.type));
+		this.bonusValue1.text = string.Format(bonusFormat, currentBonusText);
+		this.bonusNext1.text = string.Format(bonusFormat, nextBonusText);
 	}
 
 	/// <summary>
