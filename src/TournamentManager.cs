@@ -233,16 +233,16 @@ public class TournamentManager : MonoBehaviour
 		else
 		{
 			GUIController.instance.tournamentButton.SetActive(false);
-			// Picks the smallest timeToNextTournament as the next tournament. num == 0 means
-			// nothing is picked yet, so a zero entry is replaced by the following one. With an
-			// empty list the timer gets 0.
-			float num = 0f;
+			// Picks the smallest timeToNextTournament as the next tournament. shortestWait == 0
+			// means nothing is picked yet, so a zero entry is replaced by the following one. With
+			// an empty list the timer gets 0.
+			float shortestWait = 0f;
 			for (int j = 0; j < tournamentsData.Count; j++)
 			{
 				Log("GetAllTournamentsConfigurationSuccess: i - " + j + ", timeToNextTournament - " + tournamentsData[j].timeToNextTournament);
-				if (tournamentsData[j].timeToNextTournament < num || num == 0f)
+				if (tournamentsData[j].timeToNextTournament < shortestWait || shortestWait == 0f)
 				{
-					num = tournamentsData[j].timeToNextTournament;
+					shortestWait = tournamentsData[j].timeToNextTournament;
 					nextTournamentIndex = j;
 				}
 			}
@@ -250,7 +250,7 @@ public class TournamentManager : MonoBehaviour
 			{
 				Log("GetAllTournamentsConfigurationSuccess: nextTournament - " + JsonMapper.ToJson(tournaments[nextTournamentIndex]));
 			}
-			StartWaitForUpdateCoroutine(num);
+			StartWaitForUpdateCoroutine(shortestWait);
 		}
 		Log("GetAllTournamentsConfigurationSuccess: justJoined - " + justJoined);
 		// After a join, the server value becomes the baseline. Otherwise the locally stored value
@@ -356,13 +356,13 @@ public class TournamentManager : MonoBehaviour
 		}
 		// The server list can lag behind the local score, so the player's entry takes lastValue
 		// and is moved to its new place.
-		int num = userList.FindIndex((UserLeaderboardData x) => x.playFabId == PlayFabAuthentication.PlayFabId);
-		if (num >= 0 && userList[num].value != lastValue)
+		int playerIndex = userList.FindIndex((UserLeaderboardData x) => x.playFabId == PlayFabAuthentication.PlayFabId);
+		if (playerIndex >= 0 && userList[playerIndex].value != lastValue)
 		{
-			UserLeaderboardData value = userList[num];
-			value.value = lastValue;
-			userList[num] = value;
-			SortUserList(ref userList, num);
+			UserLeaderboardData entry = userList[playerIndex];
+			entry.value = lastValue;
+			userList[playerIndex] = entry;
+			SortUserList(ref userList, playerIndex);
 		}
 		if (tournamentResult != null)
 		{
@@ -378,36 +378,36 @@ public class TournamentManager : MonoBehaviour
 	/// </summary>
 	private static void SortUserList(ref List<UserLeaderboardData> userList, int userIndex)
 	{
-		int num = -1;
-		for (int num2 = userIndex - 1; num2 >= 0; num2--)
+		int firstPassed = -1;
+		for (int index = userIndex - 1; index >= 0; index--)
 		{
-			if (userList[num2].value <= userList[userIndex].value)
+			if (userList[index].value <= userList[userIndex].value)
 			{
-				num = num2;
+				firstPassed = index;
 				continue;
 			}
 			break;
 		}
-		if (num <= -1)
+		if (firstPassed <= -1)
 		{
 			return;
 		}
-		int position = userList[num].position;
-		double num3 = userList[userIndex].value;
-		for (int i = num; i < userList.Count; i++)
+		int position = userList[firstPassed].position;
+		double rankValue = userList[userIndex].value;
+		for (int i = firstPassed; i < userList.Count; i++)
 		{
 			if (i < userIndex)
 			{
 				Swap(ref userList, i, userIndex);
 			}
-			if (userList[i].value < num3)
+			if (userList[i].value < rankValue)
 			{
-				num3 = userList[i].value;
+				rankValue = userList[i].value;
 				position = i;
 			}
-			UserLeaderboardData value = userList[i];
-			value.position = position;
-			userList[i] = value;
+			UserLeaderboardData entry = userList[i];
+			entry.position = position;
+			userList[i] = entry;
 		}
 	}
 
