@@ -81,8 +81,8 @@ public class BasicUpgradeItem : MonoBehaviour, IGuiControl
 	{
 		basicUpgradeType = _basicUpgradeParameter.basicUpgradeType;
 		// Localization ids count from 1, while the enum counts from 0.
-		int num = (int)(basicUpgradeType + 1);
-		name.localizationId = string.Format("basicupgrades_upgrade_title_{0}", num);
+		int titleNumber = (int)(basicUpgradeType + 1);
+		name.localizationId = string.Format("basicupgrades_upgrade_title_{0}", titleNumber);
 		name.Refresh();
 		UpdateBasicUpgradeItem(_basicUpgradeParameter, _basicUpgradeParameterToBuy);
 		RefreshMilestoneIcons();
@@ -100,21 +100,20 @@ public class BasicUpgradeItem : MonoBehaviour, IGuiControl
 	public void UpdateValues(BasicUpgradeParameter _basicUpgradeParameterToBuy)
 	{
 		toBuy = _basicUpgradeParameterToBuy;
-		float num = globalBonus;
 		int reqLevel = BasicUpgradeSkillsManager.GetReqLevel(basicUpgradeParameter.basicUpgradeType);
 		// The target is only taken while the level is still under the next milestone's required
 		// level; otherwise the last target and its text stay.
 		if (reqLevel > BasicUpgradeParametersManager.GetUpgradeLv(basicUpgradeType) && _basicUpgradeParameterToBuy.valid)
 		{
 			basicUpgradeParameterToBuy = _basicUpgradeParameterToBuy;
-			BigNumber bigNumber = basicUpgradeParameterToBuy.totalCost - basicUpgradeParameter.totalCost;
+			BigNumber cost = basicUpgradeParameterToBuy.totalCost - basicUpgradeParameter.totalCost;
 			// Both discounts are summed and taken off the price: ascend 0.1 and card 0.2 turn a
 			// 1000 difference into 1000 - 1000*0.1*0.2 = 980 here.
-			bigNumber -= bigNumber * AscendManager.GetAscendCostBonus() * cardCostBonus;
-			BigNumber bigNumber2 = basicUpgradeParameterToBuy.gearScore - basicUpgradeParameter.gearScore;
-			bigNumber2 *= num;
+			cost -= cost * AscendManager.GetAscendCostBonus() * cardCostBonus;
+			BigNumber gearScoreGain = basicUpgradeParameterToBuy.gearScore - basicUpgradeParameter.gearScore;
+			gearScoreGain *= globalBonus;
 			string text = LocalizationManager.GetText("basicupgrades_upgrade_add_Pr");
-			gearScoreToUpgrade.text = string.Format(text, bigNumber2.GetAmount());
+			gearScoreToUpgrade.text = string.Format(text, gearScoreGain.GetAmount());
 		}
 
 		// A zero skill cost hides the buy button and the milestone effect entirely.
@@ -130,7 +129,7 @@ public class BasicUpgradeItem : MonoBehaviour, IGuiControl
 		}
 
 		BigNumber gearScore = BasicUpgradeParametersDataController.GetBasicUpgradeParameter(basicUpgradeParameter.basicUpgradeType).gearScore;
-		gearScore *= num;
+		gearScore *= globalBonus;
 		this.gearScore.text = gearScore.GetAmount();
 		commonLevel.text = commonLevelString;
 		rareLevel.text = rareLevelString;
@@ -195,9 +194,9 @@ public class BasicUpgradeItem : MonoBehaviour, IGuiControl
 		if (_basicUpgradeParameterToBuy.valid)
 		{
 			basicUpgradeParameterToBuy = _basicUpgradeParameterToBuy;
-			BigNumber bigNumber = basicUpgradeParameterToBuy.totalCost - basicUpgradeParameter.totalCost;
-			bigNumber *= 1f - AscendManager.GetAscendCostBonus() - cardCostBonus;
-			if (softAmount >= bigNumber)
+			BigNumber cost = basicUpgradeParameterToBuy.totalCost - basicUpgradeParameter.totalCost;
+			cost *= 1f - AscendManager.GetAscendCostBonus() - cardCostBonus;
+			if (softAmount >= cost)
 			{
 				return true;
 			}
@@ -213,11 +212,11 @@ public class BasicUpgradeItem : MonoBehaviour, IGuiControl
 		{
 			basicUpgradeParameter = _basicUpgradeParameter;
 			lvText.text = basicUpgradeParameter.lv.ToString();
-			BigNumber bigNumber = basicUpgradeParameter.gearScore;
+			BigNumber shownGearScore = basicUpgradeParameter.gearScore;
 			// Shown power is base * (1 + skill bonus), built as base * bonus plus base.
-			bigNumber *= BasicUpgradeSkillsManager.GetBonus(basicUpgradeParameter.basicUpgradeType);
-			bigNumber += basicUpgradeParameter.gearScore;
-			gearScore.text = bigNumber.GetAmount();
+			shownGearScore *= BasicUpgradeSkillsManager.GetBonus(basicUpgradeParameter.basicUpgradeType);
+			shownGearScore += basicUpgradeParameter.gearScore;
+			gearScore.text = shownGearScore.GetAmount();
 			UpdateValues(_basicUpgradeParameterToBuy);
 		}
 	}
@@ -331,23 +330,22 @@ public class BasicUpgradeItem : MonoBehaviour, IGuiControl
 		// A refresh cancels any pending delayed CancelAnimations from OnHide.
 		OnShow();
 		float ascendCostBonus = AscendManager.GetAscendCostBonus();
-		float num = cardCostBonus;
 		int reqLevel = BasicUpgradeSkillsManager.GetReqLevel(basicUpgradeParameter.basicUpgradeType);
 		if (reqLevel > BasicUpgradeParametersManager.GetUpgradeLv(basicUpgradeType))
 		{
-			BigNumber bigNumber = basicUpgradeParameterToBuy.totalCost - basicUpgradeParameter.totalCost;
+			BigNumber cost = basicUpgradeParameterToBuy.totalCost - basicUpgradeParameter.totalCost;
 			// This price takes both discounts off as whole fractions: ascend 0.1 and card 0.2 give
 			// cost * 0.7.
-			bigNumber *= 1f - ascendCostBonus - num;
+			cost *= 1f - ascendCostBonus - cardCostBonus;
 			milestoneButtonState = null;
-			if (PlayerAmountController.Instance.SoftAmount >= bigNumber)
+			if (PlayerAmountController.Instance.SoftAmount >= cost)
 			{
 				if (normalButtonState == null || !normalButtonState.Value)
 				{
 					normalButtonState = true;
 					buyButton.image.sprite = SpriteHolder.instance.greenButtonSprite;
 					// "{0}" is left in the text for TextManager to fill with the cash icon.
-					priceToUpgrade.SetText(string.Format("{0}{1}", "{0}", bigNumber.GetAmount()), IconIndex.Cash, -5);
+					priceToUpgrade.SetText(string.Format("{0}{1}", "{0}", cost.GetAmount()), IconIndex.Cash, -5);
 					milestoneButtonAnimation.gameObject.SetActive(false);
 					milestoneButtonAnimation.Stop();
 				}
@@ -356,7 +354,7 @@ public class BasicUpgradeItem : MonoBehaviour, IGuiControl
 			{
 				normalButtonState = false;
 				buyButton.image.sprite = SpriteHolder.instance.grayButtonSprite;
-				priceToUpgrade.SetText(string.Format("{0}{1}", "{0}", bigNumber.GetAmount()), IconIndex.GrayCash, -5);
+				priceToUpgrade.SetText(string.Format("{0}{1}", "{0}", cost.GetAmount()), IconIndex.GrayCash, -5);
 				milestoneButtonAnimation.gameObject.SetActive(false);
 				milestoneButtonAnimation.Stop();
 			}
