@@ -292,7 +292,7 @@ public class BasicTutorial : TutorialClass
         {
             float time = 0;
 
-            while (time < 30)
+            while (time < TutorialController.tapPracticeTime)
             {
                 if (fingerMover.clicked && !infoPopup.activeSelf)
                 {

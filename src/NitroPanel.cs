@@ -306,7 +306,7 @@ public class NitroPanel : MonoBehaviour, IGuiControl
             {
                 // Reading the chance counts a tap, so call this exactly once per tap.
                 TutorialController.nitroTaps ++;
-                if(TutorialController.nitroTaps == 5)
+                if(TutorialController.nitroTaps == TutorialController.maxNitroTaps)
                 {
                     result = 100;
                 }

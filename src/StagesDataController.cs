@@ -179,7 +179,7 @@ public class StagesDataController : BaseSOContainer
 
 	protected static int GetOpponentsCount()
     {
-        return stagesData.stages.Count * 20;
+        return stagesData.stages.Count * opponentsInStage;
     }
     protected static int GetStagesCount()
     {

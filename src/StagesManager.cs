@@ -87,7 +87,7 @@ public class StagesManager : StagesDataController
         SaveCurrentStageNumber(stageNumber);
         SaveCurrentOpponentNumber(opponentNumber);
         // For example, stage 3 with opponent number 5 gives id 45.
-        int opponentID = (stageNumber - 1) * 20 + opponentNumber;
+        int opponentID = (stageNumber - 1) * opponentsInStage + opponentNumber;
         SaveCurrentOpponentID(opponentID);
       
         var opponent = LoadCurrentOpponent();
