@@ -75,26 +75,26 @@ public class CardAlbumController : MonoBehaviour, IClose
 
         // Cards sit in rows of three, each 450 units tall. The row at the top edge is the scroll
         // offset divided by 450.
-        int tmp = (int)anchY / 450;
-        bool isEven = false;
+        int row = (int)anchY / 450;
+        bool hideRow = false;
 
         // If more than 195 units of the top row are scrolled past, its glows are hidden. For
         // example, at y=700 the row index is 1 and the remainder is 250, so cards 3 to 5 are
         // hidden.
-        isEven = (anchY % 450) > 195f;
+        hideRow = (anchY % 450) > 195f;
 
-        if (isEven)
+        if (hideRow)
         {
             // Not range-checked, unlike the bottom row below, so this assumes the top row is full.
-            list[tmp * 3].SetPrticlesGlowActive(false);
-            list[tmp * 3 + 1].SetPrticlesGlowActive(false);
-            list[tmp * 3 + 2].SetPrticlesGlowActive(false);
+            list[row * 3].SetPrticlesGlowActive(false);
+            list[row * 3 + 1].SetPrticlesGlowActive(false);
+            list[row * 3 + 2].SetPrticlesGlowActive(false);
         }
         else
         {
-            list[tmp * 3].SetPrticlesGlowActive(true);
-            list[tmp * 3 + 1].SetPrticlesGlowActive(true);
-            list[tmp * 3 + 2].SetPrticlesGlowActive(true);
+            list[row * 3].SetPrticlesGlowActive(true);
+            list[row * 3 + 1].SetPrticlesGlowActive(true);
+            list[row * 3 + 2].SetPrticlesGlowActive(true);
         }
 
         //screen height - (upper part + bottom part)
@@ -102,29 +102,29 @@ public class CardAlbumController : MonoBehaviour, IClose
 
         // Same test for the row cut by the bottom edge; here, less than 195 units showing means it
         // is hidden.
-        tmp = (int)(anchY + height) / 450;
+        row = (int)(anchY + height) / 450;
 
-        isEven = ((anchY + height) % 450) < 195f;
+        hideRow = ((anchY + height) % 450) < 195f;
 
-        if (isEven)
+        if (hideRow)
         {
             // Bounds checks are needed because the last row can be partly filled or lie beyond the
             // list.
-            if (tmp * 3 < list.Count)
-                list[tmp * 3].SetPrticlesGlowActive(false);
-            if (tmp * 3 + 1 < list.Count)
-                list[tmp * 3 + 1].SetPrticlesGlowActive(false);
-            if (tmp * 3 + 2 < list.Count)
-                list[tmp * 3 + 2].SetPrticlesGlowActive(false);
+            if (row * 3 < list.Count)
+                list[row * 3].SetPrticlesGlowActive(false);
+            if (row * 3 + 1 < list.Count)
+                list[row * 3 + 1].SetPrticlesGlowActive(false);
+            if (row * 3 + 2 < list.Count)
+                list[row * 3 + 2].SetPrticlesGlowActive(false);
         }
         else
         {
-            if (tmp * 3 < list.Count)
-                list[tmp * 3].SetPrticlesGlowActive(true);
-            if (tmp * 3 + 1 < list.Count)
-                list[tmp * 3 + 1].SetPrticlesGlowActive(true);
-            if (tmp * 3 + 2 < list.Count)
-                list[tmp * 3 + 2].SetPrticlesGlowActive(true);
+            if (row * 3 < list.Count)
+                list[row * 3].SetPrticlesGlowActive(true);
+            if (row * 3 + 1 < list.Count)
+                list[row * 3 + 1].SetPrticlesGlowActive(true);
+            if (row * 3 + 2 < list.Count)
+                list[row * 3 + 2].SetPrticlesGlowActive(true);
         }
     }
 

@@ -119,17 +119,17 @@ public class CardBoxController : MonoBehaviour, IGuiControl
 		this.cardIndex = 0;
 		this.item = UnityEngine.Object.Instantiate(this.boxPrefab, base.transform);
 		this.item.transform.localPosition = new Vector3(0f, 0f, -50f);
-		CardsInstantiate component = this.item.GetComponent<CardsInstantiate>();
-		component.canSpawnNext = true;
-		for (int i = 0; i < component.boxAnimator.transform.childCount; i++)
+		CardsInstantiate cardsInstantiate = this.item.GetComponent<CardsInstantiate>();
+		cardsInstantiate.canSpawnNext = true;
+		for (int i = 0; i < cardsInstantiate.boxAnimator.transform.childCount; i++)
 		{
-			Transform child = component.boxAnimator.transform.GetChild(i);
-			Renderer component2 = child.GetComponent<Renderer>();
-			if (component2 != null)
+			Transform child = cardsInstantiate.boxAnimator.transform.GetChild(i);
+			Renderer childRenderer = child.GetComponent<Renderer>();
+			if (childRenderer != null)
 			{
 				// The box type casts straight to an index into boxTextures, so the array order
 				// must match the BoxType order.
-				component2.material.SetTexture("_MainTex", this.boxTextures[(int)type]);
+				childRenderer.material.SetTexture("_MainTex", this.boxTextures[(int)type]);
 			}
 		}
 		this.cardsCounter.text = string.Empty;

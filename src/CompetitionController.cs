@@ -32,12 +32,12 @@ public class CompetitionController : MonoBehaviour, IGuiControl, IClose
 		// but does not destroy earlier instances.
 		for (int i = 0; i < 20; i++)
 		{
-			GameObject gameObject = GameObject.Instantiate(this.template, this.content);
-			gameObject.SetActive(value: true);
-			LeagueController component = gameObject.GetComponent<LeagueController>();
-			component.leagueIndex = i;
-			component.Init();
-			this.leagueList.Add(component);
+			GameObject entry = GameObject.Instantiate(this.template, this.content);
+			entry.SetActive(value: true);
+			LeagueController league = entry.GetComponent<LeagueController>();
+			league.leagueIndex = i;
+			league.Init();
+			this.leagueList.Add(league);
 		}
 		base.gameObject.SetActive(value: false);
 	}

@@ -19,10 +19,10 @@ public class FingerMover : MonoBehaviour
 		if (_target == FingerMover.FingerTarget.PopupClick)
 		{
 			this.target = this.popupTarget;
-			float num = (float)Screen.width * 0.4f;
-			this.target.anchoredPosition += new Vector2(num, -100f);
+			float xOffset = Screen.width * 0.4f;
+			this.target.anchoredPosition += new Vector2(xOffset, -100f);
 			// At exactly 432 (screen width 1080) the x offset is halved.
-			if (num == 432f)
+			if (xOffset == 432f)
 			{
 				this.target.anchoredPosition = new Vector2(this.target.anchoredPosition.x / 2f, this.target.anchoredPosition.y);
 			}

@@ -10,15 +10,15 @@ public class OnTriggerColorChange : MonoBehaviour
 {
 	private void Start()
 	{
-		Rigidbody component = base.GetComponent<Rigidbody>();
-		if (component)
+		Rigidbody ownRigidbody = base.GetComponent<Rigidbody>();
+		if (ownRigidbody)
 		{
-			UnityEngine.Object.Destroy(component);
+			UnityEngine.Object.Destroy(ownRigidbody);
 		}
-		Collider component2 = base.GetComponent<Collider>();
-		if (component2)
+		Collider ownCollider = base.GetComponent<Collider>();
+		if (ownCollider)
 		{
-			UnityEngine.Object.Destroy(component2);
+			UnityEngine.Object.Destroy(ownCollider);
 		}
 		UnityEngine.Object.Destroy(this);
 	}

@@ -32,9 +32,9 @@ public class StatisticsPane : MonoBehaviour, IClose
 	void SetGPName()
 	{
 		// Leagues span 50 races: MaxRace 1 to 50 is league 1, 51 gives league 2.
-		int num = (PlayerDataController.MaxRace-1)/50;
-		num++;
-		string stringFormat = string.Format("main_league{0}_title", num);
+		int league = (PlayerDataController.MaxRace-1)/50;
+		league++;
+		string stringFormat = string.Format("main_league{0}_title", league);
 		GPName.localizationId = stringFormat;
 		GPName.Refresh();
 	}
