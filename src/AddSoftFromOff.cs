@@ -23,8 +23,8 @@ public class AddSoftFromOff
             o = StagesManager.GetLastDefeatedOpponent();
         string gs = o.gearScore.GetSaveFormat();
         BigNumber soft = o.rewardSoft;
-        string str = soft.GetSaveFormat();
-        string finalString = string.Format("{0}|{1}|{2}", PlayfabManager.Instance.ServerTime, gs, str);
+        string softText = soft.GetSaveFormat();
+        string finalString = string.Format("{0}|{1}|{2}", PlayfabManager.Instance.ServerTime, gs, softText);
         PlayerPrefsController.SetString(prefsKey, finalString);
     }
 
@@ -83,9 +83,9 @@ public class AddSoftFromOff
             offlineSoft += offlineSoft * AscendManager.GetSoftBonus();
 
             // Returns 0 when no exit data has been saved.
-            return (BigNumber)offlineSoft.FloorRoundedValue();
+            return offlineSoft.FloorRoundedValue();
         }
-        return (BigNumber)0;
+        return 0;
     }
 
     /// <summary>
@@ -109,6 +109,6 @@ public class AddSoftFromOff
 
         float sum = (int)(secounds / ratio);
         BigNumber offlineSoft = soft * sum;
-        return ((soft)* sum).GetAmount();
+        return offlineSoft.GetAmount();
     }
 }
