@@ -73,24 +73,24 @@ public class MenuAnimPrefabCarScript : MonoBehaviour
 	/// </summary>
 	private void LayerChanger(int showLayerInt)
 	{
-		foreach (Transform transform in base.gameObject.GetComponentInChildren<Transform>(true))
+		foreach (Transform depth1 in base.gameObject.GetComponentInChildren<Transform>(true))
 		{
-			transform.gameObject.layer = showLayerInt;
-			foreach (Transform transform2 in transform.GetComponentInChildren<Transform>(true))
+			depth1.gameObject.layer = showLayerInt;
+			foreach (Transform depth2 in depth1.GetComponentInChildren<Transform>(true))
 			{
-				transform2.gameObject.layer = showLayerInt;
-				foreach (Transform transform3 in transform2.GetComponentInChildren<Transform>(true))
+				depth2.gameObject.layer = showLayerInt;
+				foreach (Transform depth3 in depth2.GetComponentInChildren<Transform>(true))
 				{
-					transform3.gameObject.layer = showLayerInt;
-					foreach (Transform transform4 in transform3.GetComponentInChildren<Transform>(true))
+					depth3.gameObject.layer = showLayerInt;
+					foreach (Transform depth4 in depth3.GetComponentInChildren<Transform>(true))
 					{
-						transform4.gameObject.layer = showLayerInt;
-						foreach (Transform transform5 in transform4.GetComponentInChildren<Transform>(true))
+						depth4.gameObject.layer = showLayerInt;
+						foreach (Transform depth5 in depth4.GetComponentInChildren<Transform>(true))
 						{
-							transform5.gameObject.layer = showLayerInt;
-							foreach (Transform transform6 in transform5.GetComponentInChildren<Transform>(true))
+							depth5.gameObject.layer = showLayerInt;
+							foreach (Transform depth6 in depth5.GetComponentInChildren<Transform>(true))
 							{
-								transform6.gameObject.layer = showLayerInt;
+								depth6.gameObject.layer = showLayerInt;
 							}
 						}
 					}

@@ -44,24 +44,24 @@ public class MenuAnimPrefabTournamentRaceTunelScript : MonoBehaviour
 			// Tunnels are laid end to end, 400 units apart along -z: 0, -400, -800, -1200.
 			this.go[i].transform.localPosition = new Vector3(0f, 0f, 0f + (float)i * -400f);
 			this.go[i].transform.localScale = new Vector3(2f, 2f, 2f);
-			this.go[i].layer = 13;
+			this.go[i].layer = this.showLayer;
 		}
 		// Sets the layer on five levels below tunelHolder; deeper children keep their old layer.
-		foreach (Transform transform in this.tunelHolder.GetComponentInChildren<Transform>(true))
+		foreach (Transform depth1 in this.tunelHolder.GetComponentInChildren<Transform>(true))
 		{
-			transform.gameObject.layer = this.showLayer;
-			foreach (Transform transform2 in transform.GetComponentInChildren<Transform>(true))
+			depth1.gameObject.layer = this.showLayer;
+			foreach (Transform depth2 in depth1.GetComponentInChildren<Transform>(true))
 			{
-				transform2.gameObject.layer = this.showLayer;
-				foreach (Transform transform3 in transform2.GetComponentInChildren<Transform>(true))
+				depth2.gameObject.layer = this.showLayer;
+				foreach (Transform depth3 in depth2.GetComponentInChildren<Transform>(true))
 				{
-					transform3.gameObject.layer = this.showLayer;
-					foreach (Transform transform4 in transform3.GetComponentInChildren<Transform>(true))
+					depth3.gameObject.layer = this.showLayer;
+					foreach (Transform depth4 in depth3.GetComponentInChildren<Transform>(true))
 					{
-						transform4.gameObject.layer = this.showLayer;
-						foreach (Transform transform5 in transform4.GetComponentInChildren<Transform>(true))
+						depth4.gameObject.layer = this.showLayer;
+						foreach (Transform depth5 in depth4.GetComponentInChildren<Transform>(true))
 						{
-							transform5.gameObject.layer = this.showLayer;
+							depth5.gameObject.layer = this.showLayer;
 						}
 					}
 				}

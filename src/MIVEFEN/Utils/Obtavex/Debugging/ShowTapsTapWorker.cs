@@ -24,7 +24,7 @@ namespace MIVEFEN.Utils.Obtavex.Debugging
 			startPosition = transform.position;
 			indexInCollection = index;
 			
-			sprite		= GetComponent<SpriteRenderer>() as SpriteRenderer;
+			sprite		= GetComponent<SpriteRenderer>();
 			
 			this.manager = manager;
 		}
