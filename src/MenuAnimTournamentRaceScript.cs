@@ -50,16 +50,21 @@ public class MenuAnimTournamentRaceScript : MonoBehaviour
 	public void deactivateAnim()
 	{
 		base.gameObject.SetActive(false);
+		this.DestroyOpponents();
+		if (this.playerPrefab != null)
+		{
+			UnityEngine.Object.Destroy(this.playerPrefab);
+		}
+	}
+
+	private void DestroyOpponents()
+	{
 		for (int i = 0; i < this.opponentPrefab.Length; i++)
 		{
 			if (this.opponentPrefab[i] != null)
 			{
 				UnityEngine.Object.Destroy(this.opponentPrefab[i]);
 			}
-		}
-		if (this.playerPrefab != null)
-		{
-			UnityEngine.Object.Destroy(this.playerPrefab);
 		}
 	}
 
@@ -71,13 +76,7 @@ public class MenuAnimTournamentRaceScript : MonoBehaviour
 	{
 		if (this.opponentPrefab != null)
 		{
-			for (int k = 0; k < this.opponentPrefab.Length; k++)
-			{
-				if (this.opponentPrefab[k] != null)
-				{
-					UnityEngine.Object.Destroy(this.opponentPrefab[k]);
-				}
-			}
+			this.DestroyOpponents();
 		}
 		this.opponentPrefab = new GameObject[opp.Length];
 		for (int i = 0; i < this.carModel.Length; i++)
