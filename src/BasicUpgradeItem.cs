@@ -106,10 +106,6 @@ public class BasicUpgradeItem : MonoBehaviour, IGuiControl
 		if (reqLevel > BasicUpgradeParametersManager.GetUpgradeLv(basicUpgradeType) && _basicUpgradeParameterToBuy.valid)
 		{
 			basicUpgradeParameterToBuy = _basicUpgradeParameterToBuy;
-			BigNumber cost = basicUpgradeParameterToBuy.totalCost - basicUpgradeParameter.totalCost;
-			// Both discounts are summed and taken off the price: ascend 0.1 and card 0.2 turn a
-			// 1000 difference into 1000 - 1000*0.1*0.2 = 980 here.
-			cost -= cost * AscendManager.GetAscendCostBonus() * cardCostBonus;
 			BigNumber gearScoreGain = basicUpgradeParameterToBuy.gearScore - basicUpgradeParameter.gearScore;
 			gearScoreGain *= globalBonus;
 			string text = LocalizationManager.GetText("basicupgrades_upgrade_add_Pr");

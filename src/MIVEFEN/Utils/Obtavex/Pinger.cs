@@ -49,8 +49,8 @@ namespace MIVEFEN.Utils.Obtavex
         {
             get
             {
-                // Reading starts polling when no worker is recorded. The
-                // first read returns NotSet because the request has not completed.
+                // Reading starts polling when no worker is recorded. The first read returns NotSet
+                // because the request has not completed.
                 if (Instance.worker == null)
                 {
                     Instance.worker = Instance.StartCoroutine(Instance.PingMe());
