@@ -127,11 +127,12 @@ public class
 	}
 
 	/// <summary>
-	/// Queries the container one below the given level, e.g. level 3 reads index 2.
+	/// Passes the level on as GetBonus does, so the container reads index level - 1, e.g. level 3
+	/// reads index 2.
 	/// </summary>
 	public static int GetReqLevelForLevel(BasicUpgradeType type, int level)
     {
-        return BasicUpgradeSkillsContainer.Instance.GetReqLevel(type, level - 1);
+        return BasicUpgradeSkillsContainer.Instance.GetReqLevel(type, level);
 
 	}
 

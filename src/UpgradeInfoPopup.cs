@@ -101,9 +101,9 @@ public class UpgradeInfoPopup : MonoBehaviour, IClose
         list[number].buyIcon.sprite = SpriteHolder.instance.GetMilestoneIcon(BasicUpgradeSkillsContainer.Instance.GetBonusType(type, number + 1));
         CanvasGroup cg = list[number].buyIcon.GetComponent<CanvasGroup>();
         cg.alpha = 0.5f;
-        // Shows the upgrade level needed to reach milestone number + 1, the level after the number
-        // + 1 passed in above.
-        list[number].level.text = BasicUpgradeSkillsManager.GetReqLevelForLevel(type, number + 2).ToString();
+        // Shows the upgrade level needed to reach milestone number + 1, the one whose icon is set
+        // above.
+        list[number].level.text = BasicUpgradeSkillsManager.GetReqLevelForLevel(type, number + 1).ToString();
 
         // Milestones already reached hide the required level and draw the icon at full opacity;
         // the rest stay at half.
