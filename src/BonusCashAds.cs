@@ -7,7 +7,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Drives the cash-multiplier video panel: shows the remaining multiplier time and how many
-/// rewarded videos are left today, capped at 12 per half-day window.
+/// rewarded videos are left today, capped at 12 and refilled once noon has passed since the last
+/// view.
 /// </summary>
 public class BonusCashAds : MonoBehaviour
 {
@@ -123,11 +124,12 @@ public class BonusCashAds : MonoBehaviour
         DateTime lastReset = DateTime.Parse(PlayerPrefsController.GetString("lastAdsToWatchUpdate", PlayfabManager.Instance.ServerTime.Subtract(TimeSpan.FromDays(1)).ToString()));
         DateTime now = PlayfabManager.Instance.ServerTime;
 
-        // The day is split at noon. A reset stamped before noon on an earlier day restores the 12
-        // views. For example, 09:00 yesterday followed by 08:00 today gives 12 again.
+        // The day is split at noon. A reset stamped on an earlier day restores the 12 views once a
+        // noon lies between the stamp and now. For example, 09:00 yesterday followed by 08:00
+        // today gives 12 again, and so does 15:00 yesterday followed by 13:00 today.
         if (lastReset.Date < now.Date)
         {
-            if (lastReset.Hour < 12)
+            if (lastReset.Hour < 12 || now.Hour >= 12 || lastReset.Date < now.Date.AddDays(-1))
             {
                 adsToWatch = 12;
             }

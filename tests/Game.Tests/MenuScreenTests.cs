@@ -145,6 +145,16 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void CashVideosUsedUpInAnAfternoonComeBackAfterANoon()
+        {
+            PlayerPrefsController.SetInt("adsToWatch", 0);
+            PlayerPrefsController.SetString("lastAdsToWatchUpdate", PlayfabManager.Instance.ServerTime.Date.AddDays(-2).AddHours(15).ToString());
+            Gui.PremiumShopButton();
+            BonusCashAds ads = GameController.Instance.CashMultiplerItem.GetComponent<BonusCashAds>();
+            Assert.Equal("12", ads.adsLeft.localizationParams[0]);
+        }
+
+        [Fact]
         public void ShortPremiumOffersTheSmallestCoveringPackThatOnlyAPaidStorePurchaseGives()
         {
             PerkManager.Instance.Load();
