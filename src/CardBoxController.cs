@@ -120,6 +120,7 @@ public class CardBoxController : MonoBehaviour, IGuiControl
 		this.item = UnityEngine.Object.Instantiate(this.boxPrefab, base.transform);
 		this.item.transform.localPosition = new Vector3(0f, 0f, -50f);
 		CardsInstantiate cardsInstantiate = this.item.GetComponent<CardsInstantiate>();
+		this.cardBox = cardsInstantiate;
 		cardsInstantiate.canSpawnNext = true;
 		for (int i = 0; i < cardsInstantiate.boxAnimator.transform.childCount; i++)
 		{
@@ -337,10 +338,12 @@ public class CardBoxController : MonoBehaviour, IGuiControl
 
 	/// <summary>
 	/// Closes the box at any point. Unlike DestroyBox it stops every coroutine and the waiting
-	/// sound, keeps the card box itself, and skips the input block and the tutorial step.
+	/// sound, keeps the card box itself, and frees box input at once instead of after the 1 s
+	/// block, skipping the tutorial step.
 	/// </summary>
 	public void ForceDestroyBox()
 	{
+		this.boxBlockField.SetActive(false);
 		this.cardMenuRaycaster.enabled = true;
 		OnHide();
 		this.waitSource.Stop();

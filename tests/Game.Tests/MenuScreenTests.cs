@@ -50,6 +50,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ABoxForceClosedBeforeItOpensFreesTheBoxInput()
+        {
+            PlayerAmountController.Instance.CollectAmount = 100;
+            Gui.ShowBuyBoxPopup((int)BoxType.Iron);
+            Gui.buyBoxPopup.BuyBox();
+            CardBoxController box = GameController.Instance.boxController;
+            Assert.True(box.boxBlockField.activeSelf);
+            box.ForceDestroyBox();
+            Assert.False(box.boxBlockField.activeSelf);
+            Assert.True(box.cardMenuRaycaster.enabled);
+        }
+
+        [Fact]
         public void BoxesAreRefusedWithoutCollectTheDailyOneIsFreeAndADiamondOneGuaranteesItsRarities()
         {
             int cards = PlayerDataController.MaxCards;
