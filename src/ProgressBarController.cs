@@ -292,11 +292,11 @@ public class ProgressBarController : MonoBehaviour
 	private IEnumerator PlayBossCash ()
     {
         cashCollect.gameObject.SetActive (true);
-		collectSound.Play();
-		// Whether the collect animation plays depends on cashSound being enabled, while
-		// collectSound plays either way.
+		cashCollect.Play();
+		// The collect animation plays either way, while collectSound plays only when cashSound is
+		// enabled, as the opponent's cash sound does.
 		if(cashSound.enabled){
-			cashCollect.Play();
+			collectSound.Play();
 		}
 		yield return 	null;
 	}

@@ -259,6 +259,14 @@ namespace Game.Tests
             Gui.adOffPopup.ShowAd();
             Frames(1);
             Assert.Equal(3, PlayerAmountController.Instance.CollectAmount);
+            // A video paying collect plays its animation; with the cash sound off, silently.
+            ProgressBarController bar = ProgressBarController.instance;
+            bar.cashSound.enabled = false;
+            AdRewardController.Instance.currentReward = new RewardData { type = RewardType.Collect, amount = 1 };
+            AdManager.Instance.TryShowRewardedVideo();
+            Frames(1);
+            Assert.Equal(4, PlayerAmountController.Instance.CollectAmount);
+            Assert.Equal((true, false), (bar.cashCollect.isPlaying, bar.collectSound.isPlaying));
         }
 
         [Fact]
