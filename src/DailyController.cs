@@ -82,16 +82,16 @@ public class DailyController : MonoBehaviour, IClose
 
 	public void SetDaily()
 	{
-		// GetActiveDaily is 1-based. A result of 0 makes activeDaily -1, and the lines after the
-		// check would still index the list with it.
+		// GetActiveDaily is 1-based. A result of 0 makes activeDaily -1, and the list is then left
+		// as it is.
 		this.activeDaily = DailyManager.Instance.GetActiveDaily() - 1;
 		if (this.activeDaily >= 0)
 		{
 			this.list[this.activeDaily].SetActive();
+			this.dailyImage.sprite = this.list[this.activeDaily].icon.sprite;
+			this.dailyText.text = this.list[this.activeDaily].rewardText.text;
+			this.list[this.activeDaily].GetComponent<Animation>().Play("Collect_content_anim");
 		}
-		this.dailyImage.sprite = this.list[this.activeDaily].icon.sprite;
-		this.dailyText.text = this.list[this.activeDaily].rewardText.text;
-		this.list[this.activeDaily].GetComponent<Animation>().Play("Collect_content_anim");
 	}
 
 	public void CollectDaily()
