@@ -27,12 +27,13 @@ public class SetRotation : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// checkAnimDistance runs only after calculateRotation, while rotateReflections is true.
+	/// checkAnimDistance runs after calculateRotation while rotateReflections is true, and also
+	/// while the last check found the car too far, so it turns back on once the car is near again.
 	/// </summary>
 	void Update (){
 		    if (rotateReflections)
 			    calculateRotation();
-            else
+            else if (currentDistance < maxAnimDistance)
                 return;
 		    if(AutoDisableAnimOverDistance)
 			    checkAnimDistance();

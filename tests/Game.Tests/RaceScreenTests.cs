@@ -52,6 +52,22 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ACarBackWithinSightTurnsItsReflectionsAndWheelsOnAgain()
+        {
+            EndTutorial();
+            SetRotation car = PlayerCarController.instance.carBody.GetComponentInParent<SetRotation>();
+            car.AutoDisableAnimOverDistance = true; // as closing the tutorial's last hint leaves it
+            Vector3 near = car.transform.position;
+            car.transform.position = MainCam.GetCamera().transform.position + new Vector3(0f, 0f, car.maxAnimDistance + 1f);
+            Frames(1);
+            Assert.False(car.rotateReflections);
+            car.transform.position = near;
+            Frames(1);
+            Assert.True(car.rotateReflections);
+            Assert.True(car.carScript.rotateWeels);
+        }
+
+        [Fact]
         public void TheTutorialStartsAtItsFirstStepAndATapOnItsPopupMovesItOn()
         {
             Assert.Equal(TutorialType.Basic, TutorialController.currentTutorial);
