@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text;
 using UnityEngine;
 using CodeStage.AntiCheat.ObscuredTypes;
@@ -189,7 +190,7 @@ public class PlayerPrefsController : MonoBehaviour
         {
             if (string.IsNullOrEmpty(pair.Key)) { continue; }
             sb.Append('\"').Append(pair.Key).Append("\":");
-            sb.Append(pair.Value).Append(',');
+            sb.Append(pair.Value.ToString(CultureInfo.InvariantCulture)).Append(',');
         }
         sb.RemoveLast();
         sb.Append('}');

@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -24,24 +25,31 @@ namespace Game.Tests
         [Fact]
         public void SavedValuesReadBackThroughPlayerPrefsControllerAfterARestart()
         {
-            PlayerPrefsController.Init();
-            PlayerPrefsController.SetInt("MaxRace", 42);
-            PlayerPrefsController.SetFloat("Volume", 0.5f);
-            PlayerPrefsController.SetBool("Tutorial", true);
-            PlayerPrefsController.SetLong("Soft", 1L << 40);
-            PlayerPrefsController.SetString("PlayerNickname", "Bob");
-            PlayerDataController.MaxUniqueCards = 9;
-            PlayerPrefsController.SaveAll();
-            PlayerPrefs.Save();
-            Application.persistentDataPath = Application.persistentDataPath;
-            PlayerPrefsController.Init();
-            Fresh(typeof(PlayerDataController), "maxUniqueCards", 0);
-            Assert.Equal(9, PlayerDataController.MaxUniqueCards);
-            Assert.Equal(42, PlayerPrefsController.GetInt("MaxRace", 0));
-            Assert.Equal(0.5f, PlayerPrefsController.GetFloat("Volume", 0f));
-            Assert.True(PlayerPrefsController.GetBool("Tutorial", false));
-            Assert.Equal(1L << 40, PlayerPrefsController.GetLong("Soft", 0));
-            Assert.Equal("Bob", PlayerPrefsController.GetString("PlayerNickname", ""));
+            // On a device whose decimals take a comma.
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                PlayerPrefsController.Init();
+                PlayerPrefsController.SetInt("MaxRace", 42);
+                PlayerPrefsController.SetFloat("Volume", 0.5f);
+                PlayerPrefsController.SetBool("Tutorial", true);
+                PlayerPrefsController.SetLong("Soft", 1L << 40);
+                PlayerPrefsController.SetString("PlayerNickname", "Bob");
+                PlayerDataController.MaxUniqueCards = 9;
+                PlayerPrefsController.SaveAll();
+                PlayerPrefs.Save();
+                Application.persistentDataPath = Application.persistentDataPath;
+                PlayerPrefsController.Init();
+                Fresh(typeof(PlayerDataController), "maxUniqueCards", 0);
+                Assert.Equal(9, PlayerDataController.MaxUniqueCards);
+                Assert.Equal(42, PlayerPrefsController.GetInt("MaxRace", 0));
+                Assert.Equal(0.5f, PlayerPrefsController.GetFloat("Volume", 0f));
+                Assert.True(PlayerPrefsController.GetBool("Tutorial", false));
+                Assert.Equal(1L << 40, PlayerPrefsController.GetLong("Soft", 0));
+                Assert.Equal("Bob", PlayerPrefsController.GetString("PlayerNickname", ""));
+            }
+            finally { CultureInfo.CurrentCulture = culture; }
         }
     }
 }
