@@ -22,20 +22,19 @@ namespace MIVEFEN
 
         void Start()
         {
-            // Only the first instance initializes. Later instances leave instance and their own
-            // buffers untouched.
+            // Only the first instance becomes instance. Every instance fills its own buffer.
             if (instance == null)
             {
                 instance = this;
-
-                timeList = new float[listLength];
-                index = 0;
-
-                InitTimeList();
-                CalculateSmoothDeltaTime();
-
-                oldSmoothTime = smoothDeltaTime;
             }
+
+            timeList = new float[listLength];
+            index = 0;
+
+            InitTimeList();
+            CalculateSmoothDeltaTime();
+
+            oldSmoothTime = smoothDeltaTime;
         }
 
         void LateUpdate()
