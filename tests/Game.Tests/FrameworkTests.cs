@@ -97,6 +97,7 @@ namespace Game.Tests
             PlayerPrefsController.SetInt("Session", 1);
             AdRewardController.Instance.Init();
             PlayerPrefsController.SetBool("CardTutorialFinish", true);
+            TutorialController.currentTutorial = TutorialType.None; // an earlier test's scene may have left one running
             TrophyController.Instance.Load();
             Trophy trophy = Get<Trophy>(Scene("Track", c =>
             {
