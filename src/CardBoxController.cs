@@ -247,7 +247,6 @@ public class CardBoxController : MonoBehaviour, IGuiControl
 			this.audioSource.clip = this.openSound;
 			this.audioSource.Play();
 			GameController.Instance.canOpenBox = false;
-			this.cardBox = this.item.GetComponent<CardsInstantiate>();
 			SortCards(addedCards);
 			// Subtracts this box's copies from the stored total. The result is the count the
 			// player already had before opening.
